@@ -1,0 +1,131 @@
+using System;
+using ZALTERO.Collections;
+
+namespace ZALTERO.Statistics.Inference
+{
+	/// <summary>
+	/// Paired t-test for two paired samples.
+	/// </summary>
+	public sealed  class PairedTTest: SampleTest
+	{
+		Permutation permutation;
+		Subset[] ss;
+		#region ISampleTest Members
+	
+		/// <summary>
+		/// Gets test name.
+		/// </summary>
+		public override string TestName
+		{
+			get
+			{
+				return "Paired t-test";
+			}
+		}
+		/// <summary>
+		/// Gets statistic name.
+		/// </summary>
+		public override string StatisticName
+		{
+			get
+			{
+				return "t";
+			}
+		}
+	
+		AlternativeType alternative=AlternativeType.TwoSided;
+		/// <summary>
+		/// Gets or sets the alternative type.
+		/// </summary>
+		public AlternativeType Alternative
+		{
+			get
+			{
+				return alternative;
+			}
+			set
+			{
+				alternative=value;
+			}
+		}
+		/// <summary>
+		/// Constructs a paired test.
+		/// </summary>
+		/// <param name="factor">A factor of two levels of equal size that splits the observations into the two paired samples.</param>
+		public PairedTTest(Factor factor)
+		{
+			if(factor.HasMissing)
+				throw new Exception("factor can not have missing data.");
+			if(factor.LevelNo!=2)
+				throw new Exception("Invalid factor: 2 levels expected.");
+			ss=factor.GetGrouping();
+			// Pairing is by position: element j of group 0 pairs with element j of group 1, so
+			// both groups need equal length.
+			if(ss[0].Length!=ss[1].Length)
+				throw new Exception("Invalid factor: not paired.");
+			// Permutes over all observations, so a permutation can move values between groups and
+			// break pairs.
+			permutation=new Permutation(ss[0].Length+ss[1].Length);
+		}
+		/// <summary>
+		/// Gets the mutation indicator.
+		/// </summary>
+		protected override bool Permuted
+		{
+			get
+			{
+				return permutation.Permuted;
+			}
+		}
+		private void SetGrouping(int[] array)
+		{
+			int index=0;
+			for (int i=0;i<ss.Length;i++) 
+				for (int j=0;j<ss[i].Length;j++)
+					ss[i][j]=array[index++];
+		}
+		/// <summary>
+		/// Resets to the original grouping.
+		/// </summary>
+		protected override void Reset()
+		{
+			permutation.Reset();
+			SetGrouping(permutation.Current);
+		}
+		/// <summary>
+		/// Gets the next permutation.
+		/// </summary>
+		protected override void Permute()
+		{
+			int[] array=permutation.Next();
+			SetGrouping(array);
+		}
+		/// <summary>
+		/// Computes statistic.
+		/// </summary>
+		/// <param name="sample"></param>
+		/// <returns></returns>
+		public override void Test(Sample sample, bool computePValue, out double stat, out double pValue)
+		{
+			Sample[] array=sample.Split(ss);
+			pValue=SampleTest.PairedTTest(array[0],array[1],alternative,computePValue,out stat);
+		}
+		public override double GetErrorVariance(Sample sample)
+		{
+			Sample[] array=sample.Split(ss);
+			// Missing removal is done on the pair of samples together so the covariance sees
+			// aligned vectors.
+			array=Sample.RemoveMissing(array);
+			Sample s1=array[0];
+			Sample s2=array[1];
+			double var1=s1.Variance;
+			double var2=s2.Variance;
+			double cov=Functions.Covariance((double[])s1,(double[])s2);
+			double n=s1.Length;
+			
+			// Variance of the mean of differences: Var(x1-x2)/n = (var1+var2-2cov)/n.
+			return (var1+var2-2*cov)/n;
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,17 @@
+using LorriLio.Util.SNPSimulation;
+using LorriLio.Util.PedSimulation;
+using ZALTERO;
+using ZALTERO.Collections;
+
+namespace LorriLio.Test
+{
+    /// <summary>
+    /// Placeholder for a two-locus pedigree simulator test.
+    /// </summary>
+    public class __TestPedigreeSimulation
+    {
+        public static void TestTwoLociPedigreeDataSimulator()
+        {
+        }
+    }
+}
