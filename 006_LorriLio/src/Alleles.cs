@@ -4,6 +4,22 @@ namespace LorriLio
 {
 	public class Alleles
 	{
+		/// <summary>
+		/// Counts every allele code of aArray; missing codes are skipped, so effCount is the number
+		/// of non-missing alleles and alleleNo the number of alleles seen at least once.
+		/// </summary>
+		public Alleles(int[] aArray, int totalAlleleNo)
+		{
+			this.aArray = aArray;
+			counts = new int[totalAlleleNo];
+			foreach (int a in aArray)
+				if (!Allele.IsMissing(a))
+				{
+					if (counts[a]++ == 0) alleleNo++;
+					effCount++;
+				}
+		}
+
 		public int[] ToArray()
 		{
 			return (Functions.Copy(aArray));

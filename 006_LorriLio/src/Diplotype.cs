@@ -3,7 +3,7 @@ using System.Collections;
 
 using ZALTERO;
 using ZALTERO.Collections;
-using ZALTERO.Statistics.Enumerators;
+using static ZALTERO.Statistics.Enumerators;
 using ZALTERO.Statistics;
 
 namespace LorriLio
@@ -53,6 +53,18 @@ namespace LorriLio
 
 		public Diplotype(Genotype[] genotypes)
 		{
+			Assign(genotypes);
+		}
+		/// <summary>
+		/// Joins two haplotypes locus by locus: h1 gives the first allele, h2 the second.
+		/// </summary>
+		public Diplotype(Haplotype h1, Haplotype h2)
+		{
+			if (h1.LocusNo != h2.LocusNo)
+				throw new PGException("Diplotype", "(Constructor)", "Invalid haplotypes: unequal length.");
+			Genotype[] genotypes = new Genotype[h1.LocusNo];
+			for(int i = 0; i < genotypes.Length; i++)
+				genotypes[i] = new Genotype(h1[i], h2[i]);
 			Assign(genotypes);
 		}
 		/// <summary>

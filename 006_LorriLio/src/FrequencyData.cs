@@ -26,13 +26,13 @@ namespace LorriLio
 			data = td;
 			// Column 0 holds the locus of each allele row; rows are sorted by it, so each locus is
 			// a contiguous block.
-			ZALTERO.Collections.ISet loci = new ZALTERO.Collections.Set (td[0].ToStringArray(),
+			ZALTERO.Collections.Set loci = new ZALTERO.Collections.Set (td[0].ToStringArray(),
 				ZALTERO.Collections.SetType.Hashed);
 			locusIndices = new int[loci.Count];
 			// locusIndices[k] is the first row of locus k, and locusIndices[0] stays 0. Example:
 			// loci with 3, 2 and 4 alleles give 0, 3, 5.
 			int	i = 1;
-			foreach (ZALTERO.Collections.ISetEntry e in loci) {
+			foreach (ZALTERO.Collections.SetEntry e in loci) {
 				// The last locus needs no start beyond its own, so the loop stops there.
 				if (i==locusIndices.Length)	break;	// if this is already the last one don't bother
 				locusIndices[i] = locusIndices[i-1] + e.Count;

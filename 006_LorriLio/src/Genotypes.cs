@@ -29,6 +29,17 @@ namespace LorriLio
 			Assign(genotypes);
 		}
 
+		/// <summary>
+		/// Pairs the alleles (2i, 2i+1) of a diploid allele array into genotypes.
+		/// </summary>
+		public Genotypes(int[] alleleArray, int alleleNo)
+		{
+			Genotype[] genotypes = new Genotype[alleleArray.Length / 2];
+			for (int i = 0; i < genotypes.Length; i++)
+				genotypes[i] = new Genotype(alleleArray[2 * i], alleleArray[2 * i + 1]);
+			Assign(genotypes);
+		}
+
 
 
 		public int GetHetCount()

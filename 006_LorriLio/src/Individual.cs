@@ -49,6 +49,14 @@ namespace LorriLio
 			this.motherGamete = new Haplotype(motherAll);
 		}
 
+		/// <summary>
+		/// The father gamete gives the first allele of each genotype (phase known).
+		/// </summary>
+		public Diplotype ToDiplotype()
+		{
+			return new Diplotype(fatherGamete, motherGamete);
+		}
+
 		public Genotype this[int locusIndex]
 		{
 			get { return new Genotype(fatherGamete[locusIndex], motherGamete[locusIndex]); }

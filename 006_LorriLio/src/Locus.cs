@@ -3,7 +3,6 @@ using System.Collections;
 using ZALTERO;
 using ZALTERO.Statistics;
 using ZALTERO.Collections;
-using ZALTERO.IO.XML;
 
 namespace LorriLio
 {
@@ -188,8 +187,8 @@ namespace LorriLio
 			// general loci.
 			if (isHaplotypic) return 1;
 			if (isDiplotypic) return 2;
-			if (index == sampleSize - 1) return sampleSize - startIndices[sampleSize - 1];
-			return startIndices[index] - startIndices[index - 1];
+			if (index == sampleSize - 1) return aArray.Length - startIndices[index];
+			return startIndices[index + 1] - startIndices[index];
 		}
 
 		/// <summary>
@@ -272,10 +271,10 @@ namespace LorriLio
 			{
 				list.AddRange(cells);
 			}
-			public PGCell this[int index]
+			public new PGCell this[int index]
 			{
-				get { return (PGCell)base[index]; }
-				set { base[index] = value; }
+				get { return (PGCell)list[index]; }
+				set { list[index] = value; }
 			}
 			public override ITDColumn SubColumn(Subset subset)
 			{

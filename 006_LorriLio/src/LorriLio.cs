@@ -11,7 +11,6 @@ using System.Runtime.CompilerServices;
 
 using ZALTERO;
 using ZALTERO.Collections;
-using ZALTERO.Filing;
 using ZALTERO.Statistics;
 
 #endregion
@@ -295,6 +294,16 @@ namespace LorriLio
 				case OtuLevelType.Level1: return (int[])level1Map.GetByIndex(otuIndex);
 				default: throw new PGException("Grouping","GetIndices","Unsupported levels:"+otuLevel);
 			}
+		}
+
+		/// <summary>
+		/// The assay indices of two OTUs of one level together, in ascending order.
+		/// </summary>
+		public int[] GetIndices(OtuLevelType otuLevel, int otuIndex1, int otuIndex2)
+		{
+			int[] indices = GetIndices(otuLevel, new int[] {otuIndex1, otuIndex2});
+			Array.Sort(indices);
+			return indices;
 		}
 
 		public int[] GetIndices(OtuLevelType oType, string otuName)

@@ -760,7 +760,7 @@ namespace LorriLio
         string marker = table[j, 1].ToString();
         // Each (assay, marker) pair may occur only once. A repeated pair stops the conversion
         // instead of being silently overwritten.
-        if (set.Add(new StringPair(assay, marker)) != OperationResult.Ok)
+        if (set.Add(new StringPair(assay, marker)) != 1)
           throw new PGException("PGData", "ConvertRaw", 
             "Invalid raw table: assay " + assay + "  and marker " + marker + " occured more than once.");        
       }    
@@ -934,7 +934,7 @@ namespace LorriLio
     public static PGData Load(String fileName, bool isHaplotypic, 
       bool hasLevel2, bool generateID, bool hasTwoColumns, bool phaseKnown, String alleleDelim)
     {
-      Table table = Table.Load(fileName);
+      Table table = Table.Load(fileName, " \t");
       FilePath fpath = new FilePath(fileName);
       return Load(fpath.FileNameNoExt, table, isHaplotypic, hasLevel2, generateID, hasTwoColumns,
         phaseKnown, alleleDelim);
@@ -951,8 +951,8 @@ namespace LorriLio
     /// <param name="columns">
     /// First three columns must be "Level1", "Level2", "Level3" 
     /// that are coarsest, 2nd coarsest, finest levels of annotation. The allele
-    /// pairs for different individuals goes into consecutive columns, and use a 
-    /// delimeter "/" between alleles in the pair to show that they are unordered. 
+    /// pairs for different individuals goes into consecutive columns, and use the 
+    /// delimeter Genotype.AlleleDelim between alleles in the pair to show that they are unordered. 
     /// </param>
     /// <param name="isHaplotypic">
     /// Data are haplotypic.
@@ -1014,8 +1014,8 @@ namespace LorriLio
       string[][] loci = new string[columns.Length-3-cNumber-qNumber][];
       for(j=0;j<loci.Length;j++)
         loci[j] = columns[j+3+cNumber+qNumber];
-      // Here the allele delimiter is always "/".
-      ret.loci = Loci.Parse(loci, !isHaplotypic, twoColumnPerLocus, "/");
+      // The importers join the two alleles of a cell with Genotype.AlleleDelim.
+      ret.loci = Loci.Parse(loci, !isHaplotypic, twoColumnPerLocus, Genotype.AlleleDelim);
 
       if (!Functions.IsUnique(ret.loci.GetMarkerList()))
         throw new PGException("PGData", "Load",

@@ -2,7 +2,7 @@ using System;
 using ZALTERO;
 using ZALTERO.Collections;
 using ZALTERO.Statistics.Inference;
-using ZALTERO.Statistics.Distributions;
+using static ZALTERO.Statistics.Distributions;
 using NM=CenterSpace.NMath.Core;
 using LorriLio.Analysis.Association;
 using LorriLio.Util.Data;
@@ -26,7 +26,7 @@ namespace LorriLio.Test
 			importer.MissingAllele = "x";
 			// Two columns per locus and "x" for missing alleles must match the layout of the file
 			// read here.
-			PGData data = importer.Import(@"c:\common\input\powermarker\htr2.txt", "QM");						
+			PGData data = importer.Import(@"c:\common\input\powermarker\htr2.txt", "NM");						
 			Loci loci = data.Loci;
 			double[] traits = data.Traits.GetTraitDoubleArray(0);
 

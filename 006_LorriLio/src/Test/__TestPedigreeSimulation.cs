@@ -1,5 +1,4 @@
 using LorriLio.Util.SNPSimulation;
-using LorriLio.Util.PedSimulation;
 using ZALTERO;
 using ZALTERO.Collections;
 

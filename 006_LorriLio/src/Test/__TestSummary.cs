@@ -1,7 +1,7 @@
 using ZALTERO;
 using ZALTERO.Collections;
 using ZALTERO.Microsoft;
-using ZALTERO.Statistics.Enumerators;
+using static ZALTERO.Statistics.Enumerators;
 
 namespace LorriLio.Test
 {

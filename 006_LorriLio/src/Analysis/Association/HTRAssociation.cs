@@ -1,19 +1,12 @@
 using System;
 using ZALTERO;
-using ZALTERO.Analysis;
-using ZALTERO.Graphics;
 using ZALTERO.Statistics;
-using ZALTERO.Statistics.Distributions;
+using static ZALTERO.Statistics.Distributions;
 using ZALTERO.Collections;
 using ZALTERO.Statistics.Inference;
 using ZALTERO.Statistics.DataMining;
 using NM=CenterSpace.NMath.Core;
-using LorriLio.Analysis.Summary.UnrelatedHO;
 using LorriLio.Analysis.Summary;
-using LorriLio.Graphics;
-using Microsoft.Office.Interop.Excel;
-using RandomVariate=ZALTERO.Statistics.DataMining.RandomVariate;
-using Range = ZALTERO.Range;
 namespace LorriLio.Analysis.Association
 {	
 	/// <summary>

@@ -1,13 +1,10 @@
 using System;
 using System.Collections;
 using ZALTERO;
-using ZALTERO.Analysis;
 using ZALTERO.GUI;
-using ZALTERO.Graphics;
 using ZALTERO.Collections;
 using ZALTERO.Projects;
 using ZALTERO.Microsoft;
-using Microsoft.Office.Interop.Excel;
 using ZALTERO.Statistics;
 
 namespace LorriLio.Analysis.Association

@@ -1,8 +1,7 @@
 using System;
 using ZALTERO;
-using ZALTERO.Analysis;
 using ZALTERO.Statistics;
-using ZALTERO.Statistics.Distributions;
+using static ZALTERO.Statistics.Distributions;
 using ZALTERO.Collections;
 using NM=CenterSpace.NMath.Core;
 

@@ -4,7 +4,6 @@ using ZALTERO;
 using ZALTERO.Collections;
 using ZALTERO.Microsoft;
 using ZALTERO.Statistics;
-using LorriLio.Collections;
 
 namespace LorriLio.Analysis.Summary
 {

@@ -5,7 +5,7 @@ using ZALTERO.Projects;
 using ZALTERO.Collections;
 using ZALTERO.GUI;
 using ZALTERO.Statistics;
-using ZALTERO.Statistics.Distributions;
+using static ZALTERO.Statistics.Distributions;
 using ZALTERO.Microsoft;
 using LorriLio.Analysis.Shared;
 

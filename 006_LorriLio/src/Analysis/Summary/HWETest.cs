@@ -4,7 +4,7 @@ using ZALTERO;
 using ZALTERO.Collections;
 using ZALTERO.GUI;
 using ZALTERO.Statistics;
-using ZALTERO.Statistics.Distributions;
+using static ZALTERO.Statistics.Distributions;
 using LorriLio.Analysis.Shared;
 
 namespace LorriLio.Analysis.Summary

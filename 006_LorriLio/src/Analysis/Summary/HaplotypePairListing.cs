@@ -1,5 +1,5 @@
 using ZALTERO;
-using ZALTERO.Statistics.Enumerators;
+using static ZALTERO.Statistics.Enumerators;
 
 namespace LorriLio.Analysis.Summary
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using ZALTERO;
 using ZALTERO.GUI;
 using ZALTERO.Statistics;
-using ZALTERO.Statistics.Enumerators;
+using static ZALTERO.Statistics.Enumerators;
 using ZALTERO.Projects;
 using ZALTERO.Collections;
 using ZALTERO.Microsoft;

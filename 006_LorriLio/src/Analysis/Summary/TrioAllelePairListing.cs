@@ -1,7 +1,7 @@
 using System;
 using ZALTERO;
 using ZALTERO.Collections;
-using ZALTERO.Statistics.Enumerators;
+using static ZALTERO.Statistics.Enumerators;
 
 namespace LorriLio.Analysis.Summary
 {

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 using ZALTERO;
 using ZALTERO.Statistics;
-using ZALTERO.Statistics.Distributions;
+using static ZALTERO.Statistics.Distributions;
 using ZALTERO.Collections;
 
 namespace LorriLio.Analysis.Summary 

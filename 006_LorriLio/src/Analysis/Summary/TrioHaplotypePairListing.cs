@@ -1,4 +1,4 @@
-using ZALTERO.Statistics.Enumerators;
+using static ZALTERO.Statistics.Enumerators;
 
 namespace LorriLio.Analysis.Summary
 {

@@ -1,9 +1,8 @@
 using System;
 using System.Collections;
 using ZALTERO;
-using ZALTERO.Text;
 using ZALTERO.Collections;
-using ZALTERO.Statistics.Distributions;
+using static ZALTERO.Statistics.Distributions;
 
 namespace LorriLio.Analysis.Summary
 {
@@ -987,6 +986,39 @@ namespace LorriLio.Analysis.Summary
 
 			td.SortRowsByKeys(SortingType.Ascending);
 			return td;
+		}
+
+		/// <summary>
+		/// Expected copies of each haplotype in each sample (one row per sample), from the phase
+		/// probabilities of the last EM round; only haplotypes with frequency at least cutoff get
+		/// a column, and haps and freqs list them in column order.
+		/// </summary>
+		public CenterSpace.NMath.Core.DoubleMatrix GetHaplotypeWeightMatrix(double cutoff, out Haplotype[] haps, out double[] freqs)
+		{
+			ArrayList hl = new ArrayList();
+			DoubleList fl = new DoubleList();
+			Hashtable columns = new Hashtable();
+			foreach(Entry e in this)
+				if(e.Frequency >= cutoff)
+				{
+					columns.Add(e.Haplotype, hl.Count);
+					hl.Add(e.Haplotype);
+					fl.Add(e.Frequency);
+				}
+			haps = (Haplotype[])hl.ToArray(typeof(Haplotype));
+			freqs = fl.ToArray();
+
+			CenterSpace.NMath.Core.DoubleMatrix x = new CenterSpace.NMath.Core.DoubleMatrix(SampleSize, haps.Length);
+			foreach(DiplotypeInfo diplotype in diList)
+				foreach(DAssignment assn in diplotype.GetAssignmentList())
+					foreach(int index in diplotype.Indices)
+					{
+						if(columns.ContainsKey(assn.First))
+							x[index, (int)columns[assn.First]] += assn.Probability;
+						if(columns.ContainsKey(assn.Second))
+							x[index, (int)columns[assn.Second]] += assn.Probability;
+					}
+			return x;
 		}
 
 		#region SummaryStats

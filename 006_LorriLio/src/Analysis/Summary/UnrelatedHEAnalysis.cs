@@ -7,7 +7,7 @@ using ZALTERO.GUI;
 using ZALTERO.Statistics;
 using ZALTERO.Microsoft;
 using LorriLio;
-using ZALTERO.Statistics.Enumerators;
+using static ZALTERO.Statistics.Enumerators;
 
 namespace LorriLio.Analysis.Summary
 {

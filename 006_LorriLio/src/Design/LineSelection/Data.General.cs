@@ -3,7 +3,6 @@ using ZALTERO;
 using ZALTERO.Collections;
 using ZALTERO.Statistics;
 using ZALTERO.Projects;
-using ZALTERO.Native;
 using ZALTERO.GUI;
 using VELMERIX;
 

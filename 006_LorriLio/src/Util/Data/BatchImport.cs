@@ -83,9 +83,7 @@ namespace LorriLio.Util.Data
 			columnDelim = parameters.GetStringValue("ColumnDelim") + " \t";
 			missingAllele = parameters.GetStringValue("MissingAllele");
 			missingCategorical = parameters.GetStringValue("MissingCategorical");
-			// The key read here is "MissingQuantitative", while the option list defines
-			// "MissingNumeric".
-			missingNumeric = parameters.GetStringValue("MissingQuantitative");
+			missingNumeric = parameters.GetStringValue("MissingNumeric");
 			datasetControlString = parameters.GetStringValue("DatasetControlString");
 			format = parameters.GetStringValue("Format");
 
@@ -100,7 +98,7 @@ namespace LorriLio.Util.Data
 			logger.WriteLine("Import file:" + inputFile);
 
 			// Every branch either assigns this or throws, so it is always set after the switch.
-			Data importedData;
+			ZALTERO.Collections.Data importedData;
 
 			switch(importType)
 			{
@@ -115,9 +113,8 @@ namespace LorriLio.Util.Data
 					pdi.TwoColumnsPerLocus = twoColumnsPerLocus;
 					pdi.PhaseKnown = phaseKnown;
 					pdi.Format = format;
+					pdi.ColumnDelim = columnDelim;
 
-					// The importer applies its default column delimiter here; the delimiter read
-					// in SetContext is not passed to it.
 					importedData = pdi.Import(inputFile, datasetControlString);
 					break;
 				}

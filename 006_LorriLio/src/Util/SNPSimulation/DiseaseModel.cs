@@ -2,7 +2,7 @@ using System;
 using ZALTERO;
 using ZALTERO.Collections;
 using ZALTERO.Statistics;
-using ZALTERO.Statistics.Distributions;
+using static ZALTERO.Statistics.Distributions;
 
 namespace LorriLio.Util.SNPSimulation
 {

@@ -3,7 +3,7 @@ using System.Collections;
 using ZALTERO;
 using ZALTERO.Collections;
 using ZALTERO.Statistics;
-using ZALTERO.Statistics.Distributions;
+using static ZALTERO.Statistics.Distributions;
 
 namespace LorriLio.Util.SNPSimulation
 {

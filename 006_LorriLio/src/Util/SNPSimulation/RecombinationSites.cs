@@ -1,7 +1,7 @@
 using ZALTERO;
 using ZALTERO.Collections;
 using ZALTERO.Statistics;
-using ZALTERO.Statistics.Distributions;
+using static ZALTERO.Statistics.Distributions;
 
 namespace LorriLio.Util.SNPSimulation
 {

@@ -6,7 +6,6 @@ using ZALTERO.Projects;
 using ZALTERO.Collections;
 using ZALTERO.GUI;
 
-using CLID = ZALTERO.LanguageID;
 
 namespace LorriLio.Util.SNPTools
 {
