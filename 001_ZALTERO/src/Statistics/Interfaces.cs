@@ -1,6 +1,6 @@
 using System;
 using ZALTERO.Collections;
-using NMath = CenterSpace.NMath.Core;
+using CenterSpace.NMath.Core;
 
 namespace ZALTERO.Statistics
 {
@@ -76,8 +76,6 @@ namespace ZALTERO.Statistics
 		Type4
 	}
 
-	public delegate double[] SVSimuHandler(int n);
-
 	/// <summary>
 	/// Table of counts over indices
 	/// </summary>
@@ -116,12 +114,12 @@ namespace ZALTERO.Statistics
 
 	public interface IMatrixError
 	{
-		NMath.DoubleVector GetError(NMath.DoubleMatrix obs, NMath.DoubleMatrix fit);
+		DoubleVector GetError(DoubleMatrix obs, DoubleMatrix fit);
 	}
 
 	public interface IVectorError
 	{
-		double GetError(NMath.DoubleVector obs, NMath.DoubleVector fit);
+		double GetError(DoubleVector obs, DoubleVector fit);
 	}
 
 	/// <summary>
@@ -143,7 +141,7 @@ namespace ZALTERO.Statistics
 		/// <summary>
 		/// A copy, so changing it does not change the predictor.
 		/// </summary>
-		NMath.DoubleMatrix DataCopy{get;}
+		DoubleMatrix DataCopy{get;}
 		bool IsOriginal{get;}
 		/// <summary>
 		/// Points back to the full input that a subset was taken from; IsOriginal is true when this
@@ -164,12 +162,12 @@ namespace ZALTERO.Statistics
 
 	public interface IVectorEnumerator : System.Collections.IEnumerator
 	{
-		NMath.DoubleVector Vector{get;}
+		DoubleVector Vector{get;}
 	}
 
 	public interface IVectorList
 	{
 		int Length{get;}
-		NMath.DoubleVector this[int index]{get;}
+		DoubleVector this[int index]{get;}
 	}
 }

@@ -2,9 +2,6 @@ using System;
 
 using ZALTERO.Collections;
 
-using FO = ZALTERO.Functions.Operators;
-using If = ZALTERO.Functions.Predicators;
-
 namespace ZALTERO.Statistics
 {
 	/// <summary>
@@ -25,7 +22,7 @@ namespace ZALTERO.Statistics
         public static bool SumToOne(double[] dArray) { return IsAlmostEqual(Functions.Sum(dArray), 1.0); }
         public static bool SumToZero(double[] dArray) { return IsAlmostEqual(Functions.Sum(dArray), 0); }
         public static bool SumToZero(double[] dArray, double[] weights)
-        { return IsAlmostEqual(Functions.InnerProduct(dArray, weights, new ZALTERO.Functions.Operators.Product2()), 0); }
+        { return IsAlmostEqual(Functions.InnerProduct(dArray, weights, new FO.Product2()), 0); }
 
         public static bool IsVirtualZero(double d) { return Math.Abs(d) <= VirtualZero; }
         public static bool IsVirtuallyEqual(double d1, double d2) { return Math.Abs(d1 - d2) <= VirtualZero; }

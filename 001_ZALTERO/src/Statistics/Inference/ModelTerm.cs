@@ -1,6 +1,5 @@
 using System;
 using ZALTERO.Collections;
-using NMath = CenterSpace.NMath.Core;
 
 namespace ZALTERO.Statistics.Inference
 {

@@ -1,9 +1,6 @@
 using System;
-using Functions = NMathCore.NMath;
 using System.Diagnostics;
-using Distributions = NMathStats.ContinuousDistributions;
 using ZALTERO.Collections;
-using Page;
 
 namespace ZALTERO.Statistics.Inference {
 	/// <summary>
@@ -140,7 +137,7 @@ namespace ZALTERO.Statistics.Inference {
 			td.AddColumn(new TDNumericColumn("AdjP.StepUp", NStat.AdjustPValue(pvs, MultiTestAdjustmentType.StepUp)));
 			td.AddColumn(new TDNumericColumn("AdjP.BH", NStat.AdjustPValue(pvs, MultiTestAdjustmentType.BH)));
 			td.AddColumn(new TDNumericColumn("AdjP.BY", NStat.AdjustPValue(pvs, MultiTestAdjustmentType.BY)));
-			td.SetRowKeys(md.RowNames);
+			td.SetRowKeys((string[])md.RowNames);
 			return td;
 		}
 

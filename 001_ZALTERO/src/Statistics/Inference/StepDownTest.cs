@@ -1,6 +1,5 @@
 using System;
 using ZALTERO.Collections;
-using ZALTERO.Util;
 namespace ZALTERO.Statistics.Inference
 {
 	/// <summary>
@@ -110,6 +109,47 @@ namespace ZALTERO.Statistics.Inference
 			double[] ret=new double[T];
 			for(int i=0;i<adjustedValues.Length;i++)
 				ret[indexArray[i]]=adjustedValues[i];
+			return ret;
+		}
+		/// <summary>
+		/// Computes step-down max-T adjusted p-values: the adjusted p-value of the test ranked j by
+		/// its observed |statistic| is the share of permutations whose largest |statistic| among
+		/// the tests ranked j or lower reaches the observed one, made monotone from the top.
+		/// </summary>
+		public double[] GetPValuesByMaxT(ILogger logger)
+		{
+			int T=mt.TestNo;
+			if(T==0)
+				return new double[]{};
+			double[] observed=new double[T];
+			for(int i=0;i<T;i++)
+				observed[i]=Math.Abs(mt[i].GetStatistic());
+			//ascending: the last index is the most significant test.
+			int[] indexArray=Functions.Order(observed);
+			int[] counts=new int[T];
+			logger.WriteLine("Performing resampling...");
+			for(int b=0;b<permutationNo;b++)
+			{
+				// One permutation is shared by all tests, so their joint dependence is kept.
+				mt.PermuteAll();
+				double max=0;
+				for(int j=0;j<T;j++)
+				{
+					int index=indexArray[j];
+					max=Math.Max(max,Math.Abs(mt[index].GetStatistic()));
+					if(max>=observed[index])
+						counts[j]++;
+				}
+				logger.SetProgress((b+1)*100/permutationNo);
+			}
+			mt.ResetAll();
+			double[] ret=new double[T];
+			double adjusted=0;
+			for(int j=T-1;j>=0;j--)
+			{
+				adjusted=Math.Max(adjusted,counts[j]/(double)permutationNo);
+				ret[indexArray[j]]=adjusted;
+			}
 			return ret;
 		}
 	}

@@ -1,5 +1,4 @@
 using System;
-using NMath = CenterSpace.NMath.Core;
 namespace ZALTERO.Statistics.Multivariate
 {    
     /// <summary>
