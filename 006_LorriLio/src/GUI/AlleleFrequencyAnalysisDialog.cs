@@ -1,8 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using VELMERIX.Data;
-using ZALTERO.Resource;
 using ZALTERO.GUI;
 using ZALTERO.Projects;
 using LorriLio.Analysis.Summary;

@@ -2,11 +2,8 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using ZALTERO.Runtime;
 using ZALTERO.Collections;
 using ZALTERO.GUI;
-using ZALTERO.Maths.Statistics;
-using ZALTERO.IO.FileSystem;
 using LorriLio.Analysis.Summary;
 
 namespace LorriLio.GUI

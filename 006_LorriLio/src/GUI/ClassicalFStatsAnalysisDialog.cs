@@ -5,8 +5,6 @@ using System.Windows.Forms;
 
 using LorriLio;
 using LorriLio.Analysis.Structure;
-using LorriLio.DataFormats;
-using LorriLio.Data;
 
 using ZALTERO.Projects;
 using ZALTERO.GUI;

@@ -4,14 +4,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using ZALTERO.IO;
-using ZALTERO.IO.Net;
-using ZALTERO.Data;
-using ZALTERO.Drawing;
-using ZALTERO.Forms;
-using ZALTERO.NMath;
 using ZALTERO.Projects;
 using ZALTERO.GUI;
-using ZALTERO.Diagnostics;
 using LorriLio.Analysis.Summary;
 
 namespace LorriLio.GUI

@@ -6,12 +6,10 @@ using System.Drawing;
 using ZALTERO;
 using ZALTERO.Collections;
 using ZALTERO.Microsoft;
-using ZALTERO.Math.IDataSetUtil;
 using ZALTERO.Projects;
 using ZALTERO.GUI;
 using ZALTERO.IO;
 using LorriLio.Analysis;
-using LorriLio.Analysis.Marker;
 using LorriLio.Analysis.Summary;
 
 using LocusSummary = LorriLio.Analysis.Summary.LocusSummary;

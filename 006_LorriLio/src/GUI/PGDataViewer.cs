@@ -2,11 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
-using LorriLio.Analysis.Marker;
-using LorriLio.Analysis.Trait;
 using LorriLio.Analysis.Summary;
-using LorriLio.Analysis.Genotype;
-using ZALTERO.Math.IDataSetUtil;
 using ZALTERO.Collections;
 using ZALTERO.Microsoft;
 

@@ -5,11 +5,9 @@ using System.Windows.Forms;
 
 using ZALTERO;
 using ZALTERO.Collections;
-using ZALTERO.Mathematics;
 using ZALTERO.Statistics;
 using ZALTERO.GUI;
 
-using NMathCore;
 
 namespace LorriLio.GUI
 {
@@ -226,7 +224,7 @@ namespace LorriLio.GUI
 			{
 				if(pgd.Traits.IsNumeric(i))
 					continue;
-				assayTable.AddColumn(pgd.Traits[i]);
+				assayTable.AddColumn(((TableData)pgd.Traits)[i]);
 			}
 			for(int i=0; i<pgd.MarkerNo; ++i)
 				assayTable.AddColumn(pgd.Loci[i].ToColumn());

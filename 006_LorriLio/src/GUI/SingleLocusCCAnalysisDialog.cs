@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using ZALTERO.IO.Text;
 using ZALTERO.Projects;
 using ZALTERO.GUI;
 using LorriLio.Analysis.Association;

@@ -5,17 +5,11 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using VELMERIX.GUI;
-using VELMERIX.Data;
-using VELMERIX.Stats;
-using VELMERIX.Tests.TwoSample.Discrete;
-using VELMERIX.Tests.TwoSample.Continuous;
 
 using ZALTERO;
 using ZALTERO.Collections;
 using ZALTERO.Projects;
 using ZALTERO.GUI;
-using NMathCore;
 
 using LorriLio.GUI;
 using LorriLio.Util.Data;

@@ -4,9 +4,7 @@ using System.Windows.Forms;
 using ZALTERO;
 using ZALTERO.GUI;
 using ZALTERO.Projects;
-using VELMERIX.IO;
 using LorriLio.Analysis.Structure;
-using VELMERIX.Statistics.Misc;
 
 namespace LorriLio.GUI
 {

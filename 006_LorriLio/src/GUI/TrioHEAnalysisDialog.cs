@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using LorriLio.Analysis.Summary;
 
 using ZALTERO;
-using ZALTERO.Analysis;
 using ZALTERO.Projects;
 using ZALTERO.GUI;
 

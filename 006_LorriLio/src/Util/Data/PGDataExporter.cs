@@ -90,7 +90,7 @@ namespace LorriLio.Util.Data
 			if (pgd.IsHaplotypic)
 				td.Add(Constants.Tab + "format haploid nolabels missing=? datapoint=standard;");
 			else
-				td.Add(Constants.Tab + "format nolabels separator=/ missing=?;");
+				td.Add(Constants.Tab + "format nolabels separator=" + Genotype.AlleleDelim + " missing=?;");
 			td.Add(Constants.Tab + "locusallelelabels");
 			for (int i = 0; i < pgd.MarkerNo; i++)
 			{
