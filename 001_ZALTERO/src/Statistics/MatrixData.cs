@@ -28,6 +28,19 @@ namespace ZALTERO.Statistics
 		}
 
 		/// <summary>
+		/// The header of the row names, kept by the row table.
+		/// </summary>
+		public string RowHeader
+		{
+			set
+			{
+				TableData td = this.rowInfo.ToTableData();
+				td.RowHeader = value;
+				this.rowInfo = td;
+			}
+		}
+
+		/// <summary>
 		/// The given names, or prefix+1, prefix+2, ... when names is null.
 		/// </summary>
 		protected static TableData NameTable(string[] names, int n, string prefix)

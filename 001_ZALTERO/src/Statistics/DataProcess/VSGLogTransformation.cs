@@ -1,5 +1,3 @@
-using ZALTERO.Mathematics.NMtrx;
-
 namespace ZALTERO.Statistics.DataProcess {
   public class VSGLogTransformation: VSTransformation {
     public VSGLogTransformation(MatrixData md, ISampleVariance sv): base(md, sv) { }

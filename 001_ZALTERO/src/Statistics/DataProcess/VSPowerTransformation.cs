@@ -1,5 +1,3 @@
-using ZALTERO.Mathematics.NMtrx;
-
 namespace ZALTERO.Statistics.DataProcess {
   public class VSPowerTransformation: VSTransformation {
     public VSPowerTransformation(MatrixData md, ISampleVariance sv): base(md, sv) { }

@@ -1,7 +1,7 @@
 using System;
 
 using ZALTERO.Collections;
-using ZALTERO.Statistics.Distributions;
+using static ZALTERO.Statistics.Distributions;
 
 namespace ZALTERO.Statistics.Multivariate.MixtureModel
 {
