@@ -194,7 +194,7 @@ namespace LorriLio.Design.LineSelection
 				double[] ranks = new double[populationSize];
 				// The array allocated on the line above is replaced here; ranks of values become
 				// the sampling weights.
-				ranks = ZALTERO.Functions.ConvertToDoubleArray(ZALTERO.Functions.Rank(values));
+				ranks = ZALTERO.Functions.ConvertToDoubleArray(ZALTERO.Functions.Rank(this.values));
 				AnnealingTransformation transformation = new AnnealingTransformation(currentT);
 				int[][] coresets = new int[populationSize][];
 				// Children start from the value at the same slot, not the parent's; each Move

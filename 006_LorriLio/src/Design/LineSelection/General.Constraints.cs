@@ -5,6 +5,7 @@ using ZALTERO.Collections;
 using ZALTERO.Statistics;
 using VELMERIX;
 using ZALTERO.FO;
+using ZALTERO.Projects;
 
 namespace LorriLio.Design.LineSelection
 {
