@@ -872,7 +872,7 @@ namespace CenterSpace.NMath.Core
             // The last touched index is start plus stride times (len-1). For example, start 2, len
             // 3 and stride 2 give 6.
             int end = start + stride*(len-1);
-            if ( start >= numElements_ || end > numElements_ )
+            if ( start >= numElements_ || end >= numElements_ )
             {
                 string s = String.Format("Slice({0},{1},{2}) is out of bounds.", 
                     start, len, stride);
@@ -1295,21 +1295,6 @@ namespace CenterSpace.NMath.Core
         #region Operators
         //***********//
         // Operators
-
-        /// <summary>
-        /// Casts a <see cref="FloatVector"/> to a
-        /// <see cref="DoubleVector"/> vector.
-        /// Lets you mix single- and double-precision vectors in expressions.
-        /// </summary>
-        public static implicit operator DoubleVector(FloatVector v)
-        {
-            // Every float widens to double exactly, so no precision is lost. The result is a new
-            // contiguous vector.
-            DoubleVector dvec = new DoubleVector(v.Length);
-            for (int i = 0; i < dvec .Length; i++)
-                dvec [i] = v[i];
-            return dvec;
-        }
 
         /// <summary>
         /// Checks vectors for equality.
