@@ -12,7 +12,6 @@ namespace ZALTERO.Collections
 	using ZALTERO.Collections;
 	using ZALTERO.IO;
 
-	using FO = CenterSpace.NMath.Core.FunctionObjects;
 	using CenterSpace.NMath.Matrix;
     using CenterSpace.NMath.Core;
 

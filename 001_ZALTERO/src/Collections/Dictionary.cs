@@ -496,7 +496,7 @@ namespace ZALTERO.Collections
 			string [] items=Functions.Split2(str," \r\n\t,;");
 			int rowCount=items.Length;
 			int colCount=0;
-			ZALTERO.Table table=new Table();
+			Table table=new Table();
 			for(int i=0;i<rowCount;i++)
 			{
 				string temp=items[i];

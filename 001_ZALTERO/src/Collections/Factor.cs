@@ -1,7 +1,7 @@
 using System;
 using System.Collections ;
 
-using Cmn = ZALTERO.Common;
+using Cmn = ZALTERO.Collections;
 using Nmc = CenterSpace.NMath.Core;
 using Nmm = CenterSpace.NMath.Matrix;
 using Nms = ZALTERO.Statistics.NMath ;
@@ -886,7 +886,7 @@ namespace ZALTERO.Collections
 			ret.isOrdered = isOrdered ;
 			ret.levels = new object[Levels.Length] ;
 			Array.Copy(Levels, ret.levels, Levels.Length) ;
-			ret.data = Cmn.Functions.Copy(this.data) ;
+			ret.data = Functions.Copy(this.data) ;
 			return ret ;
 		}
 

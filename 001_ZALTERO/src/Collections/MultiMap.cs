@@ -1,5 +1,4 @@
 using System.Collections;
-using ZALTERO.Exceptions;
 using ZALTERO.Collections;
 
 namespace ZALTERO.Collections

@@ -1,5 +1,4 @@
 using System;
-using ZALTERO.Miscellaneous ;
 
 namespace ZALTERO.Collections
 {

@@ -3,7 +3,6 @@ using System.Collections;
 
 using ZALTERO;
 using ZALTERO.Statistics;
-using ZALTERO.LinearAlgebra;
 
 namespace ZALTERO.Collections
 {

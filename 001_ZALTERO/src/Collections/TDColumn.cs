@@ -2,7 +2,6 @@ using System;
 using System.Collections ;
 using System.Drawing ;
 
-using ZALTERO.Common ;
 
 namespace ZALTERO.Collections
 {

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 
-using FO = ZALTERO.Functors;
 using ZALTERO.Collections;
 
 namespace ZALTERO.IO

@@ -1,6 +1,5 @@
 using System;
 
-using FO = ZALTERO.Functors;
 
 namespace ZALTERO.Projects
 {

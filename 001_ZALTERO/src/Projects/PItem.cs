@@ -21,6 +21,19 @@ namespace ZALTERO.Projects
         {
 
         }
+
+        /// <summary>
+        /// The item of a data object saved in a file of the given length.
+        /// </summary>
+        internal PItem(Collections.Data data, long fileLength)
+        {
+            name = data.Name;
+            type = data.Type;
+            summary = data.DefaultSummary;
+            dataSize = data.DataSize;
+            createDate = data.CreateDate;
+            this.fileLength = new FileLength(fileLength);
+        }
         
         /// <summary>
         /// A shortcut copies every field and keeps a reference to the source item. Only Name and
