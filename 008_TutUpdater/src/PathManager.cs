@@ -50,7 +50,7 @@ namespace Tut_Updater
 
         public static string GetMainAppDicPath()
         {
-            string path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), "MBTutor");
+            string path = System.IO.Path.GetFullPath(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), "MBTutor"));
             FileOperation.CreateDirectoryIfNotExist(path);
             return path;
         }

@@ -3,7 +3,7 @@ using System.Text;
 
 namespace Tut_Updater
 {
-    public static class exceptiontensions
+    public static class ExceptionExtensions
     {
         public static void WriteDetails2Log(this Exception exception)
         {
