@@ -1,0 +1,217 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+using ZALTERO;
+using ZALTERO.Collections;
+using ZALTERO.GUI;
+using ZALTERO.Projects;
+using LorriLio;
+using LorriLio.Design.LineSelection;
+using LorriLio.Util.SNPSimulation;
+using LorriLio.Util.SNPTools;
+
+namespace PowerMarker.Tests.LorriLio.Tools
+{
+	/// <summary>
+	/// The tools: population simulation, SNP identification, line selection; then their rules.
+	/// </summary>
+	public class ToolsTests : IDisposable
+	{
+		readonly string dir = Path.Combine(Path.GetTempPath(), "lorrilio-tools-" + Guid.NewGuid().ToString("N"));
+
+		public ToolsTests() { Directory.CreateDirectory(dir); }
+		public void Dispose() { try { Directory.Delete(dir, true); } catch (IOException) { } }
+
+		string Write(string name, string text)
+		{
+			string file = Path.Combine(dir, name);
+			File.WriteAllText(file, text);
+			return file;
+		}
+
+		#region jobs
+		/// <summary>As PopulationSimulationDialog.GetJob runs it, the save folder set as the dialog sets it.</summary>
+		string[] Simulate(string savePath)
+		{
+			Directory.CreateDirectory(savePath);
+			Options options = new Options();
+			options.AddRange(PopulationSimulationAnalysis.GetOptionList());
+			object[] values = { "JobName", "sim", "SavePath", savePath, "ReplicateNo", 2, "GameteNo", 10, "SiteNo", 20,
+				"RecombinationRate", 0.0005, "RGSeed", 7, "FixSNPNo", true, "FixedSNPNo", 6, "SaveHaplotypes", true,
+				"DemographyType", "Constant", "MutationType", "ISM" };
+			for (int i = 0; i < values.Length; i += 2)
+				options["PopulationSimulation." + values[i]].Value = values[i + 1];
+			IAnalysis analysis = new PopulationSimulationAnalysis();
+			analysis.SetContext(null, options.GetDictionary("PopulationSimulation"));
+			Job.New(analysis).Start(new TextLogger());
+			return Directory.GetFiles(savePath).OrderBy(f => f).ToArray();
+		}
+
+		[Fact]
+		public void PopulationSimulation_WritesAskedSamplesAndSites_SameSeedSameFiles()
+		{
+			string[] files = Simulate(Path.Combine(dir, "a"));
+			Assert.Equal(new[] { "sim_1genotypes.txt", "sim_1haplotypes.txt", "sim_1trees.txt", "sim_2genotypes.txt", "sim_2haplotypes.txt", "sim_2trees.txt" },
+				files.Select(Path.GetFileName));
+			string[] genotypes = File.ReadAllLines(files[0]);
+			Assert.Equal(1 + 5, genotypes.Length);
+			Assert.All(genotypes, line => Assert.Equal(1 + 6, line.Split('\t').Length));
+			Assert.Equal(1 + 10, File.ReadAllLines(files[1]).Length);
+			Assert.Equal(20, File.ReadAllLines(files[2]).Length);
+			string[] again = Simulate(Path.Combine(dir, "b"));
+			Assert.Equal(files.Select(File.ReadAllText), again.Select(File.ReadAllText));
+		}
+
+		/// <summary>The context SNPIdentificationDialog builds: the input is the file, its excluded region a line of the dialog.</summary>
+		class SNPIdentificationContext : DefaultProjectContext
+		{
+			readonly string[] lines;
+			public SNPIdentificationContext(Project project, Options options, string[] files, string[] lines)
+				: base(project, options, "SNPIdentification", files) { this.lines = lines; }
+			public override object GetInput(int index) { return inputList[index]; }
+			public override Dictionary GetParameters(int index)
+			{
+				Dictionary dictionary = options.GetDictionary(analysis);
+				dictionary.Add("ExcludedRegion", lines.Length <= index ? "" : lines[index]);
+				return dictionary;
+			}
+		}
+
+		const string Aligned =
+			">s1\nACAGTCCAGTAA\n>s2\nACAGTCCAGT-A\n>s3\nACGGACCAGTAA\n>s4\nACGGTCCAATAA\n>s5\nACAGACCAATAC\n>s6\nACAGTCTAGTAC\n";
+
+		[Fact]
+		public void SNPIdentification_ReportsTheSNPSites()
+		{
+			// Sites 3, 9 and 12 are SNPs, 7 a singleton, 11 an indel; 5 is excluded in the region, 12 as the last.
+			string file = Write("genes.txt", Aligned);
+			Project project = new Project(Path.Combine(dir, "tools.prj"));
+			Options options = new Options();
+			options.AddRange(SNPIdentificationAnalysis.GetOptionList());
+			options["SNPIdentification.L"].Value = 1;
+			Job.New(new SNPIdentificationAnalysis(), new SNPIdentificationContext(project, options, new[] { file }, new[] { "5" })).Start(new TextLogger());
+			TextData report = (TextData)project["genes.SNPIdentification"];
+			Assert.Equal(new[] { "Site\tConsensus\tAlleles\tType", "3\tA\tA:4 G:2\tBase", "9\tG\tG:4 A:2\tBase" }, (string[])report);
+		}
+
+		const string Lines =
+			"Pop ID M1 M2 M3\n" +
+			"P l1 1/1 1/1 5/6\nP l2 1/1 1/1 5/5\nP l3 1/1 1/1 5/5\nP l4 2/2 2/2 5/7\n" +
+			"P l5 2/2 2/2 5/5\nP l6 2/2 2/2 5/5\nP l7 3/3 3/3 5/5\nP l8 1/1 1/1 5/5\n";
+
+		/// <summary>The context CoreSetControl builds: one input a job of the script, its result saved in the project of the data.</summary>
+		class CoreSetContext : IAnalysisContext
+		{
+			readonly Solution solution;
+			readonly CSBatchInfo[] cbis;
+			public CoreSetContext(Solution solution, string script)
+			{
+				this.solution = solution;
+				cbis = CSBatchParser.FromString(script).Cast<CSBatchInfo>().ToArray();
+			}
+			public int Count { get { return cbis.Length; } }
+			public Dictionary GetParameters(int index) { return null; }
+			public object GetInput(int index) { return cbis[index]; }
+			public void ProcessResult(AnalysisResult result, int index)
+			{
+				Project project = solution.GetProject(solution.ParseName(cbis[index].General.DataName).First);
+				((CSResult)result[0]).SaveResult(project, cbis[index].General.JobName);
+			}
+		}
+
+		[Fact]
+		public void LineSelection_ScriptGivesCoreSetsOfTheAskedSizeAndTables()
+		{
+			Project project = new Project(Path.Combine(dir, "Maize.prj"));
+			project.Items.Add(PGData.Load(Write("Lines.txt", Lines), false, true, false, false, false, "/"));
+			project.Save();
+			Solution solution = new Solution();
+			solution.Add(project);
+			string options = "#option CacheSize 5;\n#option RGSeed 3;\n#option UpdateFreq 1000;\n#option N 20;\n#option MaxSch 3;\n";
+			string script =
+				"#beginjob best\n#define Data Maize.Lines;\n#define Task #1;\n#define Method #3;\n#define SampleSize 3;\n" +
+				"#define Criterion #1;\n#define Report #1,#3;\n#subset grp1 (l4, l5);\n#constrain + keep1 (l8);\n" + options + "#endjob\n" +
+				"#beginjob anneal\n#define Data Maize.Lines;\n#define Task #1;\n#define Method #1;\n#define SampleSize 2..3;\n" +
+				"#define Criterion .5*#1+.5*#3;\n#define Report #1;\n" + options + "#option LearningSize 20;\n#endjob\n";
+			Job.New(new CoreSetBatchAnalysis(solution), new CoreSetContext(solution, script)).Start(new TextLogger());
+			try
+			{
+				// Exhaustive: the best 3 lines that keep l8 are l4, l7, l8 with 8 alleles, one of them in grp1.
+				TableData summary = (TableData)project["best.CoreSet.Summary"];
+				Assert.Equal(5, summary.Rows);
+				Assert.Equal(new object[] { 0.0, 3.0, 1.0, 1.0, 8.0, 1.0 }, new[] { 0, 1, 2, 3, 5, 7 }.Select(c => (object)Convert.ToDouble(summary[c][0])));
+				TableData report = (TableData)project["best.CoreSet.Report"];
+				Assert.Equal(new[] { "l4", "l7", "l8" }, Enumerable.Range(0, 3).Select(r => (string)report[1][r]));
+				TableData list = (TableData)project["best.CoreSet.List"];
+				Assert.Equal(5, list.Cols - 1);
+				// Annealing on a weighted criterion: one entry at least for each size.
+				TableData annealed = (TableData)project["anneal.CoreSet.Summary"];
+				Assert.Equal(new[] { 2.0, 3.0 }, Enumerable.Range(0, annealed.Rows).Select(r => Convert.ToDouble(annealed[1][r])).Distinct());
+			}
+			finally { solution.Remove(project); }
+		}
+		#endregion
+
+		#region rules
+		[Fact]
+		public void Coalescent_CountsItsEvents()
+		{
+			CABasicInfo bi = new CABasicInfo(12, 30, 1000, 0, new SNPSimRandom(5));
+			CAResult plain = new CASimulation(bi, new CAHomogenousRecombination(bi), new CAConstantDemography(bi)).MakeCoalescence(Logger.Empty);
+			Assert.Equal(new[] { 11, 0, 0 }, new[] { plain.CoalescenceNo, plain.RecombinationNo, plain.EffectiveRecombinationNo });
+			Assert.All(plain.Roots, root => Assert.Equal(12, root.OffspringNo));
+			Assert.Single(plain.Roots.Select(root => root.Index).Distinct());
+
+			bi.RecombinationRate = 0.0002;
+			CAHotspotRecombination hot = new CAHotspotRecombination(bi);
+			hot.HotspotRecombinationRate = 0.01;
+			hot.FixedHotspotNo = 1;
+			CAResult result = new CASimulation(bi, hot, new CAConstantDemography(bi)).MakeCoalescence(Logger.Empty);
+			Assert.True(result.RecombinationNo > 0);
+			Assert.Equal(result.RecombinationNo, result.Recombinations.Sum());
+			Assert.InRange(result.EffectiveRecombinationNo, 1, result.RecombinationNo);
+			Assert.InRange(result.CoalescenceNo, 11, 11 + result.RecombinationNo);
+			Assert.All(result.Roots, root => Assert.Equal(12, root.OffspringNo));
+			Assert.True(result.Roots.Select(root => root.Index).Distinct().Count() > 1);
+			// The hotspot's gap carries the most recombination, and the density sums to 1.
+			Assert.Equal(1.0, result.RecombinationPDF.Sum(), 6);
+			Assert.Equal(result.RecombinationPDF.Max(), result.RecombinationPDF[result.Hotspots[0]]);
+		}
+
+		[Fact]
+		public void CoreSetCache_KeepsTheBestDistinctSets()
+		{
+			CSCache cache = new CSCache(2, 2);
+			cache.Add(new[] { 1, 2 }, 1.0);
+			cache.Add(new[] { 3, 4 }, 3.0);
+			cache.Add(new[] { 2, 1 }, 1.0);
+			cache.Add(new[] { 5, 6 }, 0.5);
+			cache.Add(new[] { 6, 7 }, 2.0);
+			CSEntry[] entrys = cache.GenerateEntrys(0, new CSCriterion[0], 5);
+			Assert.Equal(3.0, cache.BestValue);
+			Assert.Equal(new[] { "3,4", "6,7" }, entrys.Select(e => string.Join(",", e.CoreSet)));
+			Assert.Equal(new[] { 1, 2 }, entrys.Select(e => e.CacheIndex));
+			cache.Add(new[] { 4, 3 }, 3.0);
+			Assert.Equal(2, cache.GenerateEntrys(0, new CSCriterion[0], 6)[0].Frequency);
+		}
+
+		[Fact]
+		public void Alignment_CutoffsWindowAndIndels()
+		{
+			Alignment alignment = Alignment.ReadFile(Logger.Empty, Write("genes.txt", Aligned));
+			Func<TextData, string[]> sites = td => ((string[])td).Skip(1).Select(l => l.Split('\t')[0]).ToArray();
+			Assert.Equal(new[] { "3", "5", "9", "12" }, sites(alignment.Report(new int[0], true, 2, 1, 2.4, 0)));
+			// A window of 2 drops the SNPs with another polymorphic site that close: 3 and 5, and 9 by the singleton at 7.
+			Assert.Equal(new[] { "12" }, sites(alignment.Report(new int[0], true, 2, 1, 2.4, 2)));
+			// With M = 1 the singleton is a SNP, and so is the indel at 11 when gaps count as an allele.
+			Assert.Equal(new[] { "3", "5", "7", "9", "11", "12" }, sites(alignment.Report(new int[0], false, 1, 1, 2.4, 0)));
+			// A consensus of 5 sequences leaves site 7 alone; M = 3, or P = 3, leaves no SNP.
+			Assert.Equal(new[] { "7" }, sites(alignment.Report(new int[0], true, 1, 1, 5, 0)));
+			Assert.Equal(0, alignment.Report(new int[0], true, 3, 1, 2.4, 0).Count);
+			Assert.Equal(0, alignment.Report(new int[0], true, 1, 3, 2.4, 0).Count);
+			Assert.Throws<PGException>(() => Alignment.ReadFile(Logger.Empty, Write("bad.txt", ">a\nACGT\n>b\nACG\n")));
+		}
+		#endregion
+	}
+}
