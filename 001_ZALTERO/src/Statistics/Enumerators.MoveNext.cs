@@ -38,20 +38,8 @@ namespace ZALTERO.Statistics {
         public partial class Combination {
             private partial class Enum {
                 /// <summary>Declared in IEnumerator. Counts like an odometer, the last index
-                /// fastest: for sizes {2,3} it yields 0,0 0,1 0,2 1,0 ... 1,2. A size of zero gives
-                /// nothing.</summary>
-                public bool MoveNext() {
-                    if (jobFinished)
-                        return false;
-                    if (notStarted) {
-                        notStarted = false;
-                        for (int i = 0; i < iArray.Length; ++i)
-                            if (iArray[i] <= 0) jobFinished = true;
-                        return !jobFinished;
-                    }
-                    jobFinished = !Step(cIndices, iArray);
-                    return !jobFinished;
-                }
+                /// fastest: for sizes {2,3} it yields 0,0 0,1 0,2 1,0 ... 1,2.</summary>
+                public bool MoveNext() { return Odometer(ref notStarted, ref jobFinished, cIndices, iArray); }
             }
         }
 
@@ -60,30 +48,32 @@ namespace ZALTERO.Statistics {
                 /// <summary>Declared in IEnumerator. Counts in base n over k digits, the last digit
                 /// fastest, from all zeros to all n-1: n^k sequences.</summary>
                 public bool MoveNext() {
-                    if (jobFinished)
-                        return false;
-                    if (notStarted) {
-                        notStarted = false;
-                        jobFinished = n <= 0 && k > 0;
-                        return !jobFinished;
-                    }
                     int[] sizes = new int[k];
                     for (int i = 0; i < k; ++i)
                         sizes[i] = n;
-                    jobFinished = !Step(array, sizes);
-                    return !jobFinished;
+                    return Odometer(ref notStarted, ref jobFinished, array, sizes);
                 }
             }
         }
 
-        /// <summary>Adds one to the last index, carrying to the left when an index reaches its size;
-        /// returns false when the first index carries over.</summary>
-        private static bool Step(int[] indices, int[] sizes) {
+        /// <summary>The first call yields the all-zero indices, or nothing when a size is zero;
+        /// each later call adds one to the last index, carrying to the left when an index reaches
+        /// its size, and the enumeration ends when the first index carries over.</summary>
+        private static bool Odometer(ref bool notStarted, ref bool jobFinished, int[] indices, int[] sizes) {
+            if (jobFinished)
+                return false;
+            if (notStarted) {
+                notStarted = false;
+                foreach (int size in sizes)
+                    if (size <= 0) jobFinished = true;
+                return !jobFinished;
+            }
             for (int i = indices.Length - 1; i >= 0; --i) {
                 if (++indices[i] < sizes[i])
                     return true;
                 indices[i] = 0;
             }
+            jobFinished = true;
             return false;
         }
     }
