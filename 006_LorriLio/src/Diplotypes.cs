@@ -20,7 +20,7 @@ namespace LorriLio
 		public Diplotypes(Diplotype[] diplotypes)
 		{
 			dArray = diplotypes;
-			dMap = new Map(MapType.Default);
+			dMap = new Map(MapType.HashMap);
 			effCount = diplotypes.Length;
 			for(int i = 0; i < diplotypes.Length; i++)
 			{

@@ -27,7 +27,7 @@ namespace LorriLio
 			// Column 0 holds the locus of each allele row; rows are sorted by it, so each locus is
 			// a contiguous block.
 			ZALTERO.Collections.Set loci = new ZALTERO.Collections.Set (td[0].ToStringArray(),
-				ZALTERO.Collections.SetType.Hashed);
+				ZALTERO.Collections.SetType.SortedMultiSet);
 			locusIndices = new int[loci.Count];
 			// locusIndices[k] is the first row of locus k, and locusIndices[0] stays 0. Example:
 			// loci with 3, 2 and 4 alleles give 0, 3, 5.

@@ -13,7 +13,7 @@ namespace LorriLio
 		private void Assign(Genotype[] genotypes)
 		{
 			gArray = genotypes;
-			gMap = new Map(MapType.Hashtable);
+			gMap = new Map(MapType.HashMap);
 			effCount = genotypes.Length;
 			for (int i = 0; i < genotypes.Length; i++)
 				if (genotypes[i].IsMissing)

@@ -25,7 +25,7 @@ namespace LorriLio
 		{
 			hArray = haplotypes;
 			effCount=haplotypes.Length;
-			hMap = new Map(MapType.Hash);
+			hMap = new Map(MapType.HashMap);
 			for (int i=0; i<haplotypes.Length; i++)
 				if (haplotypes[i].HasMissing) effCount--;
 				else hMap.Add(haplotypes[i], i);

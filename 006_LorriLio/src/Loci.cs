@@ -150,7 +150,7 @@ namespace LorriLio
 		/// <summary>
 		/// Picks a subset of markers (columns) by index, keeping the given order.
 		/// </summary>
-		public Loci this[ int[] locusIndices ] { get { return this[ SubTableType.Col, locusIndices ]; } }
+		public Loci this[ int[] locusIndices ] { get { return this[ SubTableType.SubColumns, locusIndices ]; } }
 		/// <summary>
 		/// Row is the individual, column is the locus; cells are stored column by column.
 		/// </summary>
@@ -249,12 +249,12 @@ namespace LorriLio
 		{	get
 			{
 				switch (type)
-				{	case SubTableType.Col:
+				{	case SubTableType.SubColumns:
 						Locus[] subArray=new Locus[indices.Length];
 						for (int i=0; i<indices.Length; i++)
 							subArray[i]=this.locusArray[indices[i]];
 						return new Loci(subArray);
-					case SubTableType.Row:
+					case SubTableType.SubRows:
 						Locus[] subArray1=new Locus[this.LocusNo];
 						for (int i=0; i< locusArray.Length; i++)
 							subArray1[i]=locusArray[i] [ indices ];
@@ -269,7 +269,7 @@ namespace LorriLio
 		{	get {
 					// Rows are taken first and then columns; the result is the same either way,
 					// but the row step works on all loci.
-					return this[ SubTableType.Row, assays][ SubTableType.Col, markers];
+					return this[ SubTableType.SubRows, assays][ SubTableType.SubColumns, markers];
 				}
 		}
 
@@ -286,7 +286,7 @@ namespace LorriLio
 			foreach (MapEntry me in haps)
 			{	membership[j]=(int[])me.Indices;
 				int[] order=(int[])new Subset((int[])me.Indices);
-				lociArray[j++]=this[SubTableType.Row, order];
+				lociArray[j++]=this[SubTableType.SubRows, order];
 			}
 			return lociArray;
 		}
@@ -296,7 +296,7 @@ namespace LorriLio
 			Loci[] lociArray = new Loci[indicesArray.Length];
 			for (int j=0; j<indicesArray.Length; j++)
 			{	int[] order=(int[])new Subset(indicesArray[j]);
-				lociArray[j]=this[SubTableType.Col, order];
+				lociArray[j]=this[SubTableType.SubColumns, order];
 			}
 			return lociArray;
 		}
@@ -306,7 +306,7 @@ namespace LorriLio
 			Loci[] lociArray = new Loci[indicesArray.Length];
 			for (int j=0; j<indicesArray.Length; j++)
 			{	int[] order=(int[])new Subset(indicesArray[j]);
-				lociArray[j]=this[SubTableType.Row, order];
+				lociArray[j]=this[SubTableType.SubRows, order];
 			}
 			return lociArray;
 		}

@@ -394,7 +394,7 @@ namespace LorriLio
 			// the individual.  In the case of more than one allele per individual
 			// (e. g. heterozygous individuals), allele length (number of repeats)
 			// was used to determine whether alleles were unique. (Manni et al. 2004)
-			Set set = new Set(this[index].Alleles, SetType.CountUniqueItems);
+			Set set = new Set(this[index].Alleles, SetType.SortedMultiSet);
 			foreach (int allele in Functions.CopyToIntArray(set.Keys))
 			{
 				// Missing codes are never counted as private.

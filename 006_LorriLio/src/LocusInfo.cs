@@ -135,7 +135,7 @@ namespace LorriLio
 			simulated = false;
 			// The sorted set removes duplicates and orders the labels, and the missing-data string
 			// is taken out so it never becomes an allele index.
-			Set lset = new Set(allAlleles, SetType.SortedHashtable);
+			Set lset = new Set(allAlleles, SetType.SortedSet);
 			lset.Remove(Allele.MissingString);
 			alleleLabels = Functions.ToStringArray(lset.Keys);
 			alleleMap = Dictionary.Index(alleleLabels);

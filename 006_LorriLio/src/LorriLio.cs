@@ -48,13 +48,13 @@ namespace LorriLio
 		{
 			if(level3.Length != level2.Length) return false;
 
-			Map map = new Map(level2, MapType.UseObject); int[] i;
+			Map map = new Map(level2, MapType.HashMap); int[] i;
 
 			Set set; int j;
 			foreach(MapEntry entry in map)
 			{
 				i = (int[])entry.Indices;
-				set = new Set(SetType.UseObject);
+				set = new Set(SetType.SortedSet);
 				for(j=0; j<i.Length; j++)
 				{
 					set.Add(level3[i[j]]);
@@ -88,11 +88,11 @@ namespace LorriLio
 			this.level2 = level2;
 			this.level1 = level1;
 			this.level3 = level3;
-			level2Map = new Map(level2, MapType.UseObject);
-			level3Map = new Map(level3, MapType.UseObject);
-			level1Map = new Map(level1, MapType.UseObject);
+			level2Map = new Map(level2, MapType.HashMap);
+			level3Map = new Map(level3, MapType.HashMap);
+			level1Map = new Map(level1, MapType.HashMap);
 			// Level-4 is a single group keyed "Total" that holds every assay index from 0 to n-1.
-			level4Map = new Map(MapType.UseObject);
+			level4Map = new Map(MapType.HashMap);
 			level4Map.AddRange("Total",Functions.Index(level1.Length));
 
 			// This uniqueness check runs after the fields have been assigned. If it throws, an
@@ -167,7 +167,7 @@ namespace LorriLio
 		{
 			for(int i=0; i<level3.Length; i++)
 				level3[i] = dic.GetStringValue(level2[i], "default");
-			level3Map = new Map(level3, MapType.UseObject);
+			level3Map = new Map(level3, MapType.HashMap);
 		}
 
 		/// <summary>
@@ -184,7 +184,7 @@ namespace LorriLio
 		{
 			for(int i=0; i<level3.Length; i++)
 				level3[i] = "default";
-			level3Map = new Map(level3, MapType.UseObject);
+			level3Map = new Map(level3, MapType.HashMap);
 		}
 
 		public String this[int assayIndex] { get { return level1[assayIndex]; } }
@@ -276,7 +276,7 @@ namespace LorriLio
 		/// </summary>
 		public string[] GetLevel2List(string level3Name)
 		{
-			Set s = new Set(SetType.UseObject);
+			Set s = new Set(SetType.SortedSet);
 			int[] indices = this.GetIndices(OtuLevelType.Level3, level3Name);
 			for(int i=0; i<indices.Length; i++)
 				s.Add(this.GetOtuNameForAssay(OtuLevelType.Level2, indices[i]));
@@ -552,7 +552,7 @@ namespace LorriLio
 			{
 				Mapping map = new Mapping();
 				// Rows are subset by marker index, and every information column is kept.
-				map.infos = infos[SubTableType.Rows, new Subset(indices)];
+				map.infos = infos[SubTableType.SubRows, new Subset(indices)];
 				return map;
 			}
 		}
@@ -573,7 +573,7 @@ namespace LorriLio
 
 		public void SortByName()
 		{
-			infos.SortRowsByKeys(SortingType.Forward);
+			infos.SortRowsByKeys(SortingType.Ascending);
 		}
 
 		public int[] Sort(string[] names, SortingType[] types)
@@ -811,7 +811,7 @@ namespace LorriLio
 			{
                 if (infos[j].IsNumeric) { continue; }
                 string[] strs = infos[j].ToStringArray();
-				Set set = new Set(strs, SetType.UseObject);
+				Set set = new Set(strs, SetType.SortedSet);
 				set.Remove(Constants.Missing);
                 if (set.Count != 2) { continue; }
                 string[] array = Functions.ToStringArray(set.Keys);
@@ -864,7 +864,7 @@ namespace LorriLio
 			get
 			{
 				Traits ti = new Traits();
-				ti.infos = infos[SubTableType.Rows, new Subset(indices)];
+				ti.infos = infos[SubTableType.SubRows, new Subset(indices)];
 				return ti;
 			}
 		}
@@ -884,7 +884,7 @@ namespace LorriLio
 
 		public void SortByName()
 		{
-			infos.SortRowsByKeys(SortingType.Forward);
+			infos.SortRowsByKeys(SortingType.Ascending);
 		}
 
 

@@ -271,9 +271,9 @@ namespace LorriLio
 			else
 			{
 				// Sets drop duplicates, so a homozygote counts as one distinct allele here.
-				Set cellSet = new Set(SetType.Hashtable);
+				Set cellSet = new Set(SetType.HashSet);
 				cellSet.AddRange(c1.Alleles);
-				Set cellSet2 = new Set(SetType.Hashtable);
+				Set cellSet2 = new Set(SetType.HashSet);
 				cellSet2.AddRange(c2.Alleles);
 				int intersectCount = Set.GetIntersectionSize(cellSet, cellSet2);
 				return new IntPair(intersectCount, cellSet.Count + cellSet2.Count - intersectCount);

@@ -306,7 +306,7 @@ namespace LorriLio
         PGData ret = new PGData();
         switch(type)
         {
-          case(SubTableType.Rows):
+          case(SubTableType.SubRows):
             ret.name = this.name + ".Subassays";
             ret.mapping = this.mapping.Clone() as Mapping;
             // Grouping, traits and loci rows are all taken with the same index array, so they stay
@@ -315,18 +315,18 @@ namespace LorriLio
             ret.traits = this.traits[indices];
             // After dropping assays the row subset is compressed. Only the row branch does this;
             // the column branch below does not.
-            ret.loci = loci[SubTableType.Rows, indices].ToCompressed();
+            ret.loci = loci[SubTableType.SubRows, indices].ToCompressed();
             ret.isHaplotypic = this.isHaplotypic;
             ret.phaseKnown = this.phaseKnown;
             break;
-          case(SubTableType.Cols):
+          case(SubTableType.SubColumns):
             ret.name = this.name + ".Subloci";
             // Mapping and loci columns are cut with the same indices, which keeps the marker-name
             // agreement the constructor checks.
             ret.mapping = mapping[indices];
             ret.grouping = this.grouping.Clone() as Grouping;
             ret.traits = traits.Clone() as Traits;
-            ret.loci = loci[SubTableType.Cols, indices];
+            ret.loci = loci[SubTableType.SubColumns, indices];
             ret.isHaplotypic = this.isHaplotypic;
             ret.phaseKnown = this.phaseKnown;
             break;
@@ -348,7 +348,7 @@ namespace LorriLio
       {
         // Markers are cut first and assays second. Each step returns a new PGData, so this dataset
         // is not modified.
-        PGData retDataset = (this[SubTableType.Cols, markers])[SubTableType.Rows, assays];
+        PGData retDataset = (this[SubTableType.SubColumns, markers])[SubTableType.SubRows, assays];
         retDataset.name = this.name + ".Subdata";
         return retDataset;
       }
@@ -375,7 +375,7 @@ namespace LorriLio
       PGData[] ret = new PGData[markerLists.Length];
       for (int j=0;j<ret.Length;j++)
       {
-        ret[j] = this[SubTableType.Cols, markerLists[j]];
+        ret[j] = this[SubTableType.SubColumns, markerLists[j]];
         ret[j].name = nameList[j];
       }
       return ret;
@@ -402,7 +402,7 @@ namespace LorriLio
         // Each assay list goes through Subset before indexing; the integer array cast from it is
         // what selects the rows.
         Subset index = new Subset(assayLists[j]);
-        ret[j] = this[SubTableType.Rows, (int[])index];
+        ret[j] = this[SubTableType.SubRows, (int[])index];
         ret[j].name = nameList[j];
       }
       return ret;
@@ -450,7 +450,7 @@ namespace LorriLio
         if (assay.MissingProportion() <= missingCutoff)
           sub.Add(index);
       }
-      return this[SubTableType.Rows, sub.ToArray()];
+      return this[SubTableType.SubRows, sub.ToArray()];
     }
 
     /// <summary>
@@ -469,7 +469,7 @@ namespace LorriLio
         if (assay.MissingProportion() < 1)
           sub.Add(index);
       }
-      return this[SubTableType.Rows, sub.ToArray()];
+      return this[SubTableType.SubRows, sub.ToArray()];
     }
 
     /// <summary>
@@ -497,7 +497,7 @@ namespace LorriLio
       // Loci are split once per OTU, so all[h] lines up with the h-th OTU column added above.
       Loci[] all = new Loci[groupsNo];
       for(int j=0;j < all.Length;j++)
-        all[j] = loci[SubTableType.Rows, grouping.GetIndices(otuLevel, j)];
+        all[j] = loci[SubTableType.SubRows, grouping.GetIndices(otuLevel, j)];
       
       for(int j=0;j<this.loci.LocusNo;j++)
       {
@@ -753,7 +753,7 @@ namespace LorriLio
         + " and 4 columns expected for genotype data.");
 
       // check to make sure the range of the grid is the cross product of all row and col values                
-      Set set = new Set(SetType.Simple);
+      Set set = new Set(SetType.SortedSet);
       for(int j=0;j<table.Rows;j++)
       {
         string assay = table[j, 0].ToString();
@@ -886,10 +886,10 @@ namespace LorriLio
     {
       // When there is no level-2 column, one filled with "default" is appended to the table.
       if (!hasLevel2)
-        table.Add(DirectionType.Horizontal,Functions.New(table.Rows, "default"));
+        table.Add(DirectionType.Left,Functions.New(table.Rows, "default"));
       // A generated ID is the row index as a string, inserted at column 1.
       if(generateID)
-        table.InsertAt(DirectionType.Horizontal, 1, 
+        table.InsertAt(DirectionType.MiddleColumn, 1, 
           Functions.ToStringArray(Functions.Index(table.Rows)));
 
       // This parity check on all columns holds for the marker columns too, because the two leading
@@ -899,14 +899,14 @@ namespace LorriLio
           "Invalid table: at least one marker has only one column.");
 
       // Columns 0 and 1 are grouping; every column from 2 onward is marker data.
-      Table loci = table.SubTable(SubTableType.Cols, Functions.Index(2, table.Cols-2));
+      Table loci = table.SubTable(SubTableType.SubColumns, Functions.Index(2, table.Cols-2));
       PGData ret = new PGData();
       // The 1 skips the header cell of each grouping column.
       ret.grouping = new Grouping(Functions.ToStringArray(1, table.Col(0)),
         Functions.ToStringArray(1, table.Col(1)));
       // The header row is removed from the loci table and used as the marker names, so only data
       // rows reach Loci.Parse.
-      string[] markerList = Functions.ToStringArray(loci.Remove(DirectionType.Col));
+      string[] markerList = Functions.ToStringArray(loci.Remove(DirectionType.Top));
 
       ret.name = name;           
       ret.loci = Loci.Parse((string[][])loci, markerList, !isHaplotypic, 

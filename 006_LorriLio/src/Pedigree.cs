@@ -111,7 +111,7 @@ namespace LorriLio
 
         public Pedigree[] Split()
         {
-            Map sibMap = new Map(MapType.NotSorted);
+            Map sibMap = new Map(MapType.HashMap);
 
             string father, mother;
             for (int i = 0; i < nodes.Length; i++)

@@ -42,7 +42,7 @@ namespace LorriLio
 			for (int i=0; i<nodes.Length; i++)
 				nodes[i] = new PedigreeNode (infos, i);
 			// Create list of families and nodes
-			IMap	map = new Map (infos[0], MapType.Chained);
+			IMap	map = new Map (infos[0], MapType.HashMap);
 			pedigrees = new Pedigree[map.Count];
 			int		j = 0;
 			foreach (MapEntry entry in map) {

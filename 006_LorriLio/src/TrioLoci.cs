@@ -28,7 +28,7 @@ namespace LorriLio
 		public Locus this [ int locusIndex ] { get { return childLoci[locusIndex]; } }
 		public TrioLoci Subset(int[] locusIndices)
 		{
-			return new TrioLoci(this.loci[SubTableType.Col, (int[])new Subset(locusIndices)]);
+			return new TrioLoci(this.loci[SubTableType.SubColumns, (int[])new Subset(locusIndices)]);
 		}
 
 		public Haplotype[] GetHaplotypeArray() { return childLoci.GetHaplotypeArray(); }
@@ -135,17 +135,17 @@ namespace LorriLio
 			{	markers[2*i]=3*i;
 				markers[2*i+1]=3*i+1;
 			}
-			return loci[SubTableType.Row, markers];
+			return loci[SubTableType.SubRows, markers];
 		}
 
 		public Loci GetFatherLoci()
 		{	int[] indices = Functions.Index(0, familyNo, 3);
-			return loci[ SubTableType.Row, indices];
+			return loci[ SubTableType.SubRows, indices];
 		}
 
 		public Loci GetMotherLoci()
 		{	int[] indices = Functions.Index(1, familyNo, 3);
-			return loci[ SubTableType.Row, indices];
+			return loci[ SubTableType.SubRows, indices];
 		}
 
 		/// <summary>
@@ -155,7 +155,7 @@ namespace LorriLio
 		{
 			if (childLoci==null)
 			{	int[] indices = Functions.Index(2, familyNo, 3);
-				childLoci = loci[ SubTableType.Row, (int[])new Subset(indices)];
+				childLoci = loci[ SubTableType.SubRows, (int[])new Subset(indices)];
 			}
 			return childLoci;
 		}

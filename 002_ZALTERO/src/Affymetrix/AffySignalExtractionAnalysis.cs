@@ -190,7 +190,7 @@ namespace ZALTERO.Affymetrix {
 					for(int i=0; i<signals.Rows; i++) 
 						if(NMathCore.NMathFunctions.MaxValue(signals.Row(i))>=signalCutoff)
 							idx.Add(i);
-					signals = signals[SubTableType.Rows, new Subset(idx.ToArray())];
+					signals = signals[SubTableType.SubRows, new Subset(idx.ToArray())];
 					break;
 				case "Presence":
 					logger.WriteLine("Making presence calls...");
@@ -216,7 +216,7 @@ namespace ZALTERO.Affymetrix {
 						if(cnt>presenceCutoff)
 							idx2.Add(i2);
 					}
-					signals = signals[SubTableType.Rows, new Subset(idx2.ToArray())];
+					signals = signals[SubTableType.SubRows, new Subset(idx2.ToArray())];
 					break;
 			}
 			return new ZALTERO.Projects.AnalysisResult(signals);

@@ -300,7 +300,7 @@ namespace ZALTERO.GUI
 					case TableColumnType.Numeric:
 						UIFunctions.SetItems(LB_Operators, GetSingleNumericOperators());
 					break;
-					case TableColumnType.Nominal:
+					case TableColumnType.String:
 						UIFunctions.SetItems(LB_Operators, GetSingleStringOperators());
 					break;
 				}

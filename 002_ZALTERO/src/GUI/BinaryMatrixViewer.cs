@@ -698,7 +698,7 @@ namespace ZALTERO.GUI
 			
 			TableData rowTable = data.RowInfo.ToTableData();
 			// The search list shows the same row subset as the plots, in the same order.
-			rowTable = rowTable[SubTableType.Row, new Subset(this.rowIndices)];
+			rowTable = rowTable[SubTableType.SubRows, new Subset(this.rowIndices)];
 			this.searchListControl.SetData(rowTable);
 		}
 
@@ -706,7 +706,7 @@ namespace ZALTERO.GUI
 		{
 			if(rowIndices==null)
 				return;
-			BinaryMatrixData binaryData=data[SubTableType.Row, new Subset(this.rowIndices)];
+			BinaryMatrixData binaryData=data[SubTableType.SubRows, new Subset(this.rowIndices)];
 			this.binaryPlotter.SetData(binaryData);
 		}
 
@@ -784,7 +784,7 @@ namespace ZALTERO.GUI
 		{
 			if(rowIndices==null)
 				return;
-			BinaryMatrixData binaryData=data[SubTableType.Row, new Subset(this.rowIndices)];
+			BinaryMatrixData binaryData=data[SubTableType.SubRows, new Subset(this.rowIndices)];
 			MatrixData numericData = GetNumericData(binaryData);
 			// A null summary leaves the previous one on screen.
 			if(numericData!=null)

@@ -232,7 +232,7 @@ namespace ZALTERO.GUI
 
 		void SetListView(TableData td, int index, bool byRow)
 		{
-			Map map = new Map(td[index],MapType.Value);
+			Map map = new Map(td[index],MapType.SortedMap);
 			int count  = map.Count;
 			names = new string[count];
 			split = new int[count][];

@@ -391,7 +391,7 @@ namespace ZALTERO.GUI
 
 			// The case-sensitive intersection keeps only a folder's shortcuts whose names are also
 			// items of the allowed data types.
-			Set set = new Set(all, ZALTERO.Collections.SetType.CaseSensitive) & new Set(sub, ZALTERO.Collections.SetType.CaseSensitive);
+			Set set = new Set(all, ZALTERO.Collections.SetType.SortedSet) & new Set(sub, ZALTERO.Collections.SetType.SortedSet);
 			string[] subd = Functions.ToStringArray(set.Keys);
 			string filter = TB_DataFilter.Text.Trim();
 			// "(no filter)" is the placeholder put back by TB_Filter_Leave, so it must match

@@ -479,7 +479,7 @@ namespace LorriLio.GUI
 		/// </summary>
 		void ChangeSelection( JTableView tv, string[] list, bool addTo )
 		{
-			Set set = new Set( list, SetType.Unsorted );
+			Set set = new Set( list, SetType.HashSet );
 			for( int i = 0; i < tv.Rows; i++ )
 			{
 				string str = tv[i, 0].ToString();

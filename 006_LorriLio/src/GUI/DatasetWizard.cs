@@ -795,7 +795,7 @@ namespace LorriLio.GUI
               
                 // process the columns
                 string[] rawCols = Functions.ToStringArray(tab.Row(0)); // header is here
-                Map rawMap = new Map(rawCols, MapType.OneToMany);
+                Map rawMap = new Map(rawCols, MapType.HashMap);
                 // One output column per distinct header name, the same count the merge loop below
                 // fills.
                 rawTable = new Table(tab.Rows, rawMap.Count);

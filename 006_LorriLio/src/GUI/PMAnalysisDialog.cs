@@ -313,7 +313,7 @@ namespace LorriLio.GUI
 			string[] items = folderList.SelectedIndex == 0 ? all : project.Folders[cur].GetShortcuts();
 			// Folder shortcuts are intersected with the datasets of this type, so a folder never
 			// lists items of another type.
-			items = Functions.ToStringArray((new Set(all, SetType.AsList) & new Set(items, SetType.AsList)).Keys);
+			items = Functions.ToStringArray((new Set(all, SetType.SortedSet) & new Set(items, SetType.SortedSet)).Keys);
 			string filter = TB_Filter.Text.Trim();
 			// The placeholder text stands for an empty filter.
 			if(filter == "(no filter)") filter = "";

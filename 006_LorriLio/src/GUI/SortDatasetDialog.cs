@@ -65,11 +65,11 @@ namespace LorriLio.GUI {
 			get {
 				ArrayList types = new ArrayList();
 				if (this.CB_Column1.SelectedIndex != 0)
-					types.Add(this.RB_Ascending1.Checked ? SortingType.Ascending : SortingType.Desending);
+					types.Add(this.RB_Ascending1.Checked ? SortingType.Ascending : SortingType.Descending);
 				if (this.CB_Column2.SelectedIndex != 0)
-					types.Add(this.RB_Ascending2.Checked ? SortingType.Ascending : SortingType.Desending);
+					types.Add(this.RB_Ascending2.Checked ? SortingType.Ascending : SortingType.Descending);
 				if (this.CB_Column3.SelectedIndex != 0)
-					types.Add(this.RB_Ascending3.Checked ? SortingType.Ascending : SortingType.Desending);
+					types.Add(this.RB_Ascending3.Checked ? SortingType.Ascending : SortingType.Descending);
 				return (SortingType[])types.ToArray(typeof(SortingType));
 			}
 		}

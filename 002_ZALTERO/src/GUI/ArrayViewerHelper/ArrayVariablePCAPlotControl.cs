@@ -538,7 +538,7 @@ namespace ZALTERO.GUI.ArrayViewerHelper
             // The row subset keeps plotted point i equal to viewer list position i, which
             // RefreshSelection and ChartHit rely on.
             if (!viewer.FullIndices)
-                dat = data[SubTableType.Row, new Subset(viewer.ListIndices)];
+                dat = data[SubTableType.SubRows, new Subset(viewer.ListIndices)];
             if (KB_SampleView.Checked)
                 return dat.Transpose();
             else

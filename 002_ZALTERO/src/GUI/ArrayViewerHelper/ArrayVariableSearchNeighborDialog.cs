@@ -306,7 +306,7 @@ namespace ZALTERO.GUI.ArrayViewerHelper
             // Caps the count at the row total: asking for 10 neighbours of a 6-row matrix gives 6.
             int N = Math.Min(dist.Length, (int)NUD_NeighborNo.Value);
             index = (int[])Functions.SubArray(index, new Subset(N));
-            TableData result = data.RowInfo.GetSubTable(SubTableType.Data, new Subset(index)).ToTableData();
+            TableData result = data.RowInfo.GetSubTable(SubTableType.SubRows, new Subset(index)).ToTableData();
             result.InsertColumn(0, new TDNumericColumn("Distance", Functions.SubArray(dist, new Subset(N))));
             return result;
         }

@@ -511,7 +511,7 @@ namespace ZALTERO.GUI.ArrayViewerHelper
 			{
 				this.labels = labels;
 				shape = MarkerShape.Rectangle;
-				this.checkedSet = new Collections.Set(indices, Collections.SetType.Contains);
+				this.checkedSet = new Collections.Set(indices, Collections.SetType.HashSet);
 			}
 			
 			public override string GetPointToolTip(int pointIndex)

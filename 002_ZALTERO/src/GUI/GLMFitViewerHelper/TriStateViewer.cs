@@ -738,7 +738,7 @@ namespace ZALTERO.GUI.GLMFitViewerHelper
                 }
             }
 
-            TableData annoTable = data.RowInfo.GetSubTable( SubTableType.Subset, s ).ToTableData();
+            TableData annoTable = data.RowInfo.GetSubTable( SubTableType.SubRows, s ).ToTableData();
 
             MatrixData pValueMatrix = data.Attributes["PValueMatrix"] as MatrixData;
             if( pValueMatrix != null && currentListTable != null )

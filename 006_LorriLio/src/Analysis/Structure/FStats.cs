@@ -339,7 +339,7 @@ namespace LorriLio.Analysis.Structure
                     // Each pair restricts the rows and the grouping to the two OTUs and recomputes
                     // from scratch. Single-locus caches are not reused here.
                     int[] indices = grouping.GetIndices(otuLevel, new int[]{i, j});
-                    Loci l = loci[SubTableType.Row, (int[]) new Subset(indices)];
+                    Loci l = loci[SubTableType.SubRows, (int[]) new Subset(indices)];
                     Grouping g = grouping[(int[]) new Subset(indices)];
                     TwoLevelFStats tlfs = new TwoLevelFStats(l, g, hwe, mergeWithinGroup);
                     // Cache must run before overall is read, because overall stays null until

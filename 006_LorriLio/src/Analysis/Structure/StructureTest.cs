@@ -113,7 +113,7 @@ namespace LorriLio.Analysis.Structure
 			SimpleMantelTest smt = new SimpleMantelTest(g, p);
 			// Lower tail is used because genetic distance should be smaller within clusters where
 			// pd is 0.
-			smt.AlternativeType = ZALTERO.Statistics.AlternativeType.Lower_tail;
+			smt.AlternativeType = ZALTERO.Statistics.AlternativeType.Less;
 			smt.SetParameter(mantelTestParameter);
 			return smt.GetPValue();
 		}

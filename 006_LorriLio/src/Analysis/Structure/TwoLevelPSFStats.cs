@@ -191,7 +191,7 @@ namespace LorriLio.Analysis.Structure
 				{
 
 					int[] indices = grouping.GetIndices(otuLevel,i,j);
-					Loci subloci = loci[SubTableType.LocusXSample,new Subset(indices)];
+					Loci subloci = loci[SubTableType.SubRows,new Subset(indices)];
 					Grouping subg = grouping[new Subset(indices)];
 					TwoLevelPSFStats clf = new TwoLevelPSFStats(subloci,subg,hwe,mergeWithinGroup);
 					clf.Cache();

@@ -352,7 +352,7 @@ namespace LorriLio.Analysis.Summary
                 td.AddColumn(new TDNumericColumn(names[i], 4));
             double[] means;
             for(int otu = 0; otu < pgd.Grouping.GetOtuNo(level); otu++) {
-                Loci subLoci = pgd.Loci[SubTableType.Row, (int[])new Subset(pgd.Grouping.GetIndices(level, otu))];
+                Loci subLoci = pgd.Loci[SubTableType.SubRows, (int[])new Subset(pgd.Grouping.GetIndices(level, otu))];
                 GetSummary(subLoci, out means);
                 td.AddRow(pgd.Grouping.GetOtuName(level, otu), means);
             }

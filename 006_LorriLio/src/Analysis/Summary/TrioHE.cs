@@ -360,7 +360,7 @@ namespace LorriLio.Analysis.Summary
 			{
 				// The union of both haplotype lists gives each haplotype one slot, and a haplotype
 				// missing from one pool gets zero there.
-				Set set = new Set(p1.HaplotypeList, SetType.Set) + new Set(p2.HaplotypeList, SetType.Set);
+				Set set = new Set(p1.HaplotypeList, SetType.SortedSet) + new Set(p2.HaplotypeList, SetType.SortedSet);
 				Haplotype[] haps = new Haplotype[set.Count];
 				freq1 = new double[haps.Length];
 				freq2 = new double[haps.Length];
@@ -882,7 +882,7 @@ namespace LorriLio.Analysis.Summary
 		{
 			// Observed and estimated haplotypes are merged so both frequency vectors share one
 			// index order; a haplotype absent on one side counts as zero there.
-			Set set = new Set(haps.GetUniqueHaplotypeArray(), SetType.Set) + new Set(he.hiList.HaplotypeList, SetType.Set);
+			Set set = new Set(haps.GetUniqueHaplotypeArray(), SetType.SortedSet) + new Set(he.hiList.HaplotypeList, SetType.SortedSet);
 			Haplotype[] haps2 = new Haplotype[set.Count];
 			double[] f1 = new double[haps2.Length];
 			double[] f2 = new double[haps2.Length];

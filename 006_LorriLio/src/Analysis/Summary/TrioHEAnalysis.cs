@@ -196,7 +196,7 @@ namespace LorriLio.Analysis.Summary
 							 rows[3*j+2]=3*bootRows[j]+2;
 						} 
 						bootRows=rows;						    
-						Loci rloci=pgd.Loci[SubTableType.Row, bootRows]; 
+						Loci rloci=pgd.Loci[SubTableType.SubRows, bootRows]; 
 						// The pedigree map comes from the full data, not the resampled rows. It is
 						// built once, outside the loop.
 						TrioHE new_he=TrioHE.GetInstance(rloci, estimateParent, byName, trioOrder, peds); 							 

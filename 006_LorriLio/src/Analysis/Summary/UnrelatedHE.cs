@@ -445,7 +445,7 @@ namespace LorriLio.Analysis.Summary
 				HaplotypeInfoPool p2, out double[] freq1, out double[] freq2)
 			{
 				//merge into a set (implicitly sorted)
-				Set merged = new Set(p1.HaplotypeList, SetType.Sorted) + new Set(p2.HaplotypeList, SetType.Sorted);
+				Set merged = new Set(p1.HaplotypeList, SetType.SortedSet) + new Set(p2.HaplotypeList, SetType.SortedSet);
 				
 				//get haplotype list
 				Haplotype[] haplotypes = new Haplotype[merged.Count];
@@ -1038,7 +1038,7 @@ namespace LorriLio.Analysis.Summary
 		public static double GetDistance(Haplotypes haps, UnrelatedHE he, IDistance distance)
 		{
 			//merge sets - to align them
-			Set merged = new Set(haps.GetUniqueHaplotypeArray(), SetType.Sorted) + new Set(he.hiList.HaplotypeList, SetType.Sorted);
+			Set merged = new Set(haps.GetUniqueHaplotypeArray(), SetType.SortedSet) + new Set(he.hiList.HaplotypeList, SetType.SortedSet);
 
 			Haplotype[] list = new Haplotype[merged.Count];
 			double[] vals = new double[list.Length];

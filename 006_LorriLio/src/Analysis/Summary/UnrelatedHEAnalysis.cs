@@ -162,7 +162,7 @@ namespace LorriLio.Analysis.Summary
 					{
 						int[] bootidx = boot.Next();
 						
-						Loci lc = pgd.Loci[SubTableType.RowSubTable,bootidx];
+						Loci lc = pgd.Loci[SubTableType.SubRows,bootidx];
 						UnrelatedHE bshe;
 
 						// The constructor takes only the resampled loci; CopyParameter then copies
@@ -229,7 +229,7 @@ namespace LorriLio.Analysis.Summary
 					}
 					
 					// Sorts by the full-data estimate, from largest to smallest.
-					bootTable.SortRows(new int[]{1},new SortingType[]{SortingType.Desc});
+					bootTable.SortRows(new int[]{1},new SortingType[]{SortingType.Descending});
 					bootTable.IndexRowKeys();
 
 					outputData[index] = bootTable;

@@ -244,7 +244,7 @@ namespace LorriLio.Design.LineSelection
 				string[] sampleList = Functions.Split(elString, " \t,");
 
 				//if elements overlap, err
-				Set testSet = new Set(sampleList, SetType.ARRAYLIST);
+				Set testSet = new Set(sampleList, SetType.SortedSet);
 				if (testSet.Count != sampleList.Length)
 				{
 					string errMsg = "The elements in the subset are not unique.";
@@ -402,7 +402,7 @@ namespace LorriLio.Design.LineSelection
 				string[] sampleList = Functions.Split(elString, " \t,");
 
 				//if elements overlap, err
-				Set testSet = new Set(sampleList, SetType.ARRAYLIST);
+				Set testSet = new Set(sampleList, SetType.SortedSet);
 				if (testSet.Count != sampleList.Length)
 				{
 					string errMsg = "The elements in the subset are not unique.";
@@ -906,7 +906,7 @@ namespace LorriLio.Design.LineSelection
 				}
 
 				//check if the constrained sets overlap
-				Set testOverlap = new Set(SetType.ARRAYLIST);
+				Set testOverlap = new Set(SetType.SortedSet);
 				int testCapacity = 0;
 				foreach (CSBatchInfo.ConstrainInfo info in constraintInfo.Values)
 				{

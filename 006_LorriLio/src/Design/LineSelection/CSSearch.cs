@@ -123,7 +123,7 @@ namespace LorriLio.Design.LineSelection
       double currentValue = major.GetValue(currentSet);
       
       // keep track of the current set with Setype
-      Set outSet = new Set(currentSet, SetType.Simple);
+      Set outSet = new Set(currentSet, SetType.SortedSet);
       TableData outTable = new TableData();     
       outTable.AddColumn(new TDNumericColumn("Size"));
       outTable.AddColumn(new TDStringColumn("Dropped"));
@@ -136,7 +136,7 @@ namespace LorriLio.Design.LineSelection
       // keep track of the current set size, which is 
       // the size of all possible samples, minus the 
       // convervation set, minues the number of lines dropped
-      Set set = new Set(Functions.Index(sampleSize), SetType.Simple);
+      Set set = new Set(Functions.Index(sampleSize), SetType.SortedSet);
       
       // reduce candidate set size by removing conservation set
       for (int j=0;j<conserved.Length;j++)
@@ -217,9 +217,9 @@ namespace LorriLio.Design.LineSelection
       int[] sample = Functions.Index(sampleSize);
 
       // two sets, one included in the eventual coreset 
-      Set coreSet = new Set(SetType.Simple);
+      Set coreSet = new Set(SetType.SortedSet);
       // the other not included in it
-      Set setComp = new Set(SetType.Simple);      
+      Set setComp = new Set(SetType.SortedSet);      
       setComp.AddRange(sample);
 
       // move the excluded from on in set to the other off set.

@@ -33,8 +33,8 @@ namespace LorriLio.Design.LineSelection
         {
             Table matrix = Table.Load(fileName, Constants.DefaultDelim);
             // Gets the markers.
-            this.markers = Functions.ToStringArray(1, matrix.Remove(DirectionType.Col));
-            this.assays = Functions.ToStringArray(matrix.Remove(DirectionType.Row));
+            this.markers = Functions.ToStringArray(1, matrix.Remove(DirectionType.Top));
+            this.assays = Functions.ToStringArray(matrix.Remove(DirectionType.Left));
             // Duplicate line names are rejected because results map lines back by label.
             if (!Functions.IsUnique(assays)) throw new PGException("CSAlleleData", "(Constructor)", "Line names must be unique!");
             cache = Loci.ParseGeneral((string[][])matrix, markers, "/:");

@@ -55,7 +55,7 @@ namespace LorriLio.Design.LineSelection
         public CSSubSetCount(string setName, int[] iArray) 
         { 
             this.setName = setName;
-            aSet = new Set(iArray, SetType.OrderedSet);
+            aSet = new Set(iArray, SetType.SortedSet);
         }
         public override double GetValue(int[] selected)
         {
@@ -91,7 +91,7 @@ namespace LorriLio.Design.LineSelection
         private void CheckNonOverlapping(int[] conserved, int[] excluded, int[][] lists)
         {
             int sum = 0;
-            Set mergedSet = new Set(SetType.OrderedSet);
+            Set mergedSet = new Set(SetType.SortedSet);
             mergedSet.AddRange(conserved);
             sum += conserved.Length;
             mergedSet.AddRange(excluded);
@@ -134,7 +134,7 @@ namespace LorriLio.Design.LineSelection
             for (int i = 0; i < excluded.Length; i++) this.weight[excluded[i]] = 0;
             this.lists = lists;
             sets = new Set[lists.Length];
-            for (int i = 0; i < lists.Length; i++) sets[i] = new Set(lists[i], SetType.OrderedSet);
+            for (int i = 0; i < lists.Length; i++) sets[i] = new Set(lists[i], SetType.SortedSet);
             this.minNumberList = minNumberList;
             this.maxNumberList = maxNumberList;
         }
@@ -152,10 +152,10 @@ namespace LorriLio.Design.LineSelection
             uss = new Set[lists.Length];
             for (int i = 0; i < lists.Length; i++) 
             { 
-                ss[i] = new Set(SetType.OrderedSet);
-                uss[i] = new Set(lists[i], SetType.OrderedSet);
+                ss[i] = new Set(SetType.SortedSet);
+                uss[i] = new Set(lists[i], SetType.SortedSet);
             }
-            Set remainedIndex = new Set(Functions.Index(0, sampleSize), SetType.OrderedSet);
+            Set remainedIndex = new Set(Functions.Index(0, sampleSize), SetType.SortedSet);
             // conserved.
             int conservedIndex;
             for (conservedIndex = 0; conservedIndex < conserved.Length; conservedIndex++)
@@ -299,7 +299,7 @@ namespace LorriLio.Design.LineSelection
             if (iArray.Length != coreSetSize) return false;
             else
             {
-                Set target = new Set(iArray, SetType.OrderedSet);
+                Set target = new Set(iArray, SetType.SortedSet);
                 for (int i = 0; i < conserved.Length; i++) if (!target.Contains(conserved[i])) return false;
                 for (int i = 0; i < excluded.Length; i++) if (target.Contains(excluded[i])) return false;
                 for (int i = 0; i < lists.Length; i++)

@@ -88,7 +88,7 @@ namespace LorriLio.Util.Data
 
 					// The header is added in the horizontal direction, as a row; later loops start
 					// at index 1 to skip it.
-					table.Add(DirectionType.Horizontal, title);
+					table.Add(DirectionType.Top, title);
 
 					break;
 				}
@@ -112,7 +112,7 @@ namespace LorriLio.Util.Data
 						title[6 + 2 * i + 1] = (i + 1).ToString();
 					}
 
-					table.Add(DirectionType.Horizontal, title);
+					table.Add(DirectionType.Top, title);
 
 					break;
 				}
@@ -135,7 +135,7 @@ namespace LorriLio.Util.Data
 						title[5 + 2 * i + 1] = (i + 1).ToString();
 					}
 
-					table.Add(DirectionType.Horizontal, title);
+					table.Add(DirectionType.Top, title);
 
 					break;
 				}
@@ -157,7 +157,7 @@ namespace LorriLio.Util.Data
 						title[4 + 2 * i + 1] = (i + 1).ToString();
 					}
 
-					table.Add(DirectionType.Horizontal, title);
+					table.Add(DirectionType.Top, title);
 
 					break;
 				}
@@ -178,7 +178,7 @@ namespace LorriLio.Util.Data
 						title[1 + 2 * i + 1] = (i + 1).ToString();
 					}
 
-					table.Add(DirectionType.Horizontal, title);
+					table.Add(DirectionType.Top, title);
 
 					break;
 				}
