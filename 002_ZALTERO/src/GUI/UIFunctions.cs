@@ -1,0 +1,35 @@
+using System.Collections;
+using System.Windows.Forms;
+
+namespace ZALTERO.GUI
+{
+	/// <summary>
+	/// Helpers for forms and controls.
+	/// </summary>
+	public class UIFunctions
+	{
+		/// <summary>
+		/// Every control inside the given one, at any depth.
+		/// </summary>
+		public static Control[] GetAllControls(Control root)
+		{
+			ArrayList al = new ArrayList();
+			AddControls(root, al);
+			return (Control[])al.ToArray(typeof(Control));
+		}
+
+		private static void AddControls(Control parent, ArrayList al)
+		{
+			foreach(Control c in parent.Controls)
+			{
+				al.Add(c);
+				AddControls(c, al);
+			}
+		}
+
+		public static void ShowMessage(string title, string text)
+		{
+			MessageBox.Show(text, title, MessageBoxButtons.OK, MessageBoxIcon.Information);
+		}
+	}
+}
