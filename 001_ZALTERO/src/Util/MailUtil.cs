@@ -1,5 +1,7 @@
 using System;
+using System.Configuration;
 using System.IO;
+using System.Net.Configuration;
 using System.Net.Mail;
 
 namespace ZALTERO.Util.Mail
@@ -38,13 +40,19 @@ namespace ZALTERO.Util.Mail
 		}
 
 		/// <summary>
-		/// A client of the configured settings; a configured pickup folder is created when missing.
+		/// A client of the configured settings. A pickup folder of the config file is applied here
+		/// (Mono's client reads only the network settings) and created when missing.
 		/// </summary>
 		private static SmtpClient NewClient()
 		{
 			SmtpClient client = new SmtpClient();
-			if (client.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory && client.PickupDirectoryLocation != null)
+			SmtpSection section = (SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp");
+			if (section != null && section.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory)
+			{
+				client.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
+				client.PickupDirectoryLocation = section.SpecifiedPickupDirectory.PickupDirectoryLocation;
 				Directory.CreateDirectory(client.PickupDirectoryLocation);
+			}
 			return client;
 		}
 	}

@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using ZALTERO;
+using ZALTERO.Collections;
+using ZALTERO.Projects;
+using Xunit;
+
+namespace PowerMarker.Tests.Zaltero
+{
+	public class ProjectTests
+	{
+		internal static string TempDir()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "ZalteroTests." + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			return dir;
+		}
+
+		[Fact]
+		public void ItemsAndResultFolderComeBackAfterSaveAndLoad()
+		{
+			Project project = new Project(Path.Combine(TempDir(), "P.prj"));
+			TableData table = new TableData(new ITDColumn[] { new TDNumericColumn("x", new double[] { 1.5, 2 }) }, new[] { "a", "b" });
+			table.Name = "T";
+			PItem[] items = project.Items.AddRange(new Data[] { table, new TextData(new[] { "one", "two" }) });
+			project.Folders.Add("Result", items);
+			project.Save();
+
+			Project loaded = Project.Load(project.FullName);
+			Assert.Equal(new[] { "T", "Text" }, Functions.ToStringArray(loaded.Items));
+			Assert.Equal(new[] { "Table", "Text" }, Array.ConvertAll(new[] { loaded.Items[0], loaded.Items[1] }, i => i.Type));
+			Assert.Equal(new[] { "T", "Text" }, loaded.Folders["Result"].GetShortcuts());
+			TableData t = (TableData)loaded["T"];
+			Assert.Equal(2.0, t[1, 0]);
+			Assert.Equal("b", t.GetRowName(1));
+			Assert.Equal(new[] { "one", "two" }, (string[])(TextData)loaded["Text"]);
+		}
+
+		[Fact]
+		public void TableDataReadsAndWritesTabDelimitedFiles()
+		{
+			string dir = TempDir();
+			string[] lines = { "Name\tHeight\tColor", "a\t1.5\tred", "b\t2\tblue" };
+			File.WriteAllLines(Path.Combine(dir, "in.txt"), lines);
+
+			TableData td = TableData.Load(Path.Combine(dir, "in.txt"));
+			Assert.Equal(TableColumnType.Numeric, td.GetColumnType(0));
+			Assert.Equal(TableColumnType.String, td.GetColumnType(1));
+			Assert.Equal(2.0, td[1, 0]);
+			Assert.Equal("b", td.GetRowName(1));
+
+			td.Save(Logger.Empty, Path.Combine(dir, "out.txt"));
+			Assert.Equal(lines, File.ReadAllLines(Path.Combine(dir, "out.txt")));
+		}
+
+		[Fact]
+		public void SolutionReopensItsProjects()
+		{
+			string config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+			string home = Environment.GetEnvironmentVariable("HOME");
+			string dir = TempDir();
+			Environment.SetEnvironmentVariable("HOME", dir);
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(dir, ".config"));
+			try
+			{
+				Assert.Equal(0, Solution.Load().Count);
+				Project project = new Project(Path.Combine(dir, "Work.prj"));
+				project.Items.Add(new TextData(new[] { "x" }));
+				project.Save();
+				Solution solution = Solution.Load();
+				solution.Add(project);
+
+				Solution loaded = Solution.Load();
+				Assert.Equal(1, loaded.Count);
+				Assert.Equal(new[] { "x" }, (string[])(TextData)loaded.GetData("Work.Text"));
+				Assert.Null(loaded.GetData("Work.None"));
+				loaded.Remove(loaded.GetProject("Work"));
+				Assert.Equal(0, Solution.Load().Count);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("HOME", home);
+				Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+			}
+		}
+	}
+}
