@@ -38,13 +38,13 @@ namespace ZALTERO.IO
 		{
 			get
 			{
-				string path = @"c:\Temp";
+				string path = Path.Combine(Path.GetTempPath(), "Temp");
 				DirectoryInfo tempDir = new DirectoryInfo(path);
 				if(!tempDir.Exists)
 				{
 					FileInfo fileInfo = new FileInfo(path);
 					if(fileInfo.Exists)
-						fileInfo.MoveTo(@"c:\temp.pm");
+						fileInfo.MoveTo(path + ".pm");
 
 					tempDir.Create();
 				}
