@@ -56,10 +56,9 @@ namespace PowerMarker.Tests.Zaltero
 		[Fact]
 		public void SolutionReopensItsProjects()
 		{
+			// The application-data folder moves with XDG_CONFIG_HOME (Mono reads HOME once, at start).
 			string config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-			string home = Environment.GetEnvironmentVariable("HOME");
 			string dir = TempDir();
-			Environment.SetEnvironmentVariable("HOME", dir);
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(dir, ".config"));
 			try
 			{
@@ -79,7 +78,6 @@ namespace PowerMarker.Tests.Zaltero
 			}
 			finally
 			{
-				Environment.SetEnvironmentVariable("HOME", home);
 				Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
 			}
 		}
