@@ -141,7 +141,7 @@ namespace LorriLio.Analysis.Summary
 			result.AddColumn(new TDNumericColumn("PValue Exact"));
 			// Subset sizes run from 2 up to maxSubsetSize; a single locus has no disequilibrium to
 			// test.
-			for (int i=2;i<=maxSubsetSize;i++)
+			for (int i=2;i<=Math.Min(maxSubsetSize,n);i++)
 			{
 				logger.WriteLine("Working on "+i+"-locus linkage disequilibrium...");
 				NKSubset subset=new NKSubset(pgd.Loci.LocusNo,i);
