@@ -68,7 +68,7 @@ namespace LorriLio.Analysis.Association
 						isDegenerated=false;
 						sample=new Sample(traitsSub);
 						KSampleFTest test=new KSampleFTest(factor);
-						test.Test(sample,true,ref statistic,ref pValue);
+						test.Test(sample,true,out statistic,out pValue);
 						// For example, 20 samples in 3 groups give 2 numerator df and 17
 						// denominator df.
 						numDF=factor.LevelNo-1;

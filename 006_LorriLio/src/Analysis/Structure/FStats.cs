@@ -167,6 +167,57 @@ namespace LorriLio.Analysis.Structure
             for(int s = 0; s < SSNo; s++) td.AddRow(locus, GetSSName(s), dArray[s], dArray[s] / total);
             td.AddRow(locus, "Total", total, 1.0);
         }
+
+        /// <summary>
+        /// The sums of squares of each locus when perLocus is set, then their sums over loci as
+        /// "Overall".
+        /// </summary>
+        public TableData GetAMOVATable(bool perLocus)
+        {
+            TableData td = new TableData();
+            td.RowHeader = "Locus";
+            td.AddColumn(new TDStringColumn("Source"));
+            td.AddColumn(new TDNumericColumn("SS"));
+            td.AddColumn(new TDNumericColumn("Proportion"));
+            Cache();
+            double[] overallSS = new double[SSNo];
+            for(int i = 0; i < LocusNo; i++)
+            {
+                if(perLocus) AddSSSection(td, GetLocusName(i), ssCache[i]);
+                for(int s = 0; s < SSNo; s++) overallSS[s] += ssCache[i][s];
+            }
+            AddSSSection(td, "Overall", overallSS);
+            return td;
+        }
+
+        /// <summary>
+        /// Counts one population at a locus: n is the number of non-missing samples, x[u] the
+        /// copies of allele u and het[u] the heterozygotes that carry u. Returns the number of
+        /// alleles per sample, 2 for diplotypic data and 1 otherwise.
+        /// </summary>
+        protected static int Count(Locus locus, out int n, out double[] x, out double[] het)
+        {
+            n = 0;
+            x = new double[locus.Info.AlleleNo];
+            het = new double[x.Length];
+            for(int i = 0; i < locus.SampleSize; i++)
+            {
+                if(locus[i].IsMissing) continue;
+                n++;
+                if(!locus.IsDiplotypic)
+                {
+                    x[locus.GetAllele(i)]++;
+                    continue;
+                }
+                Genotype g = locus.GetGenotype(i);
+                x[g.First]++;
+                x[g.Second]++;
+                if(g.IsHomozygous) continue;
+                het[g.First]++;
+                het[g.Second]++;
+            }
+            return locus.IsDiplotypic ? 2 : 1;
+        }
     }
 
     public partial class TwoLevelFStats: FStatsBase

@@ -159,6 +159,53 @@ namespace LorriLio.Analysis.Structure
 			return nc;
 		}
 
+		/// <summary>
+		/// Mismatch proportions (Weir and Hill, 2002): for population k, s[3k+3] is the share of
+		/// gene pairs from different samples (any two genes under HWE) that carry different
+		/// alleles and s[3k+4] the share of heterozygous samples; s[0] and s[1] are their means.
+		/// s[3r+3+p] is 1-sum(p_i*p_j) for the population pair p of NStat.UTAxes, and s[2] their
+		/// mean. There are no sums of squares.
+		/// </summary>
+		protected override void Compute(int locusIndex,out double[] statsArray,out double[] ssArray)
+		{
+			Locus locus = loci[locusIndex];
+			statsArray = new double[StatNo];
+			ssArray = new double[0];
+			double[][] p = new double[r][];
+			for(int i=0;i<r;i++)
+			{
+				int n;
+				double[] x,het;
+				int k = Count(locus[grouping.GetIndices(otuLevel,i)],out n,out x,out het);
+				double match = 0,homozygous = 0;
+				p[i] = new double[x.Length];
+				for(int u=0;u<x.Length;u++)
+				{
+					p[i][u] = x[u]/(k*n);
+					// x^2-2x+het ordered pairs of genes in different samples share u.
+					if(hwe||k==1)
+						match += x[u]*(x[u]-1);
+					else
+						match += x[u]*x[u]-2*x[u]+het[u];
+					homozygous += (x[u]-het[u])/2;
+				}
+				statsArray[3*i+3] = 1-match/((hwe||k==1) ? k*n*(k*n-1.0) : 4.0*n*(n-1));
+				statsArray[3*i+4] = k==1 ? statsArray[3*i+3] : 1-homozygous/n;
+				statsArray[0] += statsArray[3*i+3]/r;
+				statsArray[1] += statsArray[3*i+4]/r;
+			}
+			int pairNo = r*(r-1)/2;
+			for(int index=0;index<pairNo;index++)
+			{
+				IntPair pair = NStat.UTAxes(index);
+				double between = 1;
+				for(int u=0;u<p[pair.First].Length;u++)
+					between -= p[pair.First][u]*p[pair.Second][u];
+				statsArray[3*(r+1)+index] = between;
+				statsArray[2] += between/pairNo;
+			}
+		}
+
 		protected override DoubleSummary GetFStatNumFO(int fIndex)
 		{
 			return new FOFstats(r,fIndex,true,hwe);
