@@ -39,7 +39,7 @@ namespace LorriLio.GUI {
 				return;
 			}
 			pgd=data;
-			LV_Assays.SetItems(pgd.Traits,true);
+			LV_Assays.SetItems((TableData)pgd.Traits,true);
 			this.LB_Constraints.Items.Clear();
 			// Restarts numbering so the next suggested name after an add is "Subset2".
 			counter=1;

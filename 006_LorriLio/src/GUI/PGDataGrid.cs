@@ -75,11 +75,11 @@ namespace LorriLio.GUI
 					// The matched indices both filter the view and become the assay set for the
 					// analyses.
 					indices = (int[])wholeTable.IndicesOf(0, otuName);
-					base.SetData(wholeTable[SubTableType.SubColumns, new Subset(indices)]);
+					base.SetData(wholeTable[SubTableType.SubRows, new Subset(indices)]);
 					break;
 				case OtuLevelType.Level2:
 					indices = (int[])wholeTable.IndicesOf(1, otuName);
-					base.SetData(wholeTable[SubTableType.SubColumns, new Subset(indices)]);
+					base.SetData(wholeTable[SubTableType.SubRows, new Subset(indices)]);
 					break;
 			}
 		}

@@ -68,7 +68,7 @@ namespace LorriLio.GUI
             // Stores the trait choice in options before the context is built from them. The Load
             // handler reads this key back, so the dialog reopens in the same mode.
             options["SingleLocusCC.ByName"].Value = this.RB_ByName.Checked;
-            DefaultProjectContext para = new DefaultProjectContext(project, options, analysis, text);
+            DefaultProjectContext para = new DefaultProjectContext(project, options, this.analysis, text);
             return (Job.New(analysis, para));
         }
         protected override void Dispose(bool disposing)

@@ -1225,7 +1225,7 @@ namespace PowerMarker
         {
             ImportDatasetDialog dialog = new ImportDatasetDialog();
             if (dialog.ShowDialog() == DialogResult.OK)
-                explorer.AddData(explorer.Project, "Dataset", dialog.MatrixData);
+                explorer.AddData(explorer.Project, "Dataset", dialog.Data);
             dialog.Dispose();
         }
         private void MI_ImportFrequency_Click(object sender, System.EventArgs e)

@@ -3,9 +3,8 @@ namespace PowerMarker
 	using System;
 	using System.Resources;
 	using ZALTERO.GUI;
-	using ZALTERO.LookAndFeel;
 	using ZALTERO.IO;
-	using ZALTERO.Logger;
+	using static ZALTERO.Logger;
 	using ZALTERO.Microsoft;
 	using System.Windows.Forms;
 	using LorriLio.GUI;

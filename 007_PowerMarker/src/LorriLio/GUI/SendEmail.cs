@@ -1,7 +1,7 @@
 namespace LorriLio.GUI
 {
 using ZALTERO.Util.Mail;
-using ZALTERO.Logger;
+using static ZALTERO.Logger;
 
 	/// <summary>
 	/// Separate entry point for the mail-out helper. It takes no command-line arguments.

@@ -1,15 +1,13 @@
 namespace LorriLio.GUI
 {
 using System;
-using ZALTERO.LookAndFeel;
 using ZALTERO.Microsoft;
 using ZALTERO.IO;
 using ZALTERO.Util;
-using ZALTERO.Logger;
+using static ZALTERO.Logger;
 using LorriLio.Analysis.Association;
 using LorriLio.Analysis.Shared;
 using LorriLio.Util.Data;
-using LorriLio.Exceptions;
 using LorriLio.Analysis.Phylogeny;
 
 	public class Tester
