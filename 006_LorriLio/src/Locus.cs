@@ -580,7 +580,7 @@ namespace LorriLio
 			dest.sampleSize = this.sampleSize;
 			// startIndices is carried over unchanged, because compression renumbers allele codes
 			// but does not move cells.
-			dest.startIndices = Functions.Copy(this.startIndices);
+			if (startIndices != null) dest.startIndices = Functions.Copy(this.startIndices);
 			dest.isHaplotypic = this.isHaplotypic;
 			dest.isDiplotypic = this.isDiplotypic;
 			dest.locusInfo = this.Alleles.CompressLocusInfo(this.locusInfo);

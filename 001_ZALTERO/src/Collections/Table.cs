@@ -476,7 +476,7 @@ public class Table : ICloneable
 
     public void Save(ILogger logger, string fileName, string colDelim)
     {
-        Functions.SaveText(logger, fileName, data);
+        Functions.SaveText(logger, fileName, ToStringArray(colDelim));
     }
     
     #endregion

@@ -1359,10 +1359,10 @@ namespace ZALTERO.Collections {
         #region Save
         public void Save(ILogger logger, bool exportHeader, bool exportKey, string fileName) {
             TextFileWriter sw = new TextFileWriter(fileName);
-            sw.Write(rowHeader + "\t");
-            sw.WriteLine(Functions.ToString(GetColumnHeader(), "\t"));
+            if (exportHeader && exportKey) sw.Write(rowHeader + "\t");
+            if (exportHeader) sw.WriteLine(Functions.ToString(GetColumnHeader(), "\t"));
             for (int r = 0; r < Rows; r++) {
-                sw.Write(GetRowKey(r) + "\t");
+                if (exportKey) sw.Write(GetRowKey(r) + "\t");
                 sw.WriteLine(Row(r));
                 // Progress is an integer percentage. For 50 rows, finishing row index 24 reports
                 // 50.

@@ -71,7 +71,7 @@ namespace LorriLio.Util.Data
 			logger.WriteLine(pgd.Name + " succesfully processed.");
 
 			// Both the dataset and the new table are returned, in that order.
-			return new AnalysisResult(new object[] { pgd, td });
+			return new AnalysisResult(new ZALTERO.Collections.Data[] { pgd, td });
 		}
 	}
 }
