@@ -82,6 +82,21 @@ namespace PowerMarker.Tests.LorriLio.Data
 		}
 
 		[Fact]
+		public void WizardImporter_LinkageFormatAddsItsHeader()
+		{
+			string file = Write("ped.txt", "f1 1 0 0 1 2 1 2 3 3\nf1 2 0 0 2 1 2 2 3 4\nf2 3 0 0 1 1 1 1 0 0\n");
+			PGDataImporter importer = new PGDataImporter();
+			importer.Format = "Linkage6";
+			importer.TwoColumnsPerLocus = true;
+			importer.MissingAllele = "0";
+			PGData pgd = importer.Import(file, "");
+			Assert.Equal(new[] { "f1", "f2" }, pgd.Grouping.GetLevel2List());
+			Assert.Equal(new[] { "pid", "fid", "mid", "gender", "Affection" }, Enumerable.Range(0, 5).Select(pgd.Traits.GetTraitName));
+			Assert.Equal(new[] { "1:2", "2:2", "1:1" }, Enumerable.Range(0, 3).Select(i => Cell(pgd, i, "1")));
+			Assert.True(pgd.Loci[2, 1].IsMissing);
+		}
+
+		[Fact]
 		public void ConvertRaw_WritesTableThatLoads()
 		{
 			string raw = Write("raw.txt", "i1 M1 1 2\ni1 M2 3 3\ni2 M1 2 2\ni2 M2 3 4\ni3 M1 1 1\n");
