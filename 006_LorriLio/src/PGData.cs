@@ -205,7 +205,7 @@ namespace LorriLio
       // mapping.Sort reorders the mapping and returns the permutation, which is then applied to
       // loci. If loci were not permuted, markers and their genotypes would be paired wrongly.
       int[] sorted = mapping.Sort(names, types);
-      loci = loci.ToMarkerPermuted(PermutationType.PositionInPermuted, sorted);
+      loci = loci.ToMarkerPermuted(PermutationType.PositionInOriginal, sorted);
     }
 
     /// <summary>

@@ -300,6 +300,17 @@ namespace PowerMarker.Tests.LorriLio.Data
 		}
 
 		[Fact]
+		public void SortByMapping_MovesGenotypesWithTheirMarkers()
+		{
+			PGData pgd = Load();
+			pgd.AttachMarkerData(TableData.Load(Write("chr.txt", "Marker\tChr\nM1\t3\nM2\t1\nM3\t2\n"), true, true, "\t", "N"), true);
+			pgd.SortByMapping(new[] { "Chr" }, new[] { SortingType.Ascending });
+			Assert.Equal(new[] { "M2", "M3", "M1" }, pgd.GetMarkers());
+			Assert.Equal(new[] { "M2", "M3", "M1" }, pgd.Mapping.GetMarkerList());
+			Assert.Equal(new[] { "3:3", "1:1", "1:2" }, Enumerable.Range(0, 3).Select(j => pgd.Loci[0, j].ToString()));
+		}
+
+		[Fact]
 		public void ToHaplotypic_SplitsEachAssayInTwoUnderItsPopulation()
 		{
 			PGData hap = Load().ToHaplotypic();
