@@ -182,7 +182,7 @@ namespace LorriLio.Analysis.Summary
 					// times as many rows.
 					bs.SampleSize=assayNo;
 					Hashtable bootstrapSample=new Hashtable(); 
-					Pedigrees peds=pgd.Traits.GetPedigrees(pedigree, id, father, mother);
+					Pedigrees peds=byName ? pgd.Traits.GetPedigrees(pedigree, id, father, mother) : null;
 					for(int i=0;i<bootstrapNo;i++)
 					{
 						int[] bootRows=bs.Next(); 
