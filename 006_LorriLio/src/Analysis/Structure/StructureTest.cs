@@ -111,9 +111,9 @@ namespace LorriLio.Analysis.Structure
 			HalfMatrix p = new HalfMatrix(pd);
 			
 			SimpleMantelTest smt = new SimpleMantelTest(g, p);
-			// Lower tail is used because genetic distance should be smaller within clusters where
-			// pd is 0.
-			smt.AlternativeType = ZALTERO.Statistics.AlternativeType.Less;
+			// Upper tail is used because genetic distance should be smaller within clusters, where
+			// pd is 0, so it grows with pd.
+			smt.AlternativeType = ZALTERO.Statistics.AlternativeType.Greater;
 			smt.SetParameter(mantelTestParameter);
 			return smt.GetPValue();
 		}
