@@ -72,13 +72,10 @@ namespace LorriLio.Analysis.Association
 			pgd = (PGData)input;
 			this.parameters = parameters;		
 			byName = parameters.GetBoolValue("ByName");
-			// Trait names are split on ";" although the option text mentions commas, so a
-			// comma-separated list stays as one name.
 			traitNames = Functions.Split(
-				parameters.GetStringValue("TraitNames"), ";");
+				parameters.GetStringValue("TraitNames"), ",;");
 			usePermutation = parameters.GetBoolValue("UsePermutation");
 			permutationNo = parameters.GetIntValue("PermutationNo");
-			// The seed is read but is never passed to HTRAssociation.
 			rgSeed = parameters.GetIntValue("RGSeed");
 			convBound = parameters.GetDoubleValue("ConvergenceBound");
 			cutoff = parameters.GetDoubleValue("Cutoff");
@@ -93,6 +90,7 @@ namespace LorriLio.Analysis.Association
 
 		public AnalysisResult DoJob(ILogger logger)
 		{	
+			NStat.Init(rgSeed);
 			Loci ls = pgd.Loci;			
 			int[] traitIndices;
 			// By name, only the listed traits are used; otherwise every quantitative trait is

@@ -159,6 +159,20 @@ namespace PowerMarker.Tests.LorriLio.Analyses
 			// orders of the individuals correlate as much, since the heterozygotes are alike.
 			Assert.Equal(0.2, td.GetDoubleArray("P-Value")[1], 6);
 		}
+
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void StructureEMSeparatesTwoPopulations(bool admixture)
+		{
+			string text = "Pop ID M1 M2 M3\nA a1 1/1 1/1 1/1\nA a2 1/1 1/2 1/1\nA a3 1/2 1/1 1/1\nA a4 1/1 1/1 1/2\nA a5 1/1 1/1 1/1\n" +
+				"B b1 2/2 2/2 2/2\nB b2 2/2 2/3 2/2\nB b3 2/3 2/2 2/2\nB b4 2/2 2/2 3/3\nB b5 2/2 2/2 2/2\n";
+			TableData q = (TableData)Run(new StructureEMAnalysis(), "StructureEM", StructureEMAnalysis.GetOptionList(), Load(text), "data.Subassays.StructureEM.QMatrix",
+				"K", 2, "Admixture", admixture, "OpenInExcel", false);
+			string a = q.GetDoubleArray("Pop1")[0] > 0.5 ? "Pop1" : "Pop2", b = a == "Pop1" ? "Pop2" : "Pop1";
+			for (int i = 0; i < 10; i++)
+				Assert.InRange(q.GetDoubleArray(i < 5 ? a : b)[i], 0.9, 1.0);
+		}
 		#endregion
 
 		#region Phylogeny
