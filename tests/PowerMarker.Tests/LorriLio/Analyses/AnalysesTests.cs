@@ -287,5 +287,63 @@ namespace PowerMarker.Tests.LorriLio.Analyses
 			Assert.Equal(new[] { Math.Round(1698.0 / 12870, 6), 1 }, Array.ConvertAll(td.GetDoubleArray("P-Value"), x => Math.Round(x, 6)));
 		}
 		#endregion
+
+		#region Rules
+		[Fact]
+		public void FStatsUnderHWEAndOverThreeLevels()
+		{
+			TableData td = (TableData)Run(new ClassicalFStatsAnalysis(), "ClassicalFStats", ClassicalFStatsAnalysis.GetOptionList(), Load(TwoPops), "data.Subassays.Fst",
+				"HWE", true);
+			// Genes as units: SS among 2 on 1 df, within 6 on 14 df, n_c = 8, so a = 11/56, c = 3/7.
+			Assert.Equal(11.0 / 35, td.GetDoubleArray("Theta")[0], 6);
+
+			// Subpopulations that differ only within their groups: SS among groups 0, among
+			// subpopulations 8 on 2 df, n_c = 2, 2 and 4; so b = 1, a = -1/2.
+			project = new Project(Path.Combine(dir, "three.prj"));
+			string text = "G Pop ID M1\nG1 S1 i1 1/1\nG1 S1 i2 1/1\nG1 S2 i3 2/2\nG1 S2 i4 2/2\nG2 S3 i5 1/1\nG2 S3 i6 1/1\nG2 S4 i7 2/2\nG2 S4 i8 2/2\n";
+			td = (TableData)Run(new ClassicalFStatsAnalysis(), "ClassicalFStats", ClassicalFStatsAnalysis.GetOptionList(), Import(text, "321"), "data.Subassays.Fst",
+				"IgnoreLevel3", false);
+			Assert.Equal(new[] { -1.0, 1, 1 }, new[] { td.GetDoubleArray("Theta(P)")[0], td.GetDoubleArray("Theta(S)")[0], td.GetDoubleArray("F")[0] });
+		}
+
+		static HalfMatrix Half(int n, Random random, HalfMatrix near, double weight)
+		{
+			Distance d = new Distance(n);
+			for (int i = 0; i < n; i++)
+				for (int j = 0; j < i; j++)
+					d[i, j] = random.NextDouble() + (near == null ? 0 : weight * near[i, j]);
+			return new HalfMatrix(d);
+		}
+
+		static double MantelPValue(HalfMatrix a, HalfMatrix b, string alternative, int exactCutoff, int asymptoticCutoff)
+		{
+			Dictionary p = new Dictionary();
+			p.Add("MantelTestAlternativeType", alternative);
+			p.Add("MantelTestPermutationNo", 20000);
+			p.Add("MantelTestExactCutoff", exactCutoff);
+			p.Add("MantelTestAsymptoticCutoff", asymptoticCutoff);
+			SimpleMantelTest test = new SimpleMantelTest(a, b);
+			test.SetParameter(new MantelTestParameter(p));
+			NStat.Init(1);
+			return test.GetPValue();
+		}
+
+		[Fact]
+		public void MantelPValueByEnumerationPermutationAndNormalApproximation()
+		{
+			Random random = new Random(5);
+			HalfMatrix a = Half(7, random, null, 0), b = Half(7, random, null, 0);
+			double greater = MantelPValue(a, b, "Greater", 8, 50);
+			// All 5040 orders are enumerated; only the identity gives the observed statistic.
+			Assert.Equal(1 + 1.0 / 5040, greater + MantelPValue(a, b, "Less", 8, 50), 9);
+			// "<Auto>" keeps the upper tail; random permutations approach the enumerated value.
+			Assert.Equal(greater, MantelPValue(a, b, "<Auto>", 2, 50), 2);
+
+			// Above the asymptotic cutoff the normal approximation gives the permutation value.
+			a = Half(40, random, null, 0);
+			b = Half(40, random, a, 0.03);
+			Assert.Equal(MantelPValue(a, b, "TwoSided", 2, 50), MantelPValue(a, b, "TwoSided", 2, 30), 2);
+		}
+		#endregion
 	}
 }
