@@ -245,7 +245,7 @@ namespace LorriLio.Analysis.Structure
 					// overall[0] is read only after Cache() has run on this engine.
 					distance[i,j] = clf.overall[0];
 					if(log)
-						distance[i,j] =-1*Math.Log(distance[i,j]);
+						distance[i,j] =-1*Math.Log(1-distance[i,j]);
 
 				}
 			}

@@ -5,6 +5,7 @@ using LorriLio.Analysis.Association;
 using LorriLio.Analysis.Phylogeny;
 using LorriLio.Analysis.Shared;
 using LorriLio.Analysis.Structure;
+using LorriLio.Extensions.Structure;
 using LorriLio.Util.Data;
 using ZALTERO;
 using ZALTERO.Collections;
@@ -135,6 +136,11 @@ namespace PowerMarker.Tests.LorriLio.Analyses
 				"LogTransformation", true);
 			// Theta = 1/3 (see above), stored as -ln(1 - Theta).
 			Assert.Equal(Math.Log(1.5), dd.Distance[1, 0], 6);
+			// The population-specific Beta of the pair is 1/3 too (see below).
+			project = new Project(Path.Combine(dir, "ps.prj"));
+			dd = (DistanceData)Run(new CoancestryAnalysis(), "Coancestry", CoancestryAnalysis.GetOptionList(), Load(TwoPops), "data.Subassays.PairwiseFst",
+				"LogTransformation", true, "PS", true);
+			Assert.Equal(Math.Log(1.5), dd.Distance[1, 0], 6);
 		}
 
 		[Fact]
@@ -172,6 +178,20 @@ namespace PowerMarker.Tests.LorriLio.Analyses
 			string a = q.GetDoubleArray("Pop1")[0] > 0.5 ? "Pop1" : "Pop2", b = a == "Pop1" ? "Pop2" : "Pop1";
 			for (int i = 0; i < 10; i++)
 				Assert.InRange(q.GetDoubleArray(i < 5 ? a : b)[i], 0.9, 1.0);
+		}
+
+		[Fact]
+		public void ParsePritchardQMatrixGroupsLines()
+		{
+			string file = Path.Combine(dir, "run_f");
+			File.WriteAllText(file, new string('\n', 13) + "4 individuals\n3 loci\n2 populations assumed\n\nEstimated Ln Prob of Data   = -250.5\n\n" +
+				"        Label (%Miss) Pop:  Inferred clusters\n  1 a1 (0) 1 :  0.950 0.050\n  2 a2 (0) 1 :  0.100 0.900\n  3 a3 (0) 1 :  0.600 0.400\n  4 a4 (0) 1 :  0.850 0.150\n");
+			double[] info;
+			TableData td = PritchardStructure.ParseQMatrix(file, 0.8, false, out info);
+			Assert.Equal(new[] { 4, 2, -250.5 }, info);
+			// Group 1 (ascending), group 2, then the line below the cutoff everywhere.
+			Assert.Equal(new object[] { "a4", "a1", "a2", "a3" }, td.GetRowKeys());
+			Assert.Equal("run_f_pritchard", td.Name);
 		}
 		#endregion
 
