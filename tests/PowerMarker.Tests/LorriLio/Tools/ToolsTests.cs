@@ -91,6 +91,7 @@ namespace PowerMarker.Tests.LorriLio.Tools
 			options.AddRange(SNPIdentificationAnalysis.GetOptionList());
 			options["SNPIdentification.L"].Value = 1;
 			Job.New(new SNPIdentificationAnalysis(), new SNPIdentificationContext(project, options, new[] { file }, new[] { "5" })).Start(new TextLogger());
+			Assert.True(project.Items.Contains("genes.SNPIdentification", false));
 			TextData report = (TextData)project["genes.SNPIdentification"];
 			Assert.Equal(new[] { "Site\tConsensus\tAlleles\tType", "3\tA\tA:4 G:2\tBase", "9\tG\tG:4 A:2\tBase" }, (string[])report);
 		}
@@ -123,8 +124,9 @@ namespace PowerMarker.Tests.LorriLio.Tools
 		[Fact]
 		public void LineSelection_ScriptGivesCoreSetsOfTheAskedSizeAndTables()
 		{
-			Project project = new Project(Path.Combine(dir, "Maize.prj"));
-			project.Items.Add(PGData.Load(Write("Lines.txt", Lines), false, true, false, false, false, "/"));
+			// The parser lowers the script, so the names are lower case (Solution matches them as they are).
+			Project project = new Project(Path.Combine(dir, "maize.prj"));
+			project.Items.Add(PGData.Load(Write("lines.txt", Lines), false, true, false, false, false, "/"));
 			project.Save();
 			Solution solution = new Solution();
 			solution.Add(project);
@@ -138,6 +140,7 @@ namespace PowerMarker.Tests.LorriLio.Tools
 			try
 			{
 				// Exhaustive: the best 3 lines that keep l8 are l4, l7, l8 with 8 alleles, one of them in grp1.
+				Assert.True(project.Items.Contains("best.CoreSet.Summary", false) && project.Items.Contains("anneal.CoreSet.Summary", false));
 				TableData summary = (TableData)project["best.CoreSet.Summary"];
 				Assert.Equal(5, summary.Rows);
 				Assert.Equal(new object[] { 0.0, 3.0, 1.0, 1.0, 8.0, 1.0 }, new[] { 0, 1, 2, 3, 5, 7 }.Select(c => (object)Convert.ToDouble(summary[c][0])));
