@@ -55,9 +55,10 @@ namespace PowerMarker.Tests.LorriLio.Tools
 			Assert.Equal(new[] { "sim_1genotypes.txt", "sim_1haplotypes.txt", "sim_1trees.txt", "sim_2genotypes.txt", "sim_2haplotypes.txt", "sim_2trees.txt" },
 				files.Select(Path.GetFileName));
 			string[] genotypes = File.ReadAllLines(files[0]);
-			Assert.Equal(1 + 5, genotypes.Length);
-			Assert.All(genotypes, line => Assert.Equal(1 + 6, line.Split('\t').Length));
-			Assert.Equal(1 + 10, File.ReadAllLines(files[1]).Length);
+			// Genotypes and haplotypes are saved without header or names: a row per sample, a column per SNP.
+			Assert.Equal(5, genotypes.Length);
+			Assert.All(genotypes, line => Assert.Equal(6, line.Split('\t').Length));
+			Assert.Equal(10, File.ReadAllLines(files[1]).Length);
 			Assert.Equal(20, File.ReadAllLines(files[2]).Length);
 			string[] again = Simulate(Path.Combine(dir, "b"));
 			Assert.Equal(files.Select(File.ReadAllText), again.Select(File.ReadAllText));
