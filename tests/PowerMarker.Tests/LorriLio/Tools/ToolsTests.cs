@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Xunit;
 using ZALTERO;
 using ZALTERO.Collections;
@@ -8,6 +9,7 @@ using ZALTERO.GUI;
 using ZALTERO.Projects;
 using LorriLio;
 using LorriLio.Design.LineSelection;
+using LorriLio.GUI;
 using LorriLio.Util.SNPSimulation;
 using LorriLio.Util.SNPTools;
 
@@ -30,21 +32,25 @@ namespace PowerMarker.Tests.LorriLio.Tools
 			return file;
 		}
 
+		/// <summary>The context a dialog builds for its analysis (a private class of the dialog).</summary>
+		static IAnalysisContext DialogContext(Type dialog, string name, params object[] args)
+		{
+			return (IAnalysisContext)Activator.CreateInstance(dialog.GetNestedType(name, BindingFlags.NonPublic), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args, null);
+		}
+
 		#region jobs
-		/// <summary>As PopulationSimulationDialog.GetJob runs it, the save folder set as the dialog sets it.</summary>
+		/// <summary>The job of PopulationSimulationDialog, the save folder set as its Browse link sets it.</summary>
 		string[] Simulate(string savePath)
 		{
 			Directory.CreateDirectory(savePath);
 			Options options = new Options();
 			options.AddRange(PopulationSimulationAnalysis.GetOptionList());
 			object[] values = { "JobName", "sim", "SavePath", savePath, "ReplicateNo", 2, "GameteNo", 10, "SiteNo", 20,
-				"RecombinationRate", 0.0005, "RGSeed", 7, "FixSNPNo", true, "FixedSNPNo", 6, "SaveHaplotypes", true,
-				"DemographyType", "Constant", "MutationType", "ISM" };
+				"RecombinationRate", 0.0005, "RGSeed", 7, "FixSNPNo", true, "FixedSNPNo", 6, "SaveHaplotypes", true };
 			for (int i = 0; i < values.Length; i += 2)
 				options["PopulationSimulation." + values[i]].Value = values[i + 1];
-			IAnalysis analysis = new PopulationSimulationAnalysis();
-			analysis.SetContext(null, options.GetDictionary("PopulationSimulation"));
-			Job.New(analysis).Start(new TextLogger());
+			using (PopulationSimulationDialog dialog = new PopulationSimulationDialog(options))
+				((Job)typeof(PopulationSimulationDialog).GetMethod("GetJob", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, null)).Start(new TextLogger());
 			return Directory.GetFiles(savePath).OrderBy(f => f).ToArray();
 		}
 
@@ -64,21 +70,6 @@ namespace PowerMarker.Tests.LorriLio.Tools
 			Assert.Equal(files.Select(File.ReadAllText), again.Select(File.ReadAllText));
 		}
 
-		/// <summary>The context SNPIdentificationDialog builds: the input is the file, its excluded region a line of the dialog.</summary>
-		class SNPIdentificationContext : DefaultProjectContext
-		{
-			readonly string[] lines;
-			public SNPIdentificationContext(Project project, Options options, string[] files, string[] lines)
-				: base(project, options, "SNPIdentification", files) { this.lines = lines; }
-			public override object GetInput(int index) { return inputList[index]; }
-			public override Dictionary GetParameters(int index)
-			{
-				Dictionary dictionary = options.GetDictionary(analysis);
-				dictionary.Add("ExcludedRegion", lines.Length <= index ? "" : lines[index]);
-				return dictionary;
-			}
-		}
-
 		const string Aligned =
 			">s1\nACAGTCCAGTAA\n>s2\nACAGTCCAGT-A\n>s3\nACGGACCAGTAA\n>s4\nACGGTCCAATAA\n>s5\nACAGACCAATAC\n>s6\nACAGTCTAGTAC\n";
 
@@ -91,7 +82,8 @@ namespace PowerMarker.Tests.LorriLio.Tools
 			Options options = new Options();
 			options.AddRange(SNPIdentificationAnalysis.GetOptionList());
 			options["SNPIdentification.L"].Value = 1;
-			Job.New(new SNPIdentificationAnalysis(), new SNPIdentificationContext(project, options, new[] { file }, new[] { "5" })).Start(new TextLogger());
+			IAnalysisContext context = DialogContext(typeof(SNPIdentificationDialog), "SNPIdentificationContext", project, options, new[] { file }, new[] { "5" });
+			Job.New(new SNPIdentificationAnalysis(), context).Start(new TextLogger());
 			Assert.True(project.Items.Contains("genes.SNPIdentification", false));
 			TextData report = (TextData)project["genes.SNPIdentification"];
 			Assert.Equal(new[] { "Site\tConsensus\tAlleles\tType", "3\tA\tA:4 G:2\tBase", "9\tG\tG:4 A:2\tBase" }, (string[])report);
@@ -101,26 +93,6 @@ namespace PowerMarker.Tests.LorriLio.Tools
 			"Pop ID M1 M2 M3\n" +
 			"P l1 1/1 1/1 5/6\nP l2 1/1 1/1 5/5\nP l3 1/1 1/1 5/5\nP l4 2/2 2/2 5/7\n" +
 			"P l5 2/2 2/2 5/5\nP l6 2/2 2/2 5/5\nP l7 3/3 3/3 5/5\nP l8 1/1 1/1 5/5\n";
-
-		/// <summary>The context CoreSetControl builds: one input a job of the script, its result saved in the project of the data.</summary>
-		class CoreSetContext : IAnalysisContext
-		{
-			readonly Solution solution;
-			readonly CSBatchInfo[] cbis;
-			public CoreSetContext(Solution solution, string script)
-			{
-				this.solution = solution;
-				cbis = CSBatchParser.FromString(script).Cast<CSBatchInfo>().ToArray();
-			}
-			public int Count { get { return cbis.Length; } }
-			public Dictionary GetParameters(int index) { return null; }
-			public object GetInput(int index) { return cbis[index]; }
-			public void ProcessResult(AnalysisResult result, int index)
-			{
-				Project project = solution.GetProject(solution.ParseName(cbis[index].General.DataName).First);
-				((CSResult)result[0]).SaveResult(project, cbis[index].General.JobName);
-			}
-		}
 
 		[Fact]
 		public void LineSelection_ScriptGivesCoreSetsOfTheAskedSizeAndTables()
@@ -137,7 +109,8 @@ namespace PowerMarker.Tests.LorriLio.Tools
 				"#define Criterion #1;\n#define Report #1,#3;\n#subset grp1 (l4, l5);\n#constrain + keep1 (l8);\n" + options + "#endjob\n" +
 				"#beginjob anneal\n#define Data Maize.Lines;\n#define Task #1;\n#define Method #1;\n#define SampleSize 2..3;\n" +
 				"#define Criterion .5*#1+.5*#3;\n#define Report #1;\n" + options + "#option LearningSize 20;\n#endjob\n";
-			Job.New(new CoreSetBatchAnalysis(solution), new CoreSetContext(solution, script)).Start(new TextLogger());
+			TextLogger logger = new TextLogger();
+			Job.New(new CoreSetBatchAnalysis(solution), DialogContext(typeof(CoreSetControl), "CoreSetContext", logger, solution, script)).Start(logger);
 			try
 			{
 				// Exhaustive: the best 3 lines that keep l8 are l4, l7, l8 with 8 alleles, one of them in grp1.
