@@ -188,10 +188,8 @@ namespace LorriLio
             c2 = g2.allele2;
             if (a1 == a2 && c1 == c2 && a1 == c1) return 0.0;
             if (a1 == a2 && c1 == c2 && a1 != c1) return 1.0;
-            // A homozygote sharing no allele with a heterozygote returns 0.0, not a larger
-            // distance.
-            if (a1 == a2) if (a1 == c1 || a1 == c2) return 0.5; else return 0.0;
-            if (c1 == c2) if (c1 == a1 || c1 == a2) return 0.5; else return 0.0;
+            if (a1 == a2) if (a1 == c1 || a1 == c2) return 0.5; else return 1.0;
+            if (c1 == c2) if (c1 == a1 || c1 == a2) return 0.5; else return 1.0;
             a = 0;
             if (a1 == c1) a += 1;
             if (a1 == c2) a += 1;

@@ -102,12 +102,12 @@ namespace ZALTERO.Projects
 		}
 
 		/// <summary>
-		/// The open project of that name, null if none
+		/// The open project of that name, in any case (a core-set script is read in lower case), null if none
 		/// </summary>
 		public Project GetProject(string name)
 		{
 			foreach (Project project in projects)
-				if (project.Name == name)
+				if (string.Compare(project.Name, name, true) == 0)
 					return project;
 			return null;
 		}
@@ -120,7 +120,7 @@ namespace ZALTERO.Projects
 		public StringPair ParseName(string fullName)
 		{
 			foreach (Project project in projects)
-				if (fullName.StartsWith(project.Name + "."))
+				if (fullName.StartsWith(project.Name + ".", StringComparison.OrdinalIgnoreCase))
 					return new StringPair(project.Name, fullName.Substring(project.Name.Length + 1));
 			int dot = fullName.IndexOf('.');
 			return dot < 0 ? new StringPair(fullName, "") : new StringPair(fullName.Substring(0, dot), fullName.Substring(dot + 1));
@@ -133,9 +133,7 @@ namespace ZALTERO.Projects
 		{
 			StringPair sp = ParseName(fullName);
 			Project project = GetProject(sp.First);
-			if (project == null || !project.Items.Contains(sp.Second, false))
-				return null;
-			return project[sp.Second];
+			return project == null ? null : project.Items.GetData(sp.Second, true);
 		}
 	}
 }
