@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using ZALTERO;
 using ZALTERO.GUI;
 using ZALTERO.Collections;
 using ZALTERO.If;
