@@ -7,6 +7,7 @@ using ZALTERO.Collections;
 using ZALTERO.GUI;
 using ZALTERO.Projects;
 using LorriLio;
+using LorriLio.GUI;
 using LorriLio.Util.Data;
 
 namespace PowerMarker.Tests.LorriLio.Data
@@ -15,7 +16,7 @@ namespace PowerMarker.Tests.LorriLio.Data
 	/// The import and export jobs and the dataset operations, on a small dataset: two populations,
 	/// four individuals, three diploid markers, one genotype missing.
 	/// </summary>
-	public class DataTests : IDisposable
+	public class DataTests : TestData
 	{
 		const string Dataset =
 			"Pop ID M1 M2 M3\n" +
@@ -23,18 +24,6 @@ namespace PowerMarker.Tests.LorriLio.Data
 			"A i2 2/2 3/4 1/2\n" +
 			"B i3 1/1 4/4 2/2\n" +
 			"B i4 1/2 ?/? 1/2\n";
-
-		readonly string dir = Path.Combine(Path.GetTempPath(), "lorrilio-data-" + Guid.NewGuid().ToString("N"));
-
-		public DataTests() { Directory.CreateDirectory(dir); }
-		public void Dispose() { try { Directory.Delete(dir, true); } catch (IOException) { } }
-
-		string Write(string name, string text)
-		{
-			string file = Path.Combine(dir, name);
-			File.WriteAllText(file, text);
-			return file;
-		}
 
 		PGData Load() { return PGData.Load(Write("pop.txt", Dataset), false, true, false, false, false, "/"); }
 
@@ -140,21 +129,6 @@ namespace PowerMarker.Tests.LorriLio.Data
 
 		Project NewProject() { return new Project(Path.Combine(dir, "test.prj")); }
 
-		/// <summary>BatchImportDialog's context: file paths in, one control line per file.</summary>
-		class ImportContext : DefaultProjectContext
-		{
-			readonly string control;
-			public ImportContext(Project project, Options options, string[] files, string control) : base(project, options, "BatchImport", files) { this.control = control; }
-			public override object GetInput(int index) { return inputList[index]; }
-			public override Dictionary GetParameters(int index)
-			{
-				Dictionary parameters = options.GetDictionary(analysis);
-				parameters.Add("DatasetControlString", control);
-				parameters.Add("TableControlString", "");
-				return parameters;
-			}
-		}
-
 		[Fact]
 		public void BatchImport_DatasetWithColumnDelimAndMissingNumeric()
 		{
@@ -163,19 +137,10 @@ namespace PowerMarker.Tests.LorriLio.Data
 			Options options = NewOptions();
 			options["BatchImport.Format"].Value = "Customized";
 			options["BatchImport.MissingNumeric"].Value = "NA";
-			Job.New(new BatchImport("Dataset"), new ImportContext(project, options, new[] { file }, "12N")).Start(new TextLogger());
+			Job.New(new BatchImport("Dataset"), DialogContext(typeof(BatchImportDialog), "BatchImportContext", project, options, new[] { file }, new[] { "12N" }, new[] { "" })).Start(new TextLogger());
 			PGData pgd = (PGData)project["batch"];
 			Assert.Equal(new[] { "1:2", "2:2", "1:1", "1:2" }, Enumerable.Range(0, 4).Select(i => Cell(pgd, i, "M1")));
 			Assert.True(double.IsNaN(pgd.Traits.GetTraitDoubleArray(1)[3]));
-		}
-
-		/// <summary>BatchExportDialog's context: one dictionary, with the dialog's keys, for every item.</summary>
-		class ExportContext : DefaultProjectContext
-		{
-			readonly Dictionary dic;
-			public ExportContext(Project project, Options options, string[] items, Dictionary dic) : base(project, options, "BatchExport", items) { this.dic = dic; }
-			public override Dictionary GetParameters(int index) { return dic; }
-			public override void ProcessResult(AnalysisResult result, int index) { }
 		}
 
 		[Fact]
@@ -192,42 +157,9 @@ namespace PowerMarker.Tests.LorriLio.Data
 			string outDir = Path.Combine(dir, "out");
 			Directory.CreateDirectory(outDir);
 			dic.Add("SavePath", outDir);
-			Job.New(new BatchExport(), new ExportContext(project, options, new[] { "pop", "pop.Traits" }, dic)).Start(new TextLogger());
+			Job.New(new BatchExport(), DialogContext(typeof(BatchExportDialog), "BatchExportContext", project, options, new[] { "pop", "pop.Traits" }, dic)).Start(new TextLogger());
 			Assert.Equal(new[] { "pop.Nexus.txt", "pop.Table.txt", "pop.Traits.txt" }, Directory.GetFiles(outDir).Select(Path.GetFileName).OrderBy(f => f));
 			AssertSmallDataset(PGData.Load(Path.Combine(outDir, "pop.Table.txt"), false, true, false, false, false, ":"));
-		}
-
-		/// <summary>BatchAttachMarkerDialog's context: each dataset paired with the table named prefix + name + suffix.</summary>
-		class AttachContext : DefaultProjectContext
-		{
-			public AttachContext(Project project, Options options, string[] items) : base(project, options, "AttachMarker", items) { }
-			public override object GetInput(int index)
-			{
-				PGData data = (PGData)project[inputList[index]];
-				string name = data.Name + "_info";
-				return new Pair(data, project.Items.Contains(name, true) ? project[name] : null);
-			}
-			public override Dictionary GetParameters(int index) { return options.GetDictionary(analysis); }
-			public override void ProcessResult(AnalysisResult result, int index)
-			{
-				PGData data = (PGData)result[0];
-				project.Items.ReSave(data);
-				result[0] = project.Items[data.Name];
-			}
-		}
-
-		/// <summary>BatchDetachMarkerDialog's context: the dataset is saved back and the table added.</summary>
-		class DetachContext : DefaultProjectContext
-		{
-			public DetachContext(Project project, Options options, string[] items) : base(project, options, "DetachMarker", items) { }
-			public override Dictionary GetParameters(int index) { return options.GetDictionary(analysis); }
-			public override void ProcessResult(AnalysisResult result, int index)
-			{
-				project.Items.ReSave((PGData)result[0]);
-				PItem item = project.Items.Add((TableData)result[1]);
-				result.Clear();
-				result.Add(item);
-			}
 		}
 
 		[Fact]
@@ -239,13 +171,13 @@ namespace PowerMarker.Tests.LorriLio.Data
 			info.Name = "pop_info";
 			project.Items.Add(info);
 			Options options = NewOptions();
-			Job.New(new BatchAttachMarkerAnalysis(), new AttachContext(project, options, new[] { "pop" })).Start(new TextLogger());
+			Job.New(new BatchAttachMarkerAnalysis(), DialogContext(typeof(BatchAttachMarkerDialog), "BatchAttachMarkerContext", project, options, new[] { "pop" }, "", "_info")).Start(new TextLogger());
 			Mapping mapping = ((PGData)project["pop"]).Mapping;
 			Assert.Equal(2.0, Convert.ToDouble(mapping["M3", "Chr"]));
 
 			options["DetachMarker.Suffix"].Value = "_out";
 			options["DetachMarker.KeepCopy"].Value = false;
-			Job.New(new BatchDetachMarkerAnalysis(), new DetachContext(project, options, new[] { "pop" })).Start(new TextLogger());
+			Job.New(new BatchDetachMarkerAnalysis(), DialogContext(typeof(BatchDetachMarkerDialog), "BatchDetachMarkerContext", project, options, new[] { "pop" })).Start(new TextLogger());
 			Assert.Equal(0, ((PGData)project["pop"]).Mapping.InfoNo);
 			TableData detached = (TableData)project["pop_out"];
 			Assert.Equal(new[] { 1.0, 2.0, 2.0 }, Enumerable.Range(0, 3).Select(i => Convert.ToDouble(detached[i, 0])));

@@ -18,26 +18,8 @@ namespace PowerMarker.Tests.LorriLio.Tools
 	/// <summary>
 	/// The tools: population simulation, SNP identification, line selection; then their rules.
 	/// </summary>
-	public class ToolsTests : IDisposable
+	public class ToolsTests : TestData
 	{
-		readonly string dir = Path.Combine(Path.GetTempPath(), "lorrilio-tools-" + Guid.NewGuid().ToString("N"));
-
-		public ToolsTests() { Directory.CreateDirectory(dir); }
-		public void Dispose() { try { Directory.Delete(dir, true); } catch (IOException) { } }
-
-		string Write(string name, string text)
-		{
-			string file = Path.Combine(dir, name);
-			File.WriteAllText(file, text);
-			return file;
-		}
-
-		/// <summary>The context a dialog builds for its analysis (a private class of the dialog).</summary>
-		static IAnalysisContext DialogContext(Type dialog, string name, params object[] args)
-		{
-			return (IAnalysisContext)Activator.CreateInstance(dialog.GetNestedType(name, BindingFlags.NonPublic), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args, null);
-		}
-
 		#region jobs
 		/// <summary>The job of PopulationSimulationDialog, the save folder set as its Browse link sets it.</summary>
 		string[] Simulate(string savePath)
