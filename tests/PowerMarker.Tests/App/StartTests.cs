@@ -5,6 +5,7 @@ using System.Threading;
 using System.Windows.Forms;
 using VELMERIX.Controls;
 using LorriLio.GUI.TwoD;
+using PowerMarker.Tests.Gui;
 using ZALTERO.Collections;
 using ZALTERO.GUI;
 using ZALTERO.Projects;

@@ -64,10 +64,10 @@ namespace PowerMarker.Tests.Gui
 
 				// A number below the option's minimum is refused and the option keeps its value.
 				dialog.NB_RGSeed.Text = "-5";
-				using (ModalDialogs dialogs = new ModalDialogs())
+				using (Answers dialogs = new Answers(f => false))
 				{
 					Assert.False(options.Update());
-					Assert.Equal(new object[] { "Invalid option" }, dialogs.Closed.ToArray());
+					Assert.Equal(new object[] { "Invalid option" }, dialogs.Seen.ToArray());
 				}
 				Assert.Equal(7, options.GetInt("HWE.RGSeed"));
 			}

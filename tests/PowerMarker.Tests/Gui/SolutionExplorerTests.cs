@@ -43,12 +43,12 @@ namespace PowerMarker.Tests.Gui
 
 			string table = Path.Combine(dir, "scores.txt");
 			File.WriteAllText(table, "Name\tA\tB\nx\t1\t2\ny\t3\t4\n");
-			using (ModalDialogs dialogs = new ModalDialogs(Path.Combine(dir, "Demo.prj"), table))
+			using (Answers dialogs = new Answers(f => false, Path.Combine(dir, "Demo.prj"), table))
 			{
 				explorer.AddNewProject();
 				Assert.Equal("Project", selected);
 				explorer.ImportData("Table");
-				Assert.Empty(dialogs.Closed);
+				Assert.Empty(dialogs.Seen);
 			}
 			Project project = explorer.Project;
 			Assert.Equal("Demo", project.Name);

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 
-namespace PowerMarker.Tests.App
+namespace PowerMarker.Tests.Gui
 {
 	/// <summary>
 	/// Answers the modal dialogs that open on this thread while it lives: a file dialog gets the
