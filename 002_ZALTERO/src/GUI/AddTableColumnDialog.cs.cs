@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using ZALTERO.Collections;
-using FO = ZALTERO.FunctionObjects;
+using FO = ZALTERO.FO;
 
 namespace ZALTERO.GUI
 {

@@ -27,6 +27,24 @@ namespace ZALTERO.GUI
 			}
 		}
 
+		/// <summary>
+		/// Replaces the items of a list box by the given ones.
+		/// </summary>
+		public static void SetItems(ListBox lb, object[] items)
+		{
+			lb.Items.Clear();
+			lb.Items.AddRange(items);
+		}
+
+		/// <summary>
+		/// Replaces the items of a combo box by the given ones.
+		/// </summary>
+		public static void SetItems(ComboBox cb, object[] items)
+		{
+			cb.Items.Clear();
+			cb.Items.AddRange(items);
+		}
+
 		public static void ShowMessage(string title, string text)
 		{
 			MessageBox.Show(text, title, MessageBoxButtons.OK, MessageBoxIcon.Information);

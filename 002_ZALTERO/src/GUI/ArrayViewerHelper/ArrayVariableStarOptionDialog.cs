@@ -9,7 +9,7 @@ namespace ZALTERO.GUI.ArrayViewerHelper
     /// <summary>
     /// Dialog used to specify multiple contrast options
     /// </summary>
-    public class ArrayVariableStarOptionDialog : ZALTERO.StandardDialog
+    public class ArrayVariableStarOptionDialog : StandardDialog
     {
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.Label label2;
