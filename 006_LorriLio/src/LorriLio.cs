@@ -398,14 +398,13 @@ namespace LorriLio
 		#region overide
 
 		/// <summary>
-		/// Rows are level-3 labels taken from GetGrouping, with the level-2 label as the value.
-		/// Keys and values appear swapped compared with the headers shown.
+		/// Rows are level-2 labels taken from GetGrouping, with the level-3 label as the value.
 		/// </summary>
 		public TableData ToTableData()
 		{
 			TableData td = new TableData();
-			td.RowHeader = "Level-3";
-			td.AddColumn(new TDStringColumn("Level-2"));
+			td.RowHeader = "Level-2";
+			td.AddColumn(new TDStringColumn("Level-3"));
 			Dictionary dic = this.GetGrouping();
 			foreach(DictionaryEntry de in dic)
 				td.AddRow(de.Key, new object[]{de.Value});

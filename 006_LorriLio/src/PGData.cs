@@ -238,6 +238,7 @@ namespace LorriLio
       copy.mapping = this.mapping.Clone() as Mapping;
       copy.traits = this.traits.Clone() as Traits;
       copy.loci = this.loci.ToBinary();
+      copy.isHaplotypic = this.isHaplotypic;
       copy.phaseKnown = this.phaseKnown;
       return copy;
     }

@@ -197,9 +197,9 @@ namespace LorriLio.Design.LineSelection
 				ranks = ZALTERO.Functions.ConvertToDoubleArray(ZALTERO.Functions.Rank(this.values));
 				AnnealingTransformation transformation = new AnnealingTransformation(currentT);
 				int[][] coresets = new int[populationSize][];
-				// Children start from the value at the same slot, not the parent's; each Move
-				// updates it in place through the ref argument.
-				double[] values = ZALTERO.Functions.Copy(this.values);
+				// Each child starts from its parent's value; each Move updates it in place through
+				// the ref argument.
+				double[] values = new double[populationSize];
 
 				Statistics.DiscreteSampling sampling = new Statistics.DiscreteSampling(ranks);
 				for (int i = 0; i < coresets.Length; i++)
@@ -208,6 +208,7 @@ namespace LorriLio.Design.LineSelection
 					// The parent is drawn with probability proportional to its rank, so
 					// better-ranked sets breed more often while weak ones still have a chance.
 					coresets[i] = ZALTERO.Functions.Copy(this.coresets[index]);
+					values[i] = this.values[index];
 					for (int j = 0; j < mutationRate; j++)
 						constraint.Move(coresets[i], ref values[i], criterion, transformation);
 					// Each child is charged mutationRate evaluations, one per Move.

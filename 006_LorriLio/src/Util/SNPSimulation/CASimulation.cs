@@ -201,17 +201,22 @@ namespace LorriLio.Util.SNPSimulation
 			double timeToCA = this.demography.GetTimeToCA(currentTime, coalescenceRate, period);
 			double timeToRE = this.demography.GetTimeToRE(currentTime, recombinationRateSum);
 		
+			// When the next event would fall past the end of the current period, MoveNext moves
+			// the time to that end instead; no event happens, and the loop samples again under the
+			// new period.
+			double nextTime = currentTime + Math.Min(timeToCA, timeToRE);
+			if(this.demography.MoveNext(ref period, ref nextTime))
+			{
+				currentTime = nextTime;
+				return;
+			}
+
 			bool isCA;
 
 			// A tie goes to recombination.
 			if(timeToCA < timeToRE)
 			{
 				isCA = true;
-				// When MoveNext returns true, this generation adds no time and no event, and the
-				// loop samples again under the new period. This check happens only on the
-				// coalescence branch.
-				if(this.demography.MoveNext(ref period, ref currentTime))
-					return;
 				currentTime += timeToCA;
 				caNo ++;
 			}

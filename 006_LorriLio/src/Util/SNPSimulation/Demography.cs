@@ -150,7 +150,7 @@ namespace LorriLio.Util.SNPSimulation
 				this.cumDuration[i + 1] = this.cumDuration[i] + periodParamters[3 * i + 2];
 				// Growth rate per unit time moving back into the past. Example: Nb 1000, Ne 500,
 				// duration 10 gives -ln(0.5)/10 ≈ 0.0693. If Nb equals Ne the rate is 0, and
-				// GetTimeToCA then divides 0 by 0.
+				// GetTimeToCA then uses the constant size Nb.
 				this.periodGrowth[i + 1] = -Math.Log(this.nEnd[i + 1] / this.nBeg[i + 1]) / periodParamters[3 * i + 2];
 			}
 		}
@@ -178,6 +178,8 @@ namespace LorriLio.Util.SNPSimulation
 		public double GetTimeToCA(double currentTime, double rateCA, int period)
 		{
 			// period must be at least 1, because cumDuration[period - 1] is read.
+			if (this.periodGrowth[period] == 0)
+				return this.random.NextExponential(rateCA) * 2.0 * this.nBeg[period];
 			double ret = Math.Log(1.0 + this.random.NextExponential(rateCA) * this.periodGrowth[period] * 2.0 * this.nBeg[period]
 				* Math.Exp(-this.periodGrowth[period] * (currentTime - this.cumDuration[period - 1]))) / this.periodGrowth[period];
 			// A log argument of zero or less, which happens when the rate is negative and the draw

@@ -218,6 +218,8 @@ namespace PowerMarker.Tests.LorriLio.Data
 			pgd.AttachGroupData(groups);
 			Assert.Equal(new[] { "North", "North", "default", "default" }, Enumerable.Range(0, 4).Select(i => pgd.Grouping.GetOtuNameForAssay(OtuLevelType.Level3, i)));
 			Assert.Equal(2, pgd.Grouping.Level3No);
+			TableData detachedGroups = pgd.DetachGroupData(false);
+			Assert.Equal(new[] { "Level-2", "Level-3" }, new[] { detachedGroups.RowHeader, detachedGroups[0].Name });
 
 			TableData traits = TableData.Load(Write("traits.txt", "ID\tHeight\tColour\ni2\t0.8\tred\ni4\t1.5\tblue\n"), true, true, "\t", "NC");
 			pgd.AttachTraitData(traits, true);
@@ -251,6 +253,8 @@ namespace PowerMarker.Tests.LorriLio.Data
 			Assert.Equal(new[] { 4, 5, 6, 7 }, hap.Grouping.GetIndices(OtuLevelType.Level2, "B"));
 			Assert.Equal(new[] { "1", "2", "2", "2", "1", "1", "1", "2" }, Enumerable.Range(0, 8).Select(i => Cell(hap, i, "M1")));
 			Assert.True(hap.Loci[6, 1].IsMissing);
+			// Recoding the alleles keeps the data haplotypic.
+			Assert.True(hap.ToBiallelic().IsHaplotypic);
 		}
 		#endregion
 	}

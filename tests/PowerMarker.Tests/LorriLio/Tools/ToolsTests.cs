@@ -7,6 +7,7 @@ using ZALTERO;
 using ZALTERO.Collections;
 using ZALTERO.GUI;
 using ZALTERO.Projects;
+using ZALTERO.Statistics;
 using LorriLio;
 using LorriLio.Design.LineSelection;
 using LorriLio.GUI;
@@ -136,6 +137,52 @@ namespace PowerMarker.Tests.LorriLio.Tools
 			// The hotspot's gap carries the most recombination, and the density sums to 1.
 			Assert.Equal(1.0, result.RecombinationPDF.Sum(), 6);
 			Assert.Equal(result.RecombinationPDF.Max(), result.RecombinationPDF[result.Hotspots[0]]);
+		}
+
+		[Fact]
+		public void PeriodDemography_NoParentIsYoungerThanItsChild()
+		{
+			// A growing period, one of constant size, then a shrinking one (Nb, Ne, duration each).
+			double[] periods = { 1000, 500, 100, 500, 500, 100, 500, 250, 500 };
+			for (int seed = 1; seed <= 60; seed++)
+			{
+				CABasicInfo bi = new CABasicInfo(10, 5, 1000, 0, new CARandom(seed));
+				CAResult result = new CASimulation(bi, new CAHomogenousRecombination(bi), new CAPeriodDemography(bi, periods)).MakeCoalescence(Logger.Empty);
+				Assert.All(result.Nodes, gamete => Assert.All(Enumerable.Range(0, 5), j => Assert.True(gamete[j].Ancestral == null || gamete[j].Ancestral.Time >= gamete[j].Time)));
+			}
+		}
+
+		/// <summary>A context of one genetic search for 4 of 20 lines, valued by a criterion of their indices.</summary>
+		class GeneticContext : CSContext
+		{
+			class IndexCriterion : CSCriterion
+			{
+				public override string Name { get { return "Index"; } }
+				public override double GetValue(int[] selected) { return selected.Sum(i => (double)(i * 7919 % 13)); }
+			}
+			readonly Dictionary parameters = new Dictionary();
+			protected override Dictionary Parameters { get { return parameters; } }
+			public override void SetCoreSetSize(int size, out CSCriterion major, out CSCriterion[] reports, out ICSConstraint constraint)
+			{
+				major = new IndexCriterion();
+				reports = new[] { major };
+				constraint = new CSDefaultConstraint(Functions.New(20, 1.0), size);
+			}
+			public override int Method { get { return CSSearch.GENETIC_SEARCH; } }
+			public override string JobName { get { return "genetic"; } }
+			public override int[] CoreSetSizeList { get { return new[] { 4 }; } }
+			public override string[] Labels { get { return Functions.ToStringArray(Functions.Index(20)); } }
+			public override string[] ReportLabels { get { return new[] { "Index" }; } }
+		}
+
+		[Fact]
+		public void GeneticSearch_CachesEachSetWithItsOwnValue()
+		{
+			NStat.Init(3);
+			GeneticContext context = new GeneticContext();
+			context.PopulationSize = 10; context.Generation = 5; context.MutationRate = 2; context.CacheSize = 30; context.T0 = 0.01;
+			CSEntry[] entrys = new CSGeneticSearch().Search(Logger.Empty, context, 0, 4);
+			Assert.All(entrys, e => Assert.Equal(e.ReportValues[0], e.MajorValue));
 		}
 
 		[Fact]
