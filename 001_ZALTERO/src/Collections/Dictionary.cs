@@ -545,12 +545,14 @@ namespace ZALTERO.Collections
 
 		#endregion
 		/// <summary>
-		/// Clone the collection
+		/// Clone the collection: a new dictionary of the same entries, so changing one leaves the other
 		/// </summary>
 		/// <returns>Clone</returns>
 		public override object Clone()
 		{
-			return this.MemberwiseClone();
+			Dictionary dic = new Dictionary();
+			dic.AddRange(this);
+			return dic;
 		}
 
 	}

@@ -1157,11 +1157,11 @@ namespace ZALTERO.Statistics
                 if (alpha <= 0 || beta <= 0)
                     throw new Exception("Parameters must be positive.");
 
-                // x is clamped into [0,1], and the endpoints return at once as 0 or 1, so the
-                // CDF/PValue distinction is not applied there.
+                // x is clamped into [0,1], and the endpoints return at once: the CDF is 0 or 1 and
+                // the p-value its complement.
                 double pp = x >= 0 ? (x <= 1 ? x : 1) : 0;
                 if (pp == 0 || pp == 1)
-                    return pp;
+                    return pValue ? 1 - pp : pp;
 
                 //inital value
                 double v = Math.Pow(pp, alpha) * Math.Pow(1 - pp, beta) / NStat.Beta(alpha, beta);
@@ -1709,9 +1709,9 @@ namespace ZALTERO.Statistics
                         double y2 = p / 2;
                         return Math.Min(y1 * 2, y2 * 2);
                     case AlternativeType.Less:
-                        return 1 - p / 2;
+                        return x > 0 ? 1 - p / 2 : p / 2;
                     case AlternativeType.Greater:
-                        return p / 2;
+                        return x > 0 ? p / 2 : 1 - p / 2;
                     default:
                         return p;
                 }

@@ -53,6 +53,8 @@ namespace PowerMarker.Tests.Statistics
 			Assert.Equal(0.75, new F(2, 2).CDF(3), Tol);
 			Assert.Equal(3, new F(2, 2).Quantile(0.75), 1e-5);
 			Assert.Equal(0.16, Distributions.F.PValue(3, 2, 4), Tol);
+			// Groups without spread inside give an infinite F: the upper tail is 0, not 1.
+			Assert.Equal(0, Distributions.F.PValue(double.PositiveInfinity, 2, 4));
 		}
 	}
 }

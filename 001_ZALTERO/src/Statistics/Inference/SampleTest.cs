@@ -549,10 +549,9 @@ namespace ZALTERO.Statistics.Inference {
 			// The Fisher z value is computed here but not used further below.
 			double z = 0.5 * Math.Log((1 + estimate + NStat.VirtualZero) / (1 - estimate + NStat.VirtualZero));
 			int df = n - 2;
-			// t = r*sqrt(df/(1-r^2)). Because sign(r)*r = |r|, the statistic is never negative,
-			// whatever the sign of r. VirtualZero guards against |r| = 1. With n < 3, df is 0 or
-			// negative.
-			statistic = Math.Sign(estimate) * estimate * Math.Sqrt(df / ((1 - estimate + NStat.VirtualZero) * (1 + estimate + NStat.VirtualZero)));
+			// t = r*sqrt(df/(1-r^2)), with the sign of r. VirtualZero guards against |r| = 1. With
+			// n < 3, df is 0 or negative.
+			statistic = estimate * Math.Sqrt(df / ((1 - estimate + NStat.VirtualZero) * (1 + estimate + NStat.VirtualZero)));
 			return Distributions.T.PValue(statistic, df, alternative);
 		}
 
