@@ -19,6 +19,7 @@ namespace Tut_Updater
             {
                 try
                 {
+                    Directory.CreateDirectory(to);
                     foreach (string str in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
                     {
                         string path = str.Replace(from, to);

@@ -10,6 +10,7 @@ namespace Tut_Updater
     {
         private static MbAppCommunicator mbAppCommunicator;
         private static MBDisplay mbDisplay;
+        private static bool backupDone;
 
         [STAThread]
         private static int Main(string[] args)
@@ -61,6 +62,7 @@ namespace Tut_Updater
                 restorePreviousVer();
                 return -4;
             }
+            backupDone = true;
             mbDisplay.ChangeProgressTo(0x37);
             Zip zip = new Zip();
             zip.UnpachProgressChanged += new Zip.ProgressChanged(Zip_UnpachProgressChanged);
@@ -153,6 +155,7 @@ namespace Tut_Updater
             Log.GetInstance().Write2Log("restorePreviousVer");
             Log.GetInstance().Write2Log("Close process...");
             closeProccess("Mountbatten2");
+            mbDisplay.Release();
             MBDisplay display = new MBDisplay(mbAppCommunicator.Prompt_updating, mbAppCommunicator.Prompt_pleasewait, mbAppCommunicator.Prompt_restoring);
             Log.GetInstance().Write2Log("Saying...");
             display.RestoringPrevVer();
@@ -160,18 +163,22 @@ namespace Tut_Updater
             Regasm regasm = new Regasm();
             Log.GetInstance().Write2Log("Unregistering...");
             regasm.Unregister(dllFilePath);
-            string mainAppDicPath = PathManager.GetMainAppDicPath();
-            string path = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(mainAppDicPath), System.IO.Path.GetFileName(mainAppDicPath) + "_old");
-            Log.GetInstance().Write2Log("Deleting current MBTutor...: " + mainAppDicPath);
-            FileOperation.DeleteDirectory(mainAppDicPath);
-            Log.GetInstance().Write2Log("Copying old to MBTutor... " + path + " to " + mainAppDicPath);
-            FileOperation.CopyDirectoryWithContents(path, mainAppDicPath);
-            string appdataCalvaniaDicPath = PathManager.GetAppdataCalvaniaDicPath();
-            string str6 = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(appdataCalvaniaDicPath), System.IO.Path.GetFileName(appdataCalvaniaDicPath) + "_old");
-            Log.GetInstance().Write2Log("Deleting current ad...: " + appdataCalvaniaDicPath);
-            FileOperation.DeleteDirectory(appdataCalvaniaDicPath);
-            Log.GetInstance().Write2Log("Copying old to ad... " + str6 + " to " + appdataCalvaniaDicPath);
-            FileOperation.CopyDirectoryWithContents(str6, appdataCalvaniaDicPath);
+            // Only this run's backups are put back: a failure before them left the install as it was.
+            if (backupDone)
+            {
+                string mainAppDicPath = PathManager.GetMainAppDicPath();
+                string path = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(mainAppDicPath), System.IO.Path.GetFileName(mainAppDicPath) + "_old");
+                Log.GetInstance().Write2Log("Deleting current MBTutor...: " + mainAppDicPath);
+                FileOperation.DeleteDirectory(mainAppDicPath);
+                Log.GetInstance().Write2Log("Copying old to MBTutor... " + path + " to " + mainAppDicPath);
+                FileOperation.CopyDirectoryWithContents(path, mainAppDicPath);
+                string appdataCalvaniaDicPath = PathManager.GetAppdataCalvaniaDicPath();
+                string str6 = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(appdataCalvaniaDicPath), System.IO.Path.GetFileName(appdataCalvaniaDicPath) + "_old");
+                Log.GetInstance().Write2Log("Deleting current ad...: " + appdataCalvaniaDicPath);
+                FileOperation.DeleteDirectory(appdataCalvaniaDicPath);
+                Log.GetInstance().Write2Log("Copying old to ad... " + str6 + " to " + appdataCalvaniaDicPath);
+                FileOperation.CopyDirectoryWithContents(str6, appdataCalvaniaDicPath);
+            }
             regasm.Register(dllFilePath);
             display.SendMenuCancelled();
             display.Release();

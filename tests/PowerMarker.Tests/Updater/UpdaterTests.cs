@@ -80,9 +80,23 @@ namespace PowerMarker.Tests.Updater
 		{
 			string src = Path.Combine(root, "src");
 			Write(Path.Combine(src, "readme.txt"), "no folders");
+			Directory.Delete(Ad("Settings"), true);	// an empty Calvania is backed up and put back too
 			Assert.Equal(251, Update(src));	// -5: unpacking failed
 			Assert.Equal("old", File.ReadAllText(Main("version.txt")));
+			Assert.True(Directory.Exists(Ad("")));
 			Assert.Contains("end from restoring", File.ReadAllText(Directory.GetFiles(Path.Combine(root, "config", "Tutor_up_logs"))[0]));
+		}
+
+		[Fact]
+		public void FailureBeforeTheBackupLeavesTheInstallAsItWas()
+		{
+			string src = Path.Combine(root, "src");
+			Write(Path.Combine(src, "main/version.txt"), "new");
+			Write(Path.Combine(src, "ad/a.txt"), "a");
+			File.Delete(Main("ZALTERO.dll"));
+			Assert.Equal(254, Update(src));	// -2: no library, before any backup (and with none of an earlier run)
+			Assert.Equal("old", File.ReadAllText(Main("version.txt")));
+			Assert.True(File.Exists(Ad("Settings/s.txt")));
 		}
 	}
 }
