@@ -184,9 +184,8 @@ namespace LorriLio.Design.LineSelection
 					values[i] = criterion.GetValue(coresets[i]);
 					if (verbose) logger.SetProgress((i + 1) * 100 / populationSize);
 				}
-				// This counts populationSize * mutationRate evaluations for the founders although
-				// each founder is scored once.
-				evNo += populationSize * mutationRate;
+				// Each founder is scored once.
+				evNo += populationSize;
 			}
 
 			public void MoveToNextGeneration(ZALTERO.ILogger logger)

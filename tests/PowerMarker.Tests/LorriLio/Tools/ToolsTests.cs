@@ -183,6 +183,8 @@ namespace PowerMarker.Tests.LorriLio.Tools
 			context.PopulationSize = 10; context.Generation = 5; context.MutationRate = 2; context.CacheSize = 30; context.T0 = 0.01;
 			CSEntry[] entrys = new CSGeneticSearch().Search(Logger.Empty, context, 0, 4);
 			Assert.All(entrys, e => Assert.Equal(e.ReportValues[0], e.MajorValue));
+			// The founders are scored once each, then every child once per move.
+			Assert.All(entrys, e => Assert.Equal(10 + 5 * 10 * 2, e.EvaluationNumber));
 		}
 
 		[Fact]
