@@ -27,8 +27,7 @@ namespace LorriLio.Analysis.Summary
 			IntList noMissRows=new IntList(); 
 			for(int j=0;j<locus.SampleSize;j++) if(!locus[j].IsMissing) noMissRows.Add(j); 
 			this.locus=locus[noMissRows.ToArray()].ToCompressed();
-			// The allele count is read from the locus passed in, not from the filtered copy.
-			this.alleleNo=locus.Alleles.AlleleNo;
+			this.alleleNo=this.locus.Alleles.AlleleNo;
 			// With at most one genotyped sample, or a single allele, no test is possible. The
 			// degrees of freedom are 0 and every p-value is 1.
 			degenerated=(noMissRows.Count<=1||alleleNo==1);

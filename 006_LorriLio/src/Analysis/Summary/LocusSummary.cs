@@ -266,9 +266,9 @@ namespace LorriLio.Analysis.Summary
 		public double UnbiasedDiversity()
 		{
 			double f=InbreedingCoefficient();
-			// The correction factor is (1-(1+f)/N) times gene diversity, with N the effective
+			// Gene diversity is divided by its expected share (1-(1+f)/N), with N the effective
 			// allele count and f from InbreedingCoefficient.
-			return (1-(1+f)/locus.Alleles.EffectiveCount)*locus.Diversity();
+			return locus.Diversity()/(1-(1+f)/locus.Alleles.EffectiveCount);
 		}
 		/// <summary>
 		/// Returns the entropy

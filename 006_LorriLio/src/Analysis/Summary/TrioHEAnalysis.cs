@@ -172,34 +172,31 @@ namespace LorriLio.Analysis.Summary
 				{
 					logger.WriteLine("Bootstrap across families...");
 					int assayNo=pgd.AssayNo; 
-					// Rows are taken to come in consecutive groups of three per trio. The
-					// bootstrap resamples trio indexes 0..assayNo/3-1, so whole families are drawn
-					// together.
+					// Rows come in groups of three per trio: consecutive rows, or by name the rows
+					// of each family ordered father, mother, child. The bootstrap resamples trio
+					// indexes 0..assayNo/3-1, as many as there are trios, so whole families are
+					// drawn together.
+					int[] trios=byName ? pgd.Traits.GetPedigrees(pedigree, id, father, mother).GetTrioIndices() : Functions.Index(assayNo);
 					Bootstrap bs=new Bootstrap(Functions.Index(assayNo/3));
 					bs.WithReplacement=true; 
-					// SampleSize is set to assayNo, which is three times the trio count. Each
-					// resample therefore draws that many trio indexes and expands them to three
-					// times as many rows.
-					bs.SampleSize=assayNo;
 					Hashtable bootstrapSample=new Hashtable(); 
-					Pedigrees peds=byName ? pgd.Traits.GetPedigrees(pedigree, id, father, mother) : null;
 					for(int i=0;i<bootstrapNo;i++)
 					{
 						int[] bootRows=bs.Next(); 
 						int[] rows=new int[bootRows.Length*3];
 						for(int j=0;j<bootRows.Length;j++) 
 						{
-							 // Trio index t maps back to rows 3t, 3t+1 and 3t+2. For example, t=4
-							 // gives rows 12, 13 and 14.
-							 rows[3*j]=3*bootRows[j]; 
-							 rows[3*j+1]=3*bootRows[j]+1; 
-							 rows[3*j+2]=3*bootRows[j]+2;
+							 // Trio index t maps back to the rows in slots 3t, 3t+1 and 3t+2. For
+							 // example, t=4 gives rows 12, 13 and 14 when trios are consecutive.
+							 rows[3*j]=trios[3*bootRows[j]]; 
+							 rows[3*j+1]=trios[3*bootRows[j]+1]; 
+							 rows[3*j+2]=trios[3*bootRows[j]+2];
 						} 
 						bootRows=rows;						    
 						Loci rloci=pgd.Loci[SubTableType.SubRows, bootRows]; 
-						// The pedigree map comes from the full data, not the resampled rows. It is
-						// built once, outside the loop.
-						TrioHE new_he=TrioHE.GetInstance(rloci, estimateParent, byName, trioOrder, peds); 							 
+						// By name the resampled rows are already ordered father, mother, child,
+						// which is trio order 2.
+						TrioHE new_he=TrioHE.GetInstance(rloci, estimateParent, false, byName ? 2 : trioOrder, null); 							 
 						new_he.CopyParameter(he); 
 						new_he.Estimate(Logger.Empty); 
 						double[] temp ;
@@ -283,6 +280,7 @@ namespace LorriLio.Analysis.Summary
 						result[0]=he.GetSummaryTable(); 
 						result[1]=he.GetFrequencyTable(); 
 						result[1].Name=pgd.Name+".HaplotypeFrequency";
+						if(generateMarkerSelectionData) result[result.Length-1]=he.ToHaplotypeData(pgd.Name+".MSBase");
 						max=likelihoods[rep];
 					}
 					logger.SetProgress((rep+1)*100/replicateNo);
@@ -295,9 +293,6 @@ namespace LorriLio.Analysis.Summary
 					table2.AddColumn(new TDNumericColumn("Likelihood", likelihoods, 10));
 					result[2]=table2;
 				}
-				// The marker selection data comes from the last run, not necessarily the run with
-				// the best likelihood.
-				if(generateMarkerSelectionData) result[result.Length-1]=he.ToHaplotypeData(pgd.Name+".MSBase");
 			}
 
 			if(openInExcel) 

@@ -846,11 +846,14 @@ namespace LorriLio.Analysis.Summary
 
 			left = new UnrelatedHE(l1);  //labeling is unnecessary
 			// Sub-estimates copy this estimator's parameters, so a half may bisect again when it
-			// still has more than BisectionLocusNo loci.
+			// still has more than BisectionLocusNo loci; they keep the haplotypes at or above
+			// BisectionTrim.
 			left.CopyParameter(this);
+			left.ReportCutoff = BisectionTrim;
 			
 			right = new UnrelatedHE(l2);
 			right.CopyParameter(this);
+			right.ReportCutoff = BisectionTrim;
 
 			left.Estimate(Logger.Empty);
 			right.Estimate(Logger.Empty);

@@ -22,9 +22,8 @@ namespace PowerMarker.Tests.LorriLio.Analyses
 	/// The structure, phylogeny, association and shared analyses, each run as its dialog runs it on
 	/// a small dataset, and the rules they rest on.
 	/// </summary>
-	public class AnalysesTests : IDisposable
+	public class AnalysesTests : TestData
 	{
-		readonly string dir = Path.Combine(Path.GetTempPath(), "pm-analyses-" + Guid.NewGuid().ToString("N"));
 		Project project;
 
 		// M1: allele 1 has frequency 3/4 in A and 1/4 in B; two heterozygotes in each.
@@ -32,28 +31,17 @@ namespace PowerMarker.Tests.LorriLio.Analyses
 
 		public AnalysesTests()
 		{
-			Directory.CreateDirectory(dir);
 			project = new Project(Path.Combine(dir, "test.prj"));
-		}
-
-		public void Dispose()
-		{
-			if (Directory.Exists(dir))
-				Directory.Delete(dir, true);
 		}
 
 		PGData Load(string text)
 		{
-			string file = Path.Combine(dir, "data.txt");
-			File.WriteAllText(file, text);
-			return PGData.Load(file, false, true, false, false, false, "/");
+			return PGData.Load(Write("data.txt", text), false, true, false, false, false, "/");
 		}
 
 		PGData Import(string text, string control)
 		{
-			string file = Path.Combine(dir, "data.txt");
-			File.WriteAllText(file, text);
-			return new PGDataImporter().Import(file, control);
+			return new PGDataImporter().Import(Write("data.txt", text), control);
 		}
 
 		static Options GetOptions(OptionItem[] list, string prefix, object[] settings)
@@ -183,8 +171,7 @@ namespace PowerMarker.Tests.LorriLio.Analyses
 		[Fact]
 		public void ParsePritchardQMatrixGroupsLines()
 		{
-			string file = Path.Combine(dir, "run_f");
-			File.WriteAllText(file, new string('\n', 13) + "4 individuals\n3 loci\n2 populations assumed\n\nEstimated Ln Prob of Data   = -250.5\n\n" +
+			string file = Write("run_f", new string('\n', 13) + "4 individuals\n3 loci\n2 populations assumed\n\nEstimated Ln Prob of Data   = -250.5\n\n" +
 				"        Label (%Miss) Pop:  Inferred clusters\n  1 a1 (0) 1 :  0.950 0.050\n  2 a2 (0) 1 :  0.100 0.900\n  3 a3 (0) 1 :  0.600 0.400\n  4 a4 (0) 1 :  0.850 0.150\n");
 			double[] info;
 			TableData td = PritchardStructure.ParseQMatrix(file, 0.8, false, out info);

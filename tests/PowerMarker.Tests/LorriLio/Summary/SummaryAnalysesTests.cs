@@ -3,6 +3,7 @@ using System.IO;
 using LorriLio;
 using LorriLio.Analysis.Shared;
 using LorriLio.Analysis.Summary;
+using LorriLio.Util.Data;
 using ZALTERO;
 using ZALTERO.Collections;
 using ZALTERO.GUI;
@@ -15,26 +16,15 @@ namespace PowerMarker.Tests.LorriLio.Summary
 	/// The analyses of Analysis > Summary, each run as its dialog runs it on a small dataset, and
 	/// the exact-test rules they rest on.
 	/// </summary>
-	public class SummaryAnalysesTests : IDisposable
+	public class SummaryAnalysesTests : TestData
 	{
-		readonly string dir = Path.Combine(Path.GetTempPath(), "pm-summary-" + Guid.NewGuid().ToString("N"));
-
 		// M1: 8 copies of allele 1 and 4 of allele 2, genotype 1/1 three times; M3: 2 of each genotype.
 		const string Diploid = "Pop ID M1 M2 M3\nA i1 1/1 1/1 1/1\nA i2 1/1 1/1 1/2\nA i3 1/2 1/2 2/2\n" +
 			"B i4 2/2 2/2 1/1\nB i5 1/2 1/2 1/2\nB i6 1/1 ?/? 2/2\n";
 
-		public void Dispose()
-		{
-			if (Directory.Exists(dir))
-				Directory.Delete(dir, true);
-		}
-
 		PGData Load(string text, bool phaseKnown)
 		{
-			Directory.CreateDirectory(dir);
-			string file = Path.Combine(dir, "data.txt");
-			File.WriteAllText(file, text);
-			return PGData.Load(file, false, true, false, false, phaseKnown, "/");
+			return PGData.Load(Write("data.txt", text), false, true, false, false, phaseKnown, "/");
 		}
 
 		/// <summary>
@@ -64,6 +54,10 @@ namespace PowerMarker.Tests.LorriLio.Summary
 			TableData td = Run(new SummaryAnalysis(), SummaryAnalysis.GetOptionList(), Load(Diploid, false), ".Summary");
 			// 1 - (8/12)^2 - (4/12)^2
 			Assert.Equal(4.0 / 9, td.GetDoubleArray("GeneDiversity")[0], 4);
+			// f = (1/9 + (1/3)/12) / (4/9 - (1/3)/12) = 1/3, and (4/9) / (1 - (1 + f)/12) = 1/2
+			td = Run(new SummaryAnalysis(), SummaryAnalysis.GetOptionList(), Load(Diploid, false), ".Summary",
+				"GeneDiversityMethod", "Unbiased");
+			Assert.Equal(0.5, td.GetDoubleArray("GeneDiversity")[0], 4);
 		}
 
 		[Fact]
@@ -88,8 +82,10 @@ namespace PowerMarker.Tests.LorriLio.Summary
 		[Fact]
 		public void HWEGivesExactPValue()
 		{
-			TableData td = Run(new HWEAnalysis(), HWEAnalysis.GetOptionList(), Load(Diploid, false), ".Subassays.HWE.Test",
-				"ExactTestMethod", "Enumeration");
+			// M2 has a half-typed genotype, 3/?, whose allele is seen nowhere else.
+			TableData td = Run(new HWEAnalysis(), HWEAnalysis.GetOptionList(), Load(Diploid.Replace("?/?", "3/?"), false),
+				".Subassays.HWE.Test", "ExactTestMethod", "Enumeration", "ChiSquareTest", true);
+			Assert.Equal(1, td.GetDoubleArray("ChiSquare d.f.")[1]);
 			// M3 (2 AA, 2 AB, 2 BB): the tables with 0, 2 and 6 heterozygotes have probability
 			// 5/231, 90/231 and 16/231 (4 heterozygotes: 120/231).
 			Assert.Equal("M3", td.GetRowName(2));
@@ -130,6 +126,12 @@ namespace PowerMarker.Tests.LorriLio.Summary
 				"ConvergenceBound", 1e-9);
 			Assert.Equal("1-1", td.GetRowName(0));
 			Assert.Equal(0.625, td.GetDoubleArray("Frequency")[0], 3);
+			// Past BisectionLocusNo loci each half is estimated first, and a half below BisectionTrim
+			// (2-2-2, at 1/4) is no part of any haplotype.
+			string one = " 1/1 1/1 1/1 1/1 1/1 1/1\n";
+			td = Run(new UnrelatedHEAnalysis(), UnrelatedHEAnalysis.GetOptionList(), Load("Pop ID M1 M2 M3 M4 M5 M6\nA i1" + one +
+				"A i2" + one + "A i3" + one + "A i4" + one.Replace('1', '2'), false), ".Subassays.HaplotypeFrequency", "BisectionLocusNo", 5, "BisectionTrim", 0.3);
+			Assert.Equal(1, td.Rows);
 		}
 
 		[Fact]
@@ -140,6 +142,24 @@ namespace PowerMarker.Tests.LorriLio.Summary
 			TableData td = Run(new TrioHEAnalysis(), TrioHEAnalysis.GetOptionList(), Load(text, false), ".HaplotypeFrequency");
 			Assert.Equal("1-1", td.GetRowName(0));
 			Assert.Equal(0.625, td.GetDoubleArray("Frequency")[0], 3);
+		}
+
+		[Fact]
+		public void TrioHEBootstrapsFamiliesByName()
+		{
+			// Linkage lines (family, id, father, mother, sex, affection, alleles): family f1 lists
+			// its child first. Families of the first kind give 1-1 a frequency of 1/2, of the
+			// second 3/4; a resample of two families gives 1/2, 5/8 or 3/4.
+			PGDataImporter importer = new PGDataImporter();
+			importer.Format = "Linkage6";
+			importer.TwoColumnsPerLocus = true;
+			importer.MissingAllele = "0";
+			PGData pgd = importer.Import(Write("trio.txt", "f1 3 1 2 1 1 1 2 1 2\nf1 1 0 0 1 1 1 1 1 1\nf1 2 0 0 2 1 2 2 2 2\n" +
+				"f2 4 0 0 1 1 1 2 1 2\nf2 5 0 0 2 1 1 1 1 1\nf2 6 4 5 1 1 1 1 1 1\n"), "");
+			TableData td = Run(new TrioHEAnalysis(), TrioHEAnalysis.GetOptionList(), pgd, ".HaplotypeFrequency.Bootstrap",
+				"ByName", true, "Bootstrap", true, "BootstrapNo", 200);
+			Assert.Equal("1-1", td.GetStringArray("Haplotype")[0]);
+			Assert.Equal(new[] { 0.5, 0.75 }, new[] { td.GetDoubleArray("2.5% l.b.")[0], td.GetDoubleArray("97.5% u.b.")[0] });
 		}
 
 		[Fact]
