@@ -637,7 +637,7 @@ namespace ZALTERO.Collections
 		{
 			string[] sArray = new string[Count];
 			for (int i = 0; i < sArray.Length; i++)
-				sArray[i] = (bool)list[i] ? "0" : "1";
+				sArray[i] = (bool)list[i] ? "1" : "0";
 			return sArray;
 		}
 
