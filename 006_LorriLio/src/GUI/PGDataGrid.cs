@@ -225,8 +225,8 @@ namespace LorriLio.GUI
 			{
 				if(hti.Column > 3)
 				{
-					// Header column 4 gives currentLocus 1.
-					currentLocus = hti.Column - 3;
+					// Header column 4 (after the key and the three levels) gives currentLocus 0.
+					currentLocus = hti.Column - 4;
 					contextMenu.Show(this, new Point(e.X, e.Y));
 				}
 			}
