@@ -782,8 +782,9 @@ namespace LorriLio.Analysis.Summary
 				SetLeftRightPossibleHaplotypeList();
 
 			//add diplotypes to list (haplotype pairs will be added as well)
-			//create indices while adding diplotypes
-			Diplotype[] list = loci.GetDiplotypeArray();
+			//create indices while adding diplotypes; a haplotypic sample is known, and is taken as
+			//the homozygote of its haplotype
+			Diplotype[] list = loci.IsHaplotypic ? Array.ConvertAll(loci.GetHaplotypeArray(), h => new Diplotype(h, h)) : loci.GetDiplotypeArray();
 			for(int i=0; i<list.Length; i++)
 				diList.Add(list[i], i);
 

@@ -85,8 +85,8 @@ namespace LorriLio.Analysis.Summary
 			initMethod = parameters.GetStringValue("InitMethod");
 
 			// Built from the filtered data, so the estimator never sees assays dropped by the
-			// missing cutoff.
-			he = new UnrelatedHE(pgd.Loci,pgd.Traits.GetAssayList());
+			// missing cutoff; known phases are given as the samples' haplotypes.
+			he = new UnrelatedHE(pgd.PhaseKnown && !pgd.IsHaplotypic ? pgd.Loci.ToHaplotypic() : pgd.Loci,pgd.Traits.GetAssayList());
 			he.MaxIterationNo = parameters.GetIntValue("MaxIterationNo");
 			he.BisectionLocusNo = parameters.GetIntValue("BisectionLocusNo");
 			he.BisectionTrim = parameters.GetDoubleValue("BisectionTrim");

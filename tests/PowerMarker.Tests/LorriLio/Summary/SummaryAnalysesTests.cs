@@ -122,10 +122,18 @@ namespace PowerMarker.Tests.LorriLio.Summary
 		{
 			// AB/AB twice, ab/ab and AB/ab: the likelihood is highest with pAB = 5/8, pab = 3/8.
 			string text = "Pop ID M1 M2\nA i1 1/1 1/1\nA i2 1/1 1/1\nA i3 2/2 2/2\nA i4 1/2 1/2\n";
-			TableData td = Run(new UnrelatedHEAnalysis(), UnrelatedHEAnalysis.GetOptionList(), Load(text, true), ".Subassays.HaplotypeFrequency",
+			TableData td = Run(new UnrelatedHEAnalysis(), UnrelatedHEAnalysis.GetOptionList(), Load(text, false), ".Subassays.HaplotypeFrequency",
 				"ConvergenceBound", 1e-9);
 			Assert.Equal("1-1", td.GetRowName(0));
 			Assert.Equal(0.625, td.GetDoubleArray("Frequency")[0], 3);
+			// Known phases are counted: 1-2, 2-1 and 1-1 twice each (by phase unknown, 1-1 and 2-2
+			// would fit better); so are the haplotypes of haplotypic data.
+			td = Run(new UnrelatedHEAnalysis(), UnrelatedHEAnalysis.GetOptionList(), Load("Pop ID M1 M2\nA i1 1/2 2/1\nA i2 1/2 2/1\nA i3 1/1 1/1\n", true),
+				".Subassays.HaplotypeFrequency");
+			Assert.Equal(new[] { 1.0 / 3, 1.0 / 3, 1.0 / 3 }, td.GetDoubleArray("Frequency"));
+			PGData haplotypes = PGData.Load(Write("hap.txt", "Pop ID M1 M2\nA i1 1 2\nA i2 2 1\nA i3 1 2\n"), true, true, false, false, true, "/");
+			td = Run(new UnrelatedHEAnalysis(), UnrelatedHEAnalysis.GetOptionList(), haplotypes, ".Subassays.HaplotypeFrequency");
+			Assert.Equal(2.0 / 3, td.GetDoubleArray("Frequency")[0], 4);
 			// Past BisectionLocusNo loci each half is estimated first, and a half below BisectionTrim
 			// (2-2-2, at 1/4) is no part of any haplotype.
 			string one = " 1/1 1/1 1/1 1/1 1/1 1/1\n";
