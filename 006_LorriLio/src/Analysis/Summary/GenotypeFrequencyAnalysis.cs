@@ -125,10 +125,10 @@ namespace LorriLio.Analysis.Summary
                         double gg1 = locus.Alleles[j];
                         double gg2 = locus.Alleles[k];
 
-                        // For a heterozygote j,k, the value is -(Pjk - 4 pj pk) / 2n. For example,
-                        // Pjk=0.5, pj=pk=0.5 and n=100 give 0.0025.
+                        // For a heterozygote j,k, the value is Cov(pj, pk) = (Pjk - 4 pj pk) / 2n.
+                        // For example, Pjk=0.5, pj=pk=0.5 and n=100 give -0.0025.
                         if (k != j)
-                            covariance[x] = -1.0 * (gg - 4 * gg1 * gg2) / (2 * locus.Alleles.EffectiveCount);
+                            covariance[x] = (gg - 4 * gg1 * gg2) / (2 * locus.Alleles.EffectiveCount);
                         else
                             covariance[x] = (gg1 + gg - 2 * gg1 * gg2) / (locus.Alleles.EffectiveCount);
                         freq[x++] = locus.Genotypes[g];

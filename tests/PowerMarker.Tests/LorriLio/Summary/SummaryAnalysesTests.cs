@@ -77,6 +77,9 @@ namespace PowerMarker.Tests.LorriLio.Summary
 			Assert.Equal("M1", td.GetRowName(0));
 			Assert.Equal(new[] { "1", "1" }, new[] { td.GetStringArray("Allele1")[0], td.GetStringArray("Allele2")[0] });
 			Assert.Equal(3.0, td.GetDoubleArray("Count")[0]);
+			// Var(p1) = (2/3 + 1/2 - 8/9) / 12; with two alleles Cov(p1, p2) = -Var(p1).
+			Assert.Equal(5.0 / 216, td.GetDoubleArray("Covariance")[0], 6);
+			Assert.Equal(-5.0 / 216, td.GetDoubleArray("Covariance")[1], 6);
 		}
 
 		[Fact]
