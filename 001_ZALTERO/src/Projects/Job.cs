@@ -308,13 +308,14 @@ namespace ZALTERO.Projects
             analysisThread.Priority = ThreadPriority.Highest;
             analysisThread.Name = "Analysis";
 
-            analysisThread.Start();
-
-            // Created only after analysisThread has started, because the watcher loop reads
-            // analysisThread.IsAlive, which is false before Start.
+            // Created before analysisThread starts, so an analysis that fails at once can abort
+            // it; started only after, because the watcher loop reads analysisThread.IsAlive,
+            // which is false before Start.
             watchThread = new Thread(new ThreadStart(WatcherWrapper));
             watchThread.IsBackground = true;
             watchThread.Name = "Watcher";
+
+            analysisThread.Start();
             watchThread.Start();
         }
 
