@@ -1315,11 +1315,15 @@ namespace ZALTERO
 		}
 
 		/// <summary>
-		/// Opens a file or an url with the desktop's program for it
+		/// Opens a file or an url with the desktop's program for it (on Unix, where shell execute
+		/// runs the file itself, with the desktop's opener xdg-open)
 		/// </summary>
 		public static void Open(string fileOrUrl)
 		{
-			Start(new ProcessStartInfo(fileOrUrl) { UseShellExecute = true });
+			if (Environment.OSVersion.Platform == PlatformID.Unix)
+				Start(new ProcessStartInfo("xdg-open", "\"" + fileOrUrl + "\"") { UseShellExecute = false });
+			else
+				Start(new ProcessStartInfo(fileOrUrl) { UseShellExecute = true });
 		}
 
 		/// <summary>

@@ -354,7 +354,7 @@ namespace ZALTERO.GUI
 			// The cast keeps only the low 32 bits of the clock's tick count, so each opening of
 			// the dialog gives the analysis a different seed.
 			item.Value = Math.Abs((int)DateTime.Now.Ticks);
-			item.Fetch();
+			if(item.Control != null) item.Fetch();
 		}
 		
 		private void resultTextBox_Validating(object sender, System.ComponentModel.CancelEventArgs e)

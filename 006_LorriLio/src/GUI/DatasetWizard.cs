@@ -1227,10 +1227,10 @@ namespace LorriLio.GUI
                     data[n] = Functions.ToStringArray(rawTable.Col(colInd));
                     for (int i = 1; i < data[n].Length; i++)
                     {
-                        // A genotype written with any accepted allele delimiter is split, its
-                        // missing alleles are replaced, and it is rejoined with
-                        // Genotype.AlleleDelim.
-                        string[] genotype = Functions.Split(data[n][i], AlleleDelim);
+                        // A genotype written with any accepted allele delimiter, or joined from two
+                        // columns with Genotype.AlleleDelim, is split, its missing alleles are
+                        // replaced, and it is rejoined with Genotype.AlleleDelim.
+                        string[] genotype = Functions.Split(data[n][i], AlleleDelim + Genotype.AlleleDelim);
                         for (int j = 0; j < genotype.Length; j++)
                             if(genotype[j] == MissingAllele) genotype[j] = Constants.Missing;
                         data[n][i] = Functions.ToString(genotype, Genotype.AlleleDelim);

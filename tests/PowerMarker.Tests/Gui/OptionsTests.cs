@@ -1,8 +1,10 @@
+using System.IO;
 using System.Windows.Forms;
 using LorriLio.Analysis.Shared;
 using LorriLio.Analysis.Summary;
 using ZALTERO.Collections;
 using ZALTERO.GUI;
+using ZALTERO.Projects;
 using Xunit;
 
 namespace PowerMarker.Tests.Gui
@@ -70,6 +72,24 @@ namespace PowerMarker.Tests.Gui
 					Assert.Equal(new object[] { "Invalid option" }, dialogs.Seen.ToArray());
 				}
 				Assert.Equal(7, options.GetInt("HWE.RGSeed"));
+			}
+		}
+
+		[Fact]
+		public void StandardDialogReseedsAnOptionWithoutAControlAndListsTheData()
+		{
+			Project project = new Project(Path.Combine(global::PowerMarker.Tests.Zaltero.ProjectTests.TempDir(), "P.prj"));
+			TableData table = new TableData(new ITDColumn[] { new TDNumericColumn("x", new double[] { 1 }) }, new[] { "a" });
+			table.Name = "T";
+			project.Items.Add(table);
+			Options options = new Options();
+			options.AddRange(SummaryAnalysis.GetOptionList());
+			options["Summary.RGSeed"].Value = -1;
+			using (StandardAnalysisDialog dialog = new StandardAnalysisDialog(project, options, "Summary", new string[] { "Table" }))
+			{
+				dialog.Show();
+				Assert.NotEqual(-1, options.GetInt("Summary.RGSeed"));
+				Assert.Equal("T", ((ListBox)dialog.Controls.Find("datasetListBox", true)[0]).Items[0]);
 			}
 		}
 

@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Threading;
 using ZALTERO;
 using Xunit;
 
@@ -36,6 +39,28 @@ namespace PowerMarker.Tests.Zaltero
 			double[] a = { 0.5, -1, 3 };
 			Assert.Equal(new[] { 1, 0, 2 }, Functions.Sort(a));
 			Assert.Equal(new double[] { -1, 0.5, 3 }, a);
+		}
+
+		[Fact]
+		public void OpenHandsTheLinkToTheDesktopsOpener()
+		{
+			// A stand-in xdg-open on the PATH writes down what it is given.
+			string dir = ProjectTests.TempDir(), got = Path.Combine(dir, "got");
+			File.WriteAllText(Path.Combine(dir, "xdg-open"), "#!/bin/sh\necho \"$1\" > " + got + ".tmp && mv " + got + ".tmp " + got + "\n");
+			System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(dir, "xdg-open")).WaitForExit();
+			string path = Environment.GetEnvironmentVariable("PATH");
+			Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+			try
+			{
+				Functions.Open("http://localhost/doc page.html");
+				for (int i = 0; i < 100 && !File.Exists(got); i++)
+					Thread.Sleep(100);
+				Assert.Equal("http://localhost/doc page.html", File.ReadAllText(got).TrimEnd());
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("PATH", path);
+			}
 		}
 
 		[Fact]

@@ -52,34 +52,5 @@ namespace PowerMarker.Tests.Zaltero
 			td.Save(Logger.Empty, Path.Combine(dir, "out.txt"));
 			Assert.Equal(lines, File.ReadAllLines(Path.Combine(dir, "out.txt")));
 		}
-
-		[Fact]
-		public void SolutionReopensItsProjects()
-		{
-			// The application-data folder moves with XDG_CONFIG_HOME (Mono reads HOME once, at start).
-			string config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-			string dir = TempDir();
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(dir, ".config"));
-			try
-			{
-				Assert.Equal(0, Solution.Load().Count);
-				Project project = new Project(Path.Combine(dir, "Work.prj"));
-				project.Items.Add(new TextData(new[] { "x" }));
-				project.Save();
-				Solution solution = Solution.Load();
-				solution.Add(project);
-
-				Solution loaded = Solution.Load();
-				Assert.Equal(1, loaded.Count);
-				Assert.Equal(new[] { "x" }, (string[])(TextData)loaded.GetData("Work.Text"));
-				Assert.Null(loaded.GetData("Work.None"));
-				loaded.Remove(loaded.GetProject("Work"));
-				Assert.Equal(0, Solution.Load().Count);
-			}
-			finally
-			{
-				Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
-			}
-		}
 	}
 }

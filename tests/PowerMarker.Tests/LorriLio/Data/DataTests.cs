@@ -86,6 +86,32 @@ namespace PowerMarker.Tests.LorriLio.Data
 		}
 
 		[Fact]
+		public void DatasetWizard_TwoColumnMarkersGetTheirMissingCode()
+		{
+			// Simple case-control format: an affection column, then two columns a marker; 0 is missing.
+			string file = Write("cc.txt", "1\t1\t2\t3\t3\n2\t0\t0\t3\t4\n2\t2\t2\t0\t0\n");
+			using (DatasetWizard wizard = new DatasetWizard())
+			using (new global::PowerMarker.Tests.Gui.Answers(f =>
+			{
+				((System.Windows.Forms.RadioButton)f.Controls.Find("RB_SimpleCCFormat", true)[0]).Checked = true;
+				global::PowerMarker.Tests.Gui.Answers.Click(f, "B_TextFileBrowse");
+				for (int page = 0; page < 3; page++)
+					global::PowerMarker.Tests.Gui.Answers.Click(f, "B_Next");
+				global::PowerMarker.Tests.Gui.Answers.Click(f, "B_Finish");
+				return true;
+			}, file))
+			{
+				Assert.Equal(System.Windows.Forms.DialogResult.OK, wizard.ShowDialog());
+				PGData pgd = wizard.Data;
+				Assert.Equal(new[] { "1:2", "?:?", "2:2" }, Enumerable.Range(0, 3).Select(i => pgd.Loci[i, 0].ToString()));
+				Assert.True(pgd.Loci[1, 0].IsMissing);
+				Assert.True(pgd.Loci[2, 1].IsMissing);
+				Assert.Equal(new[] { 1.0, 3.0 }, pgd.Loci[0].Count(out int copies, out int found));
+				Assert.Equal(new[] { 4, 2 }, new[] { copies, found });
+			}
+		}
+
+		[Fact]
 		public void ConvertRaw_WritesTableThatLoads()
 		{
 			string raw = Write("raw.txt", "i1 M1 1 2\ni1 M2 3 3\ni2 M1 2 2\ni2 M2 3 4\ni3 M1 1 1\n");
