@@ -225,7 +225,7 @@ namespace ZALTERO.GUI
             {
                 // Sort and search must use the same comparer, or BinarySearch results are
                 // undefined.
-                IComparer comp = new StringCaseInsenstiveComparer();
+                IComparer comp = new CaseInsensitiveComparer();
                 Array.Sort( items, comp );
                 IntList foundRows = new IntList();
                 int fieldIndex = CB_Field.SelectedIndex;

@@ -1,0 +1,161 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using ZALTERO.Collections;
+using ZALTERO.GUI;
+using ZALTERO.GUI.Printing;
+using ZALTERO.Projects;
+using ZALTERO.Statistics;
+using Xunit;
+
+namespace PowerMarker.Tests.Gui
+{
+	/// <summary>
+	/// ZALTERO.GUI's screens as a library caller uses them: constructed, given small made-up data
+	/// and shown, with their dialogs answered.
+	/// </summary>
+	public class ScreensTests : IDisposable
+	{
+		readonly string dir = global::PowerMarker.Tests.Zaltero.ProjectTests.TempDir();
+
+		public void Dispose()
+		{
+			Directory.Delete(dir, true);
+		}
+
+		/// <summary>A project with a table of four genes, the list "Hits" of symbols and the list "Picked" of genes.</summary>
+		Project GeneProject(out TableData genes)
+		{
+			Project project = new Project(Path.Combine(dir, "P.prj"));
+			genes = new TableData(new ITDColumn[] { new TDStringColumn("Symbol", new[] { "abc1", "XYZ2", "qrs3", "xyz2" }) }, new[] { "g1", "g2", "g3", "g4" });
+			genes.Name = "Genes";
+			ListData hits = new ListData(new[] { "xyz2", "ABC1" });
+			hits.Name = "Hits";
+			ListData picked = new ListData(new[] { "g4", "g2" });
+			picked.Name = "Picked";
+			project.Items.AddRange(new Data[] { genes, hits, picked });
+			return project;
+		}
+
+		[Fact]
+		public void ListImportDialogReadsTheListFromAFile()
+		{
+			string file = Path.Combine(dir, "markers.txt");
+			File.WriteAllText(file, "M1\nM2\tM3\n");
+			using (ListImportDialog dialog = new ListImportDialog())
+			using (new Answers(f =>
+			{
+				Answers.Click(f, "B_Browse");
+				Answers.Click(f, "B_OK");
+				return true;
+			}, file))
+			{
+				Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+				ListData list = dialog.ListData;
+				Assert.Equal("markers", list.Name);
+				Assert.Equal(new[] { "M1", "M2", "M3" }, (string[])list);
+			}
+		}
+
+		[Fact]
+		public void MapListDialogFindsTheRowsOfTheListAnyCase()
+		{
+			TableData genes;
+			Project project = GeneProject(out genes);
+			using (MapListDialog dialog = new MapListDialog())
+			{
+				dialog.SetData(project, genes, new[] { 3, 2, 1 });
+				dialog.Show();
+				ComboBox lists = (ComboBox)dialog.Controls.Find("CB_List", true)[0];
+				lists.SelectedIndex = 0;
+				// The list maps through the progress dialog's job: positions in the given rows.
+				Assert.Equal(new[] { 0, 2 }, dialog.MappedIndices);
+				Assert.Equal(new object[] { "g4", "g2" }, new ArrayList(((ListBox)dialog.Controls.Find("LB_Rows", true)[0]).Items).ToArray());
+
+				((CheckBox)dialog.Controls.Find("KB_CaseInsensitive", true)[0]).Checked = false;
+				((ComboBox)dialog.Controls.Find("CB_Field", true)[0]).SelectedIndex = 0;
+				lists.SelectedIndex = -1;
+				lists.SelectedIndex = 0;
+				Assert.Equal(new[] { 0 }, dialog.MappedIndices);
+			}
+		}
+
+		/// <summary>A grid whose cells note their index when drawn.</summary>
+		class Cells : IGridPrintable
+		{
+			public readonly ArrayList Drawn = new ArrayList();
+			public int CellNo { get { return 7; } }
+			public void DrawCell(Graphics g, Rectangle rect, int index) { Drawn.Add(index); }
+		}
+
+		/// <summary>
+		/// Prints the document's pages as pictures, to no printer, the way a print controller runs
+		/// its events (Mono's printing needs an installed printer); gives the number of pages.
+		/// </summary>
+		static int PrintToNoPrinter(PrintDocument document)
+		{
+			BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+			typeof(PrintDocument).GetMethod("OnBeginPrint", flags).Invoke(document, new object[] { new PrintEventArgs() });
+			int pages = 0;
+			PrintPageEventArgs page;
+			do
+			{
+				page = new PrintPageEventArgs(Graphics.FromImage(new Bitmap(1100, 850)), new Rectangle(50, 50, 1000, 750), new Rectangle(0, 0, 1100, 850), null);
+				typeof(PrintDocument).GetMethod("OnPrintPage", flags).Invoke(document, new object[] { page });
+				pages++;
+			} while (page.HasMorePages);
+			return pages;
+		}
+
+		[Fact]
+		public void PrintGridDialogPrintsTheCellsOnPagesOfRowsAndColumns()
+		{
+			Cells cells = new Cells();
+			using (PrintGridDialog dialog = new PrintGridDialog())
+			{
+				dialog.SetGrid(cells);
+				dialog.Show();
+				((NumericUpDown)dialog.Controls.Find("NUD_RowsPerPage", true)[0]).Value = 1;
+				((NumericUpDown)dialog.Controls.Find("NUD_ColsPerPage", true)[0]).Value = 3;
+				PrintDocument document = (PrintDocument)typeof(PrintGridDialog).GetField("printDocument", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+				Assert.Equal(3, PrintToNoPrinter(document));
+				Assert.Equal(new object[] { 0, 1, 2, 3, 4, 5, 6 }, cells.Drawn.ToArray());
+			}
+		}
+
+		[Fact]
+		public void BinaryMatrixViewerSelectsTheRowASearchFinds()
+		{
+			TableData genes;
+			Project project = GeneProject(out genes);
+			BinaryMatrix matrix = new BinaryMatrix(4, 2);
+			matrix[0, 0] = matrix[1, 1] = matrix[3, 0] = matrix[3, 1] = true;
+			BinaryMatrixData bmd = new BinaryMatrixData(matrix, genes, new TableData(new[] { "up", "down" }));
+			using (Form form = new Form())
+			{
+				BinaryMatrixViewer viewer = new BinaryMatrixViewer();
+				viewer.Dock = DockStyle.Fill;
+				form.Controls.Add(viewer);
+				form.Show();
+				viewer.SetData(project, bmd);
+				BinaryPlotter plotter = (BinaryPlotter)viewer.Controls.Find("binaryPlotter", true)[0];
+				// The first row is selected when the data are set.
+				Assert.Equal(new[] { 0 }, plotter.GetSelectedRows());
+
+				viewer.Controls.Find("TB_Search", true)[0].Text = "qrs";
+				Assert.Equal(new[] { 2 }, plotter.GetSelectedRows());
+				Assert.True(plotter.IsCellSelected(2, 1));
+
+				// The list "Picked" keeps g4 and g2 in the plot, in its order.
+				((ComboBox)viewer.Controls.Find("CB_List", true)[0]).SelectedIndex = 2;
+				Assert.Equal(2, plotter.Rows);
+				viewer.Controls.Find("TB_Search", true)[0].Text = "xyz";
+				Assert.Equal(new[] { 0, 1 }, plotter.GetSelectedRows());
+			}
+		}
+	}
+}
