@@ -91,6 +91,7 @@ namespace ZALTERO.Statistics
 							break;
 						}
 						case ALSNormalizationMethod.SubtractColumnMean:
+						case ALSNormalizationMethod.NIPALS:
 						{
 							for(int c = 0; c < dmCopy.Cols; c++)
 								colCenter[c] = NMathFunctions.NaNMean(dmCopy.Col(c));
@@ -105,6 +106,7 @@ namespace ZALTERO.Statistics
 							break;
 						}
 						case ALSNormalizationMethod.NormalizeColumn:
+						case ALSNormalizationMethod.Correlation:
 						{
 							for(int c = 0; c < dmCopy.Cols; c++)
 								colCenter[c] = NMathFunctions.NaNMean(dmCopy.Col(c));
@@ -326,10 +328,27 @@ namespace ZALTERO.Statistics
 					return L2Estimate(out u, out v);
 				case ALSMethod.LTS:
 					return LTSEstimate(out u, out v);
+				case ALSMethod.SVD:
+					return SVDEstimate(out u, out v);
 			}
 
 			// Reached only for an ALSMethod value not covered by the switch.
 			return double.NaN;
+		}
+
+		/// <summary>
+		/// The leading singular value and vectors of the matrix. With missing values, which the
+		/// decomposition can not take, the L2 fit is used: it gives the same component on complete
+		/// data and skips the missing cells.
+		/// </summary>
+		private double SVDEstimate(out DoubleVector u, out DoubleVector v)
+		{
+			if(this.hasMissing)
+				return L2Estimate(out u, out v);
+			SVD svd = new SVD(x);
+			u = svd.U.Col(0).Clone() as DoubleVector;
+			v = svd.V.Col(0).Clone() as DoubleVector;
+			return svd.D[0];
 		}
 
 		private double L2Estimate(out DoubleVector u, out DoubleVector v)

@@ -12,7 +12,11 @@ namespace ZALTERO.Statistics
 		/// </summary>
 		LTS,
 		L1,
-		L2
+		L2,
+		/// <summary>
+		/// Each component is the leading term of a singular value decomposition.
+		/// </summary>
+		SVD
 	}
 
 	[Serializable]
@@ -24,7 +28,15 @@ namespace ZALTERO.Statistics
 		SubtractColumnMean,
 		SubtractColumnMedian,
 		NormalizeColumn,
-		RobustNormalizeColumn
+		RobustNormalizeColumn,
+		/// <summary>
+		/// Principal components of the correlation matrix: as NormalizeColumn.
+		/// </summary>
+		Correlation,
+		/// <summary>
+		/// Principal components of the covariance matrix, as NIPALS takes them: as SubtractColumnMean.
+		/// </summary>
+		NIPALS
 	}
 
 	public enum AlternativeType
