@@ -1,0 +1,11 @@
+namespace ZALTERO.GUI.ArrayViewerHelper
+{
+	/// <summary>
+	/// The figure a heatmap cell or a chart marker is drawn as.
+	/// </summary>
+	public enum ShapeType
+	{
+		Rectangle,
+		Ellipse
+	}
+}
