@@ -29,11 +29,17 @@ namespace VELMERIX.Controls
 		private bool showClose = true;
 		private bool showArrows = true;
 		private bool idePixelArea = false;
+		private TabPage shownTab = null;
 
 		/// <summary>
 		/// Raised when the close button of the selected page is pressed. The owner removes the page.
 		/// </summary>
 		public event EventHandler ClosePressed;
+
+		/// <summary>
+		/// Raised when another page becomes the selected one, also when pages are added or removed.
+		/// </summary>
+		public event EventHandler SelectionChanged;
 
 		public TabControl()
 		{
@@ -45,6 +51,7 @@ namespace VELMERIX.Controls
 			// 
 			this.tabs.Dock = DockStyle.Fill;
 			this.tabs.Name = "tabs";
+			this.tabs.SelectedIndexChanged += new EventHandler(this.tabs_SelectedIndexChanged);
 			// 
 			// B_Close
 			// 
@@ -63,7 +70,7 @@ namespace VELMERIX.Controls
 			this.Controls.Add(this.tabs);
 			this.ResumeLayout(false);
 
-			this.tabPages = new TabPageCollection(this.tabs.TabPages);
+			this.tabPages = new TabPageCollection(this, this.tabs.TabPages);
 		}
 
 		#region Properties
@@ -92,6 +99,15 @@ namespace VELMERIX.Controls
 		{
 			get { return idePixelArea; }
 			set { idePixelArea = value; }
+		}
+
+		/// <summary>
+		/// The tabs sit on top of the pages, else below them.
+		/// </summary>
+		public bool PositionTop
+		{
+			get { return tabs.Alignment == TabAlignment.Top; }
+			set { tabs.Alignment = value ? TabAlignment.Top : TabAlignment.Bottom; }
 		}
 
 		public ImageList ImageList
@@ -133,6 +149,23 @@ namespace VELMERIX.Controls
 				B_Close.BringToFront();
 		}
 
+		/// <summary>
+		/// Raises SelectionChanged when the selected page is not the one last seen.
+		/// </summary>
+		internal void CheckSelection()
+		{
+			if (SelectedTab == shownTab)
+				return;
+			shownTab = SelectedTab;
+			if (SelectionChanged != null)
+				SelectionChanged(this, EventArgs.Empty);
+		}
+
+		private void tabs_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			CheckSelection();
+		}
+
 		private void B_Close_Click(object sender, EventArgs e)
 		{
 			if (ClosePressed != null && tabs.SelectedTab != null)
@@ -145,10 +178,12 @@ namespace VELMERIX.Controls
 	/// </summary>
 	public class TabPageCollection : IEnumerable
 	{
+		private TabControl owner;
 		private System.Windows.Forms.TabControl.TabPageCollection pages;
 
-		internal TabPageCollection(System.Windows.Forms.TabControl.TabPageCollection pages)
+		internal TabPageCollection(TabControl owner, System.Windows.Forms.TabControl.TabPageCollection pages)
 		{
+			this.owner = owner;
 			this.pages = pages;
 		}
 
@@ -168,6 +203,7 @@ namespace VELMERIX.Controls
 		public TabPage Add(TabPage page)
 		{
 			pages.Add(page);
+			owner.CheckSelection();
 			return page;
 		}
 
@@ -175,16 +211,25 @@ namespace VELMERIX.Controls
 		{
 			foreach (TabPage page in pageArray)
 				pages.Add(page);
+			owner.CheckSelection();
 		}
 
 		public void Remove(TabPage page)
 		{
 			pages.Remove(page);
+			owner.CheckSelection();
 		}
 
 		public void RemoveAt(int index)
 		{
 			pages.RemoveAt(index);
+			owner.CheckSelection();
+		}
+
+		public void Clear()
+		{
+			pages.Clear();
+			owner.CheckSelection();
 		}
 
 		public IEnumerator GetEnumerator()

@@ -49,6 +49,19 @@ namespace VELMERIX.Controls
 		}
 
 		/// <summary>
+		/// True while the page is the selected page of its tab control; setting it true selects it.
+		/// </summary>
+		public bool Selected
+		{
+			get { return Parent is System.Windows.Forms.TabControl && ((System.Windows.Forms.TabControl)Parent).SelectedTab == this; }
+			set
+			{
+				if (value && Parent is System.Windows.Forms.TabControl)
+					((System.Windows.Forms.TabControl)Parent).SelectedTab = this;
+			}
+		}
+
+		/// <summary>
 		/// The images that ImageIndex refers to; the tab control draws the image from its own list.
 		/// </summary>
 		public ImageList ImageList

@@ -1,11 +1,8 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using AxSHDocVw;
 
 using CSHC = global::ZALTERO.Collections;
-using CSHE = global::ZALTERO.Text;
-using CSHT = global::ZALTERO.Text;
 using IO = System.IO;
 
 namespace ZALTERO.GUI

@@ -8,7 +8,8 @@ namespace ZALTERO.GUI
 {
 	/// <summary>
 	/// A read-only grid that shows a TableData: column 0 holds the row keys, column c+1 the table's
-	/// column c. A change of the row selection raises CursorChanged.
+	/// column c. A change of the row selection raises CursorChanged, and TableSelectionChanged when
+	/// the user made it.
 	/// </summary>
 	public class JTableView : DataGrid
 	{
@@ -17,6 +18,9 @@ namespace ZALTERO.GUI
 		protected MenuItem MI_EnableTooltip;
 
 		private DataTable table;
+		private TableSelectionMode selectionMode = TableSelectionMode.SelectRow;
+
+		public event TableSelectionChangedEventHandler TableSelectionChanged;
 
 		public JTableView()
 		{
@@ -54,6 +58,31 @@ namespace ZALTERO.GUI
 				table.Rows.Add(row);
 			}
 			DataSource = table;
+		}
+
+		/// <summary>
+		/// Shows the table; the row keys always lead, so showRowKeys is kept for the callers that
+		/// ask for them.
+		/// </summary>
+		public void SetData(TableData data, bool showRowKeys)
+		{
+			SetData(data);
+		}
+
+		/// <summary>
+		/// Shows an empty grid.
+		/// </summary>
+		public void ClearData()
+		{
+			SetData(new TableData());
+		}
+
+		/// <summary>
+		/// The table shown.
+		/// </summary>
+		public TableData TableData
+		{
+			get { return data; }
 		}
 
 		/// <summary>
@@ -96,6 +125,40 @@ namespace ZALTERO.GUI
 			}
 		}
 
+		/// <summary>
+		/// What a click selects: the grid always selects whole rows.
+		/// </summary>
+		public TableSelectionMode SelectionMode
+		{
+			get { return selectionMode; }
+			set { selectionMode = value; }
+		}
+
+		/// <summary>
+		/// Selects the rows; without append the other rows are unselected first.
+		/// </summary>
+		public void SelectRows(bool append, int[] rows)
+		{
+			for(int i = 0; i < Rows && !append; i++)
+				base.UnSelect(i);
+			foreach(int row in rows)
+				base.Select(row);
+			OnCursorChanged(EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Makes the row the current one, which scrolls it into view, and selects it when select is
+		/// true.
+		/// </summary>
+		public void ScrollToRow(bool select, int row)
+		{
+			if(row < 0 || row >= Rows)
+				return;
+			CurrentRowIndex = row;
+			if(select)
+				SelectRows(false, new int[] { row });
+		}
+
 		public new void Select(int row)
 		{
 			base.Select(row);
@@ -126,12 +189,20 @@ namespace ZALTERO.GUI
 		{
 			base.OnMouseUp(e);
 			OnCursorChanged(EventArgs.Empty);
+			OnTableSelectionChanged();
 		}
 
 		protected override void OnKeyUp(KeyEventArgs e)
 		{
 			base.OnKeyUp(e);
 			OnCursorChanged(EventArgs.Empty);
+			OnTableSelectionChanged();
+		}
+
+		private void OnTableSelectionChanged()
+		{
+			if(TableSelectionChanged != null)
+				TableSelectionChanged(this, new TableSelectionChangedEventArgs((int[])new ArrayList(SelectedIndices).ToArray(typeof(int))));
 		}
 		#endregion
 

@@ -10,6 +10,8 @@ using ZALTERO.GUI;
 using ZALTERO.GUI.Printing;
 using ZALTERO.Projects;
 using ZALTERO.Statistics;
+using ZALTERO.Statistics.Inference;
+using CenterSpace.NMath.Core;
 using Xunit;
 
 namespace PowerMarker.Tests.Gui
@@ -135,12 +137,9 @@ namespace PowerMarker.Tests.Gui
 			BinaryMatrix matrix = new BinaryMatrix(4, 2);
 			matrix[0, 0] = matrix[1, 1] = matrix[3, 0] = matrix[3, 1] = true;
 			BinaryMatrixData bmd = new BinaryMatrixData(matrix, genes, new TableData(new[] { "up", "down" }));
-			using (Form form = new Form())
+			BinaryMatrixViewer viewer = new BinaryMatrixViewer();
+			using (Host(viewer))
 			{
-				BinaryMatrixViewer viewer = new BinaryMatrixViewer();
-				viewer.Dock = DockStyle.Fill;
-				form.Controls.Add(viewer);
-				form.Show();
 				viewer.SetData(project, bmd);
 				BinaryPlotter plotter = (BinaryPlotter)viewer.Controls.Find("binaryPlotter", true)[0];
 				// The first row is selected when the data are set.
@@ -155,6 +154,72 @@ namespace PowerMarker.Tests.Gui
 				Assert.Equal(2, plotter.Rows);
 				viewer.Controls.Find("TB_Search", true)[0].Text = "xyz";
 				Assert.Equal(new[] { 0, 1 }, plotter.GetSelectedRows());
+			}
+		}
+
+		/// <summary>Clicks the cell of a plotter, as the mouse would.</summary>
+		static void ClickCell(MatrixPlotter plotter, int row, int col)
+		{
+			Control view = (Control)typeof(MatrixPlotter).GetField("matrixView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(plotter);
+			typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view,
+				new object[] { new MouseEventArgs(MouseButtons.Left, 1, col * plotter.CellSize.Width + 2, row * plotter.CellSize.Height + 2, 0) });
+		}
+
+		/// <summary>Shows the control filling a form of its own.</summary>
+		static Form Host(Control control)
+		{
+			Form form = new Form();
+			control.Dock = DockStyle.Fill;
+			form.Controls.Add(control);
+			form.Show();
+			return form;
+		}
+
+		static object Field(object o, string name)
+		{
+			return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+		}
+
+		[Fact]
+		public void GLMFitViewerCountsTheCheckedTriStatesAndListsAClickedCell()
+		{
+			// Four variables, two contrasts; tri-states -1/0/1, of which -1 and 0 are checked at first.
+			TableData annotation = new TableData(new ITDColumn[] { new TDStringColumn("Pathway", new[] { "p1", "p1", "p2", "p2" }) }, new[] { "g1", "g2", "g3", "g4" });
+			TableData contrasts = new TableData(new ITDColumn[] { new TDStringColumn("Drug", new[] { "a", "b" }) }, new[] { "c1", "c2" });
+			DoubleMatrix estimates = new DoubleMatrix(4, 2), pValues = new DoubleMatrix(4, 2);
+			CategoricalMatrix tri = new CategoricalMatrix(4, 2);
+			int[] c1 = { 1, -1, 0, 1 }, c2 = { 0, 0, 1, -1 };
+			double[] e1 = { 2, -1.5, 0.1, 1.2 }, p1 = { 0.01, 0.02, 0.8, 0.03 };
+			for (int i = 0; i < 4; i++)
+			{
+				tri[i, 0] = c1[i];
+				tri[i, 1] = c2[i];
+				estimates[i, 0] = e1[i];
+				pValues[i, 0] = p1[i];
+			}
+			GLMFitData fit = new GLMFitData(null, contrasts, annotation, null, estimates, pValues, tri, null, new TextData(new[] { "fit" }));
+			fit.Name = "Fit";
+			Project project = new Project(Path.Combine(dir, "P.prj"));
+			GLMFitViewer viewer = new GLMFitViewer();
+			using (Host(viewer))
+			{
+				viewer.SetData(project, fit);
+				((VELMERIX.Controls.TabControl)Field(viewer, "tabControl")).SelectedTab = (VELMERIX.Controls.TabPage)Field(viewer, "TP_TriState");
+
+				object triState = Field(viewer, "triStateViewer");
+				MatrixPlotter summary = (MatrixPlotter)Field(triState, "listTablePlotter");
+				Assert.Equal(new[] { "c1", "c2" }, new[] { summary.GetRowLabel(0), summary.GetRowLabel(1) });
+				Assert.Equal(new object[] { 2.0, 3.0 }, new[] { ((global::ZALTERO.Collections.BlockData)Field(summary, "data")).GetValue(0, 0), ((global::ZALTERO.Collections.BlockData)Field(summary, "data")).GetValue(1, 0) });
+
+				ClickCell(summary, 0, 0);
+				Assert.Equal("Summary list of c1", ((Label)Field(triState, "L_SummaryInfo")).Text);
+				NumericPlotter counts = (NumericPlotter)Field(triState, "numericPlotter");
+				Assert.Equal(new[] { true, true, false }, new[] { counts.IsCellSelected(0, 0), counts.IsCellSelected(1, 0), counts.IsCellSelected(2, 0) });
+				TableData detail = ((JTableView)Field(triState, "annotationViewer")).TableData;
+				Assert.Equal(new[] { "g2", "g3" }, (string[])detail.GetRowNames());
+				Assert.Equal(new object[] { "Estimate", "PValue", "Pathway" }, new object[] { detail.GetColumnName(0), detail.GetColumnName(1), detail.GetColumnName(2) });
+				Assert.Equal(new object[] { -1.5, 0.8 }, new object[] { detail[0, 0], detail[1, 1] });
+				Assert.Equal(new[] { "g2", "g3" }, (string[])DataClipboard.GetListData());
 			}
 		}
 	}

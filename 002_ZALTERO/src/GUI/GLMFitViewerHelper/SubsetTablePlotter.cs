@@ -4,16 +4,8 @@ namespace ZALTERO.GUI.GLMFitViewerHelper
     using System.Drawing;
     using System.ComponentModel;
     using System.Windows.Forms;
-    using ZALTERO.Runtime;
-    using ZALTERO.Configure;
-    using ZALTERO.Diagnostics;
     using ZALTERO.Collections;
     using ZALTERO.Statistics;
-    using ZALTERO.Manipulation.Rois.References;
-    using ZALTERO.Manipulation.Rois.Formatters;
-    using ZALTERO.Manipulation.Rois.Shapes;
-    using ZALTERO.Manipulation.Rois.BlockMarkers;
-    using ZALTERO.Manipulation.Rois.Trainings.Builders.Driven;
 
     public class SubsetTablePlotter : MatrixPlotter
     {
@@ -120,7 +112,7 @@ namespace ZALTERO.GUI.GLMFitViewerHelper
             }
 
             // Row keys are the row names unless rowLabelIndex picks a row-info column.
-            tempSD.SetRowKeys(rowLabelIndex < 0 ? data.RowNames : data.RowInfo.GetRope(rowLabelIndex));
+            tempSD.SetRowKeys((string[])(rowLabelIndex < 0 ? data.RowNames : data.RowInfo.GetRope(rowLabelIndex)));
         }
     }
 }

@@ -6,10 +6,6 @@ using System.Windows.Forms;
 
 using ZALTERO.Statistics;
 using ZALTERO.Collections;
-using ZALTERO.Collections.Native;
-
-using VELMERIX.Collections;
-using VELMERIX.Collections.Native;
 
 
 namespace ZALTERO.GUI.GLMFitViewerHelper
@@ -151,7 +147,7 @@ namespace ZALTERO.GUI.GLMFitViewerHelper
             this.listTablePlotter.Precision = 2;
             this.listTablePlotter.RowLabelIndex = -1;
             this.listTablePlotter.SelectionColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(255)))));
-            this.listTablePlotter.SelectionMode = ZALTERO.GUI.GLMFitViewerHelper.TableSelectionMode.SelectCell;
+            this.listTablePlotter.SelectionMode = ZALTERO.GUI.TableSelectionMode.SelectCell;
             this.listTablePlotter.ShowColumnLabels = true;
             this.listTablePlotter.ShowGridBorder = true;
             this.listTablePlotter.ShowGridLine = true;
@@ -162,7 +158,7 @@ namespace ZALTERO.GUI.GLMFitViewerHelper
             this.listTablePlotter.TabIndex = 0;
             this.listTablePlotter.TopGap = 80;
             this.listTablePlotter.VerticalTextRotation = 90F;
-            this.listTablePlotter.CellClick += new ZALTERO.GUI.GLMFitViewerHelper.CellClickEventHandler(this.listTablePlotter_CellClick);
+            this.listTablePlotter.CellClick += new ZALTERO.GUI.CellClickEventHandler(this.listTablePlotter_CellClick);
             // 
             // CB_ListTablePlotter
             // 
@@ -221,7 +217,7 @@ namespace ZALTERO.GUI.GLMFitViewerHelper
             this.numericPlotter.ColumnLabelIndex = -1;
             this.numericPlotter.ContextMenu = this.CM_NumericPlotter;
             this.numericPlotter.Dock = System.Windows.Forms.DockStyle.Left;
-            this.numericPlotter.DrawStyle = ZALTERO.GUI.GLMFitViewerHelper.NumericPlotter.Style.Default;
+            this.numericPlotter.DrawStyle = ZALTERO.GUI.NumericPlotter.Style.Default;
             this.numericPlotter.GridLineColor = System.Drawing.Color.Silver;
             this.numericPlotter.HighQuality = false;
             this.numericPlotter.LeftGap = 80;
@@ -231,7 +227,7 @@ namespace ZALTERO.GUI.GLMFitViewerHelper
             this.numericPlotter.Precision = 0;
             this.numericPlotter.RowLabelIndex = -1;
             this.numericPlotter.SelectionColor = System.Drawing.Color.FromArgb(((int)(((byte)(30)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(255)))));
-            this.numericPlotter.SelectionMode = ZALTERO.GUI.GLMFitViewerHelper.TableSelectionMode.SelectCell;
+            this.numericPlotter.SelectionMode = ZALTERO.GUI.TableSelectionMode.SelectCell;
             this.numericPlotter.ShowColumnLabels = true;
             this.numericPlotter.ShowGridBorder = false;
             this.numericPlotter.ShowGridLine = false;
@@ -242,7 +238,7 @@ namespace ZALTERO.GUI.GLMFitViewerHelper
             this.numericPlotter.TabIndex = 1;
             this.numericPlotter.TopGap = 80;
             this.numericPlotter.VerticalTextRotation = 90F;
-            this.numericPlotter.CellClick += new ZALTERO.GUI.GLMFitViewerHelper.CellClickEventHandler(this.numericPlotter_CellClick);
+            this.numericPlotter.CellClick += new ZALTERO.GUI.CellClickEventHandler(this.numericPlotter_CellClick);
             // 
             // CM_NumericPlotter
             // 
@@ -748,7 +744,7 @@ namespace ZALTERO.GUI.GLMFitViewerHelper
                     // Index1 (and Index2 for pairwise) on the clicked list table picks the
                     // matching column of the p-value and estimate matrices.
                     int groupIndex = currentListTable.Attributes.GetIntValue( "Index1" );
-                    Sample pValues = pValueMatrix.Col(groupIndex) as Sample;
+                    Sample pValues = pValueMatrix.Col(groupIndex);
                     pValues.Name = "PValue";
                     annoTable.InsertColumn( 0, new TDNumericColumn( pValues.Name, pValues[s] ));
                 }
@@ -756,8 +752,8 @@ namespace ZALTERO.GUI.GLMFitViewerHelper
                 {
                     int groupIndex1 = currentListTable.Attributes.GetIntValue( "Index1" );
                     int groupIndex2 = currentListTable.Attributes.GetIntValue( "Index2" );
-                    Sample pValues1 = pValueMatrix.Col(groupIndex1) as Sample;
-                    Sample pValues2 = pValueMatrix.Col(groupIndex2) as Sample;
+                    Sample pValues1 = pValueMatrix.Col(groupIndex1);
+                    Sample pValues2 = pValueMatrix.Col(groupIndex2);
                     pValues1.Name = "PValue1";
                     pValues2.Name = "PValue2";
                     annoTable.InsertColumn( 0, new TDNumericColumn( pValues1.Name, pValues1[s] ));
@@ -771,7 +767,7 @@ namespace ZALTERO.GUI.GLMFitViewerHelper
                 if( CB_Summary.SelectedIndex == 0 )
                 {
                     int groupIndex = currentListTable.Attributes.GetIntValue( "Index1" );
-                    Sample pValues = estimateMatrix.Col(groupIndex) as Sample;
+                    Sample pValues = estimateMatrix.Col(groupIndex);
                     pValues.Name = "Estimate";
                     // P-value columns went in at positions 0 and 1 first, so the estimates
                     // inserted at the same positions push them right. Final order for pairwise:
@@ -782,8 +778,8 @@ namespace ZALTERO.GUI.GLMFitViewerHelper
                 {
                     int groupIndex1 = currentListTable.Attributes.GetIntValue( "Index1" );
                     int groupIndex2 = currentListTable.Attributes.GetIntValue( "Index2" );
-                    Sample pValues1 = estimateMatrix.Col(groupIndex1) as Sample;
-                    Sample pValues2 = estimateMatrix.Col(groupIndex2) as Sample;
+                    Sample pValues1 = estimateMatrix.Col(groupIndex1);
+                    Sample pValues2 = estimateMatrix.Col(groupIndex2);
                     pValues1.Name = "Estimate1";
                     pValues2.Name = "Estimate2";
                     annoTable.InsertColumn( 0, pValues1[s].ToColumn() );
@@ -909,15 +905,15 @@ namespace ZALTERO.GUI.GLMFitViewerHelper
         {
             // Uses the rows currently shown in the annotation viewer, i.e. the last cell
             // selection.
-            TabularData td = this.annotationViewer.TableData;
+            TableData td = this.annotationViewer.TableData;
             string[] itemNames = (string[]) td.GetRowNames();
 
-            PromptNameDialog dlg = new PromptNameDialog();
+            MakeListDialog dlg = new MakeListDialog();
             // Suggested name carries the row count, e.g. 12 rows gives "List12".
             dlg.SetData( "List" + itemNames.Length );
             if( dlg.ShowDialog()== DialogResult.OK )
             {
-                MakeList( itemNames, dlg.PreferredName );
+                MakeList( itemNames, dlg.ListName );
             }
             dlg.Dispose();
         }
