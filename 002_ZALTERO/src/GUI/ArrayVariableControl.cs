@@ -44,6 +44,16 @@ namespace ZALTERO.GUI
 		private System.Windows.Forms.TabControl TC_Pages;
 		private System.Windows.Forms.TabPage TP_Matrix;
 		private ArrayVariableMatrixControl matrixControl;
+		private System.Windows.Forms.TabPage TP_Heatmap;
+		private ArrayVariableHeatmapControl heatmapControl;
+		private System.Windows.Forms.TabPage TP_Profile;
+		private ArrayVariableProfileControl profileControl;
+		private System.Windows.Forms.TabPage TP_XYPlot;
+		private ArrayVariableXYPlotControl xyPlotControl;
+		private System.Windows.Forms.TabPage TP_PCAPlot;
+		private ArrayVariablePCAPlotControl pcaPlotControl;
+		private System.Windows.Forms.TabPage TP_GridPlot;
+		private ArrayVariableGridPlotControl gridPlotControl;
 		#endregion
 
 		public ArrayVariableControl()
@@ -57,12 +67,27 @@ namespace ZALTERO.GUI
 			this.TC_Pages = new System.Windows.Forms.TabControl();
 			this.TP_Matrix = new System.Windows.Forms.TabPage();
 			this.matrixControl = new ZALTERO.GUI.ArrayViewerHelper.ArrayVariableMatrixControl();
+			this.TP_Heatmap = new System.Windows.Forms.TabPage();
+			this.heatmapControl = new ZALTERO.GUI.ArrayViewerHelper.ArrayVariableHeatmapControl();
+			this.TP_Profile = new System.Windows.Forms.TabPage();
+			this.profileControl = new ZALTERO.GUI.ArrayViewerHelper.ArrayVariableProfileControl();
+			this.TP_XYPlot = new System.Windows.Forms.TabPage();
+			this.xyPlotControl = new ZALTERO.GUI.ArrayViewerHelper.ArrayVariableXYPlotControl();
+			this.TP_PCAPlot = new System.Windows.Forms.TabPage();
+			this.pcaPlotControl = new ZALTERO.GUI.ArrayViewerHelper.ArrayVariablePCAPlotControl();
+			this.TP_GridPlot = new System.Windows.Forms.TabPage();
+			this.gridPlotControl = new ZALTERO.GUI.ArrayViewerHelper.ArrayVariableGridPlotControl();
 			this.TC_Pages.SuspendLayout();
 			this.SuspendLayout();
 			// 
 			// TC_Pages
 			// 
 			this.TC_Pages.Controls.Add(this.TP_Matrix);
+			this.TC_Pages.Controls.Add(this.TP_Heatmap);
+			this.TC_Pages.Controls.Add(this.TP_Profile);
+			this.TC_Pages.Controls.Add(this.TP_XYPlot);
+			this.TC_Pages.Controls.Add(this.TP_PCAPlot);
+			this.TC_Pages.Controls.Add(this.TP_GridPlot);
 			this.TC_Pages.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.TC_Pages.Name = "TC_Pages";
 			this.TC_Pages.TabIndex = 3;
@@ -77,6 +102,46 @@ namespace ZALTERO.GUI
 			// 
 			this.matrixControl.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.matrixControl.Name = "matrixControl";
+			// 
+			// TP_Heatmap
+			// 
+			this.TP_Heatmap.Controls.Add(this.heatmapControl);
+			this.TP_Heatmap.Name = "TP_Heatmap";
+			this.TP_Heatmap.Text = "Heatmap";
+			this.heatmapControl.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.heatmapControl.Name = "heatmapControl";
+			// 
+			// TP_Profile
+			// 
+			this.TP_Profile.Controls.Add(this.profileControl);
+			this.TP_Profile.Name = "TP_Profile";
+			this.TP_Profile.Text = "Profile";
+			this.profileControl.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.profileControl.Name = "profileControl";
+			// 
+			// TP_XYPlot
+			// 
+			this.TP_XYPlot.Controls.Add(this.xyPlotControl);
+			this.TP_XYPlot.Name = "TP_XYPlot";
+			this.TP_XYPlot.Text = "XY Plot";
+			this.xyPlotControl.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.xyPlotControl.Name = "xyPlotControl";
+			// 
+			// TP_PCAPlot
+			// 
+			this.TP_PCAPlot.Controls.Add(this.pcaPlotControl);
+			this.TP_PCAPlot.Name = "TP_PCAPlot";
+			this.TP_PCAPlot.Text = "PCA Plot";
+			this.pcaPlotControl.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.pcaPlotControl.Name = "pcaPlotControl";
+			// 
+			// TP_GridPlot
+			// 
+			this.TP_GridPlot.Controls.Add(this.gridPlotControl);
+			this.TP_GridPlot.Name = "TP_GridPlot";
+			this.TP_GridPlot.Text = "Grid Plot";
+			this.gridPlotControl.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.gridPlotControl.Name = "gridPlotControl";
 			// 
 			// ArrayVariableControl
 			// 
@@ -133,6 +198,11 @@ namespace ZALTERO.GUI
 			pagesReady = false;
 			SetRows(project, md.RowInfo, settings);
 			matrixControl.SetViewer(this, settings);
+			heatmapControl.SetViewer(this, settings);
+			profileControl.SetViewer(this, settings);
+			xyPlotControl.SetViewer(this, settings);
+			pcaPlotControl.SetViewer(this, settings);
+			gridPlotControl.SetViewer(this, settings);
 			pagesReady = true;
 			ShowList();
 		}
@@ -143,6 +213,11 @@ namespace ZALTERO.GUI
 		public override void FetchCurrentSettings(Dictionary dic)
 		{
 			base.FetchCurrentSettings(dic);
+			heatmapControl.FetchCurrentSettings(dic);
+			profileControl.FetchCurrentSettings(dic);
+			xyPlotControl.FetchCurrentSettings(dic);
+			pcaPlotControl.FetchCurrentSettings(dic);
+			gridPlotControl.FetchCurrentSettings(dic);
 		}
 
 		protected override void ShowList()
@@ -150,16 +225,24 @@ namespace ZALTERO.GUI
 			if(!pagesReady)
 				return;
 			matrixControl.ShowData();
+			heatmapControl.ShowPlot();
+			profileControl.ShowChart();
+			xyPlotControl.ShowChart();
+			pcaPlotControl.ShowChart();
+			gridPlotControl.ShowChart();
 		}
 
 		/// <summary>
 		/// The rows of Data, z-scored each if asked, and with their columns averaged by the levels
-		/// of the grouping column if asked; errors are then the standard errors of those means.
+		/// of the grouping column if asked; errors are then the standard errors of those means. No
+		/// rows give null.
 		/// </summary>
 		private MatrixData Summarize(int[] rows, bool useZScores, bool groupColumns, int groupingColumn, out MatrixData errors)
 		{
-			MatrixData md = data[SubTableType.SubRows, new Subset(rows)];
 			errors = null;
+			if(rows.Length == 0)
+				return null;
+			MatrixData md = data[SubTableType.SubRows, new Subset(rows)];
 			if(useZScores)
 			{
 				DoubleMatrix z = new DoubleMatrix(md.Rows, md.Cols);
@@ -339,6 +422,11 @@ namespace ZALTERO.GUI
 			if(!pagesReady)
 				return;
 			matrixControl.RefreshSelection();
+			heatmapControl.RefreshSelection();
+			profileControl.RefreshSelection();
+			xyPlotControl.RefreshSelection();
+			pcaPlotControl.RefreshSelection();
+			gridPlotControl.RefreshSelection();
 		}
 		#endregion
 

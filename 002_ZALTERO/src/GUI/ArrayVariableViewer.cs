@@ -5,11 +5,9 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using VELMERIX.Data;
 using VELMERIX.Controls;
 
 using ZALTERO;
-using ZALTERO.Data;
 using ZALTERO.Statistics;
 using ZALTERO.Collections;
 

@@ -617,7 +617,7 @@ namespace ZALTERO.GUI
 			topPanel.Invalidate();
 		}
 
-		private void SetQuality(Graphics g)
+		protected void SetQuality(Graphics g)
 		{
 			g.SmoothingMode = highQuality ? SmoothingMode.AntiAlias : SmoothingMode.Default;
 			g.TextRenderingHint = highQuality ? System.Drawing.Text.TextRenderingHint.AntiAlias : System.Drawing.Text.TextRenderingHint.SystemDefault;
@@ -627,63 +627,82 @@ namespace ZALTERO.GUI
 		{
 			if(data == null)
 				return;
-			Graphics g = e.Graphics;
-			SetQuality(g);
-			int cw = cellSize.Width, ch = cellSize.Height;
-			int lastRow = Math.Min(Rows, vsb.Value + matrixView.Height / ch + 1);
-			int lastCol = Math.Min(Cols, hsb.Value + matrixView.Width / cw + 1);
-			for(int r = vsb.Value; r < lastRow; r++)
-				for(int c = hsb.Value; c < lastCol; c++)
-					DrawCell(g, new Rectangle((c - hsb.Value) * cw, (r - vsb.Value) * ch, cw, ch), r, c);
-
-			int right = (lastCol - hsb.Value) * cw, bottom = (lastRow - vsb.Value) * ch;
-			Pen pen = new Pen(gridLineColor);
-			if(showGridLine)
-			{
-				for(int c = 1; c < lastCol - hsb.Value; c++)
-					g.DrawLine(pen, c * cw, 0, c * cw, bottom);
-				for(int r = 1; r < lastRow - vsb.Value; r++)
-					g.DrawLine(pen, 0, r * ch, right, r * ch);
-			}
-			if(showGridBorder)
-				g.DrawRectangle(pen, 0, 0, right - 1, bottom - 1);
+			SetQuality(e.Graphics);
+			DrawCells(e.Graphics, vsb.Value, hsb.Value, Math.Min(Rows, vsb.Value + matrixView.Height / cellSize.Height + 1),
+				Math.Min(Cols, hsb.Value + matrixView.Width / cellSize.Width + 1));
 		}
 
 		private void leftPanel_Paint(object sender, PaintEventArgs e)
 		{
 			if(data == null || !showRowLabels)
 				return;
-			Graphics g = e.Graphics;
-			SetQuality(g);
-			StringFormat format = new StringFormat();
-			format.LineAlignment = StringAlignment.Center;
-			format.Trimming = StringTrimming.EllipsisCharacter;
-			format.FormatFlags = StringFormatFlags.NoWrap;
-			Brush brush = new SolidBrush(ForeColor);
-			int lastRow = Math.Min(Rows, vsb.Value + leftPanel.Height / cellSize.Height + 1);
-			for(int r = vsb.Value; r < lastRow; r++)
-				g.DrawString(GetRowLabel(r), cellFont, brush,
-					new RectangleF(2, (r - vsb.Value) * cellSize.Height, leftPanel.Width - 4, cellSize.Height), format);
+			SetQuality(e.Graphics);
+			DrawRowLabels(e.Graphics, leftPanel.Width, vsb.Value, Math.Min(Rows, vsb.Value + leftPanel.Height / cellSize.Height + 1));
 		}
 
 		private void topPanel_Paint(object sender, PaintEventArgs e)
 		{
 			if(data == null || !showColumnLabels)
 				return;
-			Graphics g = e.Graphics;
-			SetQuality(g);
+			SetQuality(e.Graphics);
+			DrawColumnLabels(e.Graphics, topPanel.Height, hsb.Value, Math.Min(Cols, hsb.Value + topPanel.Width / cellSize.Width + 1));
+		}
+
+		/// <summary>
+		/// Draws the cells from firstRow and firstCol up to (not including) lastRow and lastCol, the
+		/// first at the origin, with the grid lines and border.
+		/// </summary>
+		protected void DrawCells(Graphics g, int firstRow, int firstCol, int lastRow, int lastCol)
+		{
+			int cw = cellSize.Width, ch = cellSize.Height;
+			for(int r = firstRow; r < lastRow; r++)
+				for(int c = firstCol; c < lastCol; c++)
+					DrawCell(g, new Rectangle((c - firstCol) * cw, (r - firstRow) * ch, cw, ch), r, c);
+
+			int right = (lastCol - firstCol) * cw, bottom = (lastRow - firstRow) * ch;
+			Pen pen = new Pen(gridLineColor);
+			if(showGridLine)
+			{
+				for(int c = 1; c < lastCol - firstCol; c++)
+					g.DrawLine(pen, c * cw, 0, c * cw, bottom);
+				for(int r = 1; r < lastRow - firstRow; r++)
+					g.DrawLine(pen, 0, r * ch, right, r * ch);
+			}
+			if(showGridBorder)
+				g.DrawRectangle(pen, 0, 0, right - 1, bottom - 1);
+		}
+
+		/// <summary>
+		/// Writes the labels of the rows from firstRow up to lastRow in a band of the width.
+		/// </summary>
+		protected void DrawRowLabels(Graphics g, int width, int firstRow, int lastRow)
+		{
+			StringFormat format = new StringFormat();
+			format.LineAlignment = StringAlignment.Center;
+			format.Trimming = StringTrimming.EllipsisCharacter;
+			format.FormatFlags = StringFormatFlags.NoWrap;
+			Brush brush = new SolidBrush(ForeColor);
+			for(int r = firstRow; r < lastRow; r++)
+				g.DrawString(GetRowLabel(r), cellFont, brush,
+					new RectangleF(2, (r - firstRow) * cellSize.Height, width - 4, cellSize.Height), format);
+		}
+
+		/// <summary>
+		/// Writes the labels of the columns from firstCol up to lastCol in a band of the height: each
+		/// starts at the bottom, in the middle of its column, and runs up at the rotation angle.
+		/// </summary>
+		protected void DrawColumnLabels(Graphics g, int height, int firstCol, int lastCol)
+		{
 			StringFormat format = new StringFormat();
 			format.LineAlignment = StringAlignment.Center;
 			Brush brush = new SolidBrush(ForeColor);
-			int lastCol = Math.Min(Cols, hsb.Value + topPanel.Width / cellSize.Width + 1);
-			for(int c = hsb.Value; c < lastCol; c++)
+			System.Drawing.Drawing2D.Matrix origin = g.Transform;
+			for(int c = firstCol; c < lastCol; c++)
 			{
-				// Each label starts at the bottom of the panel, in the middle of its column, and
-				// runs up at the rotation angle.
-				g.TranslateTransform((c - hsb.Value) * cellSize.Width + cellSize.Width / 2F, topPanel.Height - 2);
+				g.TranslateTransform((c - firstCol) * cellSize.Width + cellSize.Width / 2F, height - 2);
 				g.RotateTransform(-verticalTextRotation);
 				g.DrawString(GetColumnLabel(c), cellFont, brush, 0, 0, format);
-				g.ResetTransform();
+				g.Transform = origin;
 			}
 		}
 		#endregion

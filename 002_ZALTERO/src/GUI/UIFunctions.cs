@@ -49,5 +49,18 @@ namespace ZALTERO.GUI
 		{
 			MessageBox.Show(text, title, MessageBoxButtons.OK, MessageBoxIcon.Information);
 		}
+
+		public static void ShowErrorMessage(string title, string text)
+		{
+			MessageBox.Show(text, title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+		}
+
+		/// <summary>
+		/// Puts the data, a text or a picture, on the clipboard.
+		/// </summary>
+		public static void SetClipboard(object data)
+		{
+			Clipboard.SetDataObject(data, true);
+		}
 	}
 }

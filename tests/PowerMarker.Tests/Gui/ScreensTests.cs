@@ -222,5 +222,51 @@ namespace PowerMarker.Tests.Gui
 				Assert.Equal(new[] { "g2", "g3" }, (string[])DataClipboard.GetListData());
 			}
 		}
+
+		[Fact]
+		public void ArrayVariableViewerPlotsThePCAScoresAndTheNeighborDialogFindsTheNearest()
+		{
+			// Five variables on four arrays; standardized, the arrays are 2u, 3w, 2u and -u of two
+			// orthogonal centred patterns, so u and w are the first two principal components.
+			double[] u = { 2, 1, 0, -1, -2 }, w = { 1, -2, 0, 2, -1 };
+			DoubleMatrix dm = new DoubleMatrix(5, 4);
+			for (int i = 0; i < 5; i++)
+			{
+				dm[i, 0] = u[i] + 5;
+				dm[i, 1] = 3 * w[i] + 1;
+				dm[i, 2] = 2 * u[i];
+				dm[i, 3] = 7 - u[i];
+			}
+			MatrixData md = new MatrixData(dm, new TableData(new[] { "v1", "v2", "v3", "v4", "v5" }),
+				new TableData(new ITDColumn[] { new TDStringColumn("Group", new[] { "x", "y", "x", "y" }) }, new[] { "a1", "a2", "a3", "a4" }));
+			md.Name = "Expr";
+			ArrayVariableViewer viewer = new ArrayVariableViewer();
+			using (Host(viewer))
+			{
+				viewer.SetData(new Project(Path.Combine(dir, "P.prj")), md);
+				object pca = Field(Field(viewer, "arrayVariableControl"), "pcaPlotControl");
+				global::ZALTERO.GUI.Chart.XYChartSerie scores = ((global::ZALTERO.GUI.Chart.XYChart)((global::ZALTERO.GUI.Chart.ScChartControl)Field(pca, "chartControl")).Chart)[0];
+				double sign1 = Math.Sign(scores[0].X), sign2 = Math.Sign(scores[0].Y);
+				for (int i = 0; i < 5; i++)
+				{
+					Assert.Equal(u[i] / Math.Sqrt(10), sign1 * scores[i].X, 6);
+					Assert.Equal(w[i] / Math.Sqrt(10), sign2 * scores[i].Y, 6);
+				}
+			}
+
+			using (global::ZALTERO.GUI.ArrayViewerHelper.ArrayVariableSearchNeighborDialog dialog = new global::ZALTERO.GUI.ArrayViewerHelper.ArrayVariableSearchNeighborDialog())
+			{
+				dialog.SetData(md, "v1");
+				dialog.Show();
+				((NumericUpDown)dialog.Controls.Find("NUD_NeighborNo", true)[0]).Value = 3;
+				LinkLabel search = (LinkLabel)dialog.Controls.Find("LL_Search", true)[0];
+				typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(search, new object[] { new LinkLabelLinkClickedEventArgs(search.Links[0]) });
+				// Euclidean distances from v1: the root mean square difference.
+				Assert.Equal(new[] { "v1", "v3", "v4" }, dialog.NeighborNames);
+				TableData found = ((JTableView)Field(dialog, "resultViewer")).TableData;
+				Assert.Equal(Math.Sqrt(63 / 4.0), (double)found[2, 0], 9);
+				Assert.Equal("v1.N3", dialog.ListName);
+			}
+		}
 	}
 }

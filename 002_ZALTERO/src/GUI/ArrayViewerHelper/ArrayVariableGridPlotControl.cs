@@ -144,7 +144,7 @@ namespace ZALTERO.GUI.ArrayViewerHelper
 			CB_Title = new System.Windows.Forms.ComboBox();
 			TP_Misc = new System.Windows.Forms.TabPage();
 			GB_Visibility = new System.Windows.Forms.GroupBox();
-			LV_Visibility = new ZALTERO.GUI.ArrayViewerHelper.JListView();
+			LV_Visibility = new ZALTERO.GUI.JListView();
 			TP_Task = new System.Windows.Forms.TabPage();
 			LL_OpenInEditor = new System.Windows.Forms.LinkLabel();
 			LL_OpenInExcel = new System.Windows.Forms.LinkLabel();

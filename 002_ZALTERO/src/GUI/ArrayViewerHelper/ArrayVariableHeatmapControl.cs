@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using ZALTERO.Statistics;
-using ZALTERO.GUI.Project;
 
 namespace ZALTERO.GUI.ArrayViewerHelper
 {
@@ -616,7 +615,7 @@ namespace ZALTERO.GUI.ArrayViewerHelper
 			this.heatmapPlotter.Precision = 2;
 			this.heatmapPlotter.RowLabelIndex = -1;
 			this.heatmapPlotter.SelectionColor = System.Drawing.Color.FromArgb(((System.Byte)(50)), ((System.Byte)(0)), ((System.Byte)(0)), ((System.Byte)(255)));
-			this.heatmapPlotter.SelectionMode = ZALTERO.GUI.ArrayViewerHelper.TableSelectionMode.SelectRow;
+			this.heatmapPlotter.SelectionMode = ZALTERO.GUI.TableSelectionMode.SelectRow;
 			this.heatmapPlotter.Shape = ZALTERO.GUI.ArrayViewerHelper.ShapeType.Rectangle;
 			this.heatmapPlotter.ShowColumnLabels = true;
 			this.heatmapPlotter.ShowGridBorder = false;
@@ -629,7 +628,7 @@ namespace ZALTERO.GUI.ArrayViewerHelper
 			this.heatmapPlotter.TabIndex = 0;
 			this.heatmapPlotter.TopGap = 80;
 			this.heatmapPlotter.VerticalTextRotation = 90;
-			this.heatmapPlotter.TableSelectionChanged += new ZALTERO.GUI.ArrayViewerHelper.TableSelectionChangedEventHandler(this.heatmapPlotter_TableSelectionChanged);
+			this.heatmapPlotter.TableSelectionChanged += new ZALTERO.GUI.TableSelectionChangedEventHandler(this.heatmapPlotter_TableSelectionChanged);
 			// 
 			// plotPanel
 			// 

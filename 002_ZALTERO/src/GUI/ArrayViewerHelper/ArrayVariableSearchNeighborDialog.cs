@@ -11,7 +11,7 @@ namespace ZALTERO.GUI.ArrayViewerHelper
     /// <summary>
     /// Dialog used to search the neighbors of an array variable
     /// </summary>
-    public class ArrayVariableSearchNeighborDialog : ZALTERO.StandardDialog
+    public class ArrayVariableSearchNeighborDialog : ZALTERO.GUI.StandardDialog
     {
         private MatrixData data;
         private string variableName;
@@ -120,7 +120,7 @@ namespace ZALTERO.GUI.ArrayViewerHelper
             this.KB_SaveInCache = new System.Windows.Forms.CheckBox();
             this.label3 = new System.Windows.Forms.Label();
             this.LL_Search = new System.Windows.Forms.LinkLabel();
-            this.resultViewer = new ZALTERO.JTableView();
+            this.resultViewer = new ZALTERO.GUI.JTableView();
             this.GB_Option.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.NUD_NeighborNo)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.resultViewer)).BeginInit();
