@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
-using System.IO;
 using System.Windows.Forms;
 using ZALTERO.Collections;
 using ZALTERO.Microsoft;
@@ -334,24 +333,7 @@ namespace ZALTERO.GUI.ArrayViewerHelper
 		public void SaveAsWMF(string file)
 		{
 			using(Bitmap image = GetImage())
-			{
-				try
-				{
-					using(Graphics reference = CreateGraphics())
-					{
-						IntPtr hdc = reference.GetHdc();
-						using(Metafile metafile = new Metafile(file, hdc, new Rectangle(Point.Empty, image.Size), MetafileFrameUnit.Pixel))
-						using(Graphics g = Graphics.FromImage(metafile))
-							g.DrawImage(image, 0, 0);
-						reference.ReleaseHdc(hdc);
-					}
-				}
-				catch(Exception)
-				{
-				}
-				if(!File.Exists(file) || new FileInfo(file).Length == 0)
-					image.Save(file, ImageFormat.Png);
-			}
+				ZALTERO.GUI.Chart.DrawingFunctions.SaveAsWMF(file, this, image.Size, delegate(Graphics g) { g.DrawImage(image, 0, 0); }, GetImage);
 		}
 
 		public void OpenInPowerPoint()

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
-using System.IO;
 using System.Windows.Forms;
 
 namespace ZALTERO.GUI.Chart
@@ -299,34 +298,11 @@ namespace ZALTERO.GUI.Chart
 			if(file == null)
 				return;
 			Rectangle area = new Rectangle(0, 0, ClientSize.Width - 1, ClientSize.Height - 1);
-			bool recorded = false;
-			try
+			DrawingFunctions.SaveAsWMF(file, this, ClientSize, delegate(Graphics g)
 			{
-				using(Graphics reference = CreateGraphics())
-				{
-					IntPtr hdc = reference.GetHdc();
-					try
-					{
-						using(Metafile metafile = new Metafile(file, hdc, new Rectangle(Point.Empty, ClientSize), MetafileFrameUnit.Pixel))
-						using(Graphics g = Graphics.FromImage(metafile))
-						{
-							ChartBase.SetQuality(g, highQuality);
-							chart.DrawApart(g, area);
-						}
-					}
-					finally
-					{
-						reference.ReleaseHdc(hdc);
-					}
-				}
-				recorded = new FileInfo(file).Length > 0;
-			}
-			catch(Exception)
-			{
-			}
-			if(!recorded)
-				using(Bitmap image = chart.GetImage(ClientSize, highQuality))
-					image.Save(file, ImageFormat.Png);
+				ChartBase.SetQuality(g, highQuality);
+				chart.DrawApart(g, area);
+			}, delegate { return chart.GetImage(ClientSize, highQuality); });
 		}
 		#endregion
 

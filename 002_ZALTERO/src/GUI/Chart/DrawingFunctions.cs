@@ -78,6 +78,39 @@ namespace ZALTERO.GUI.Chart
 		}
 
 		/// <summary>
+		/// Records the drawing of the size in the metafile; where GDI+ can't record metafiles (Mono writes
+		/// an empty file) the file gets the picture as PNG instead.
+		/// </summary>
+		internal static void SaveAsWMF(string file, Control reference, Size size, Action<Graphics> draw, Func<Bitmap> picture)
+		{
+			bool recorded = false;
+			try
+			{
+				using(Graphics screen = reference.CreateGraphics())
+				{
+					IntPtr hdc = screen.GetHdc();
+					try
+					{
+						using(Metafile metafile = new Metafile(file, hdc, new Rectangle(Point.Empty, size), MetafileFrameUnit.Pixel))
+						using(Graphics g = Graphics.FromImage(metafile))
+							draw(g);
+					}
+					finally
+					{
+						screen.ReleaseHdc(hdc);
+					}
+				}
+				recorded = new FileInfo(file).Length > 0;
+			}
+			catch(Exception)
+			{
+			}
+			if(!recorded)
+				using(Bitmap image = picture())
+					image.Save(file, ImageFormat.Png);
+		}
+
+		/// <summary>
 		/// The file a save dialog with the filter chooses, or null.
 		/// </summary>
 		internal static string AskFile(string filter)
