@@ -407,7 +407,8 @@ namespace ZALTERO
 			for (int i = 0; i < b.Length; i++)
 			{
 				object o = b[i] == null ? null : first[b[i]];
-				indices[i] = o == null ? -1 : (int)o;
+				// a value equal only through Equals (its hash is the object's own) is looked for one by one
+				indices[i] = o != null ? (int)o : b[i] == null ? -1 : Array.FindIndex(a, x => object.Equals(b[i], x));
 			}
 			return indices;
 		}

@@ -562,7 +562,7 @@ namespace ZALTERO.Collections
 		public void OpenInEditor()
 		{
 			// Save to a temparory file
-			string fileName = FilePath.TempPathName+"\\TextData.txt";
+			string fileName = FilePath.TempPathName+Constants.FileSep+"TextData.txt";
 			Functions.SaveText(Logger.Empty, fileName, this.data);
 			Functions.Open(fileName);
 		}

@@ -169,7 +169,7 @@ namespace ZALTERO.Statistics
 		{
 			double[] means = new double[this.Rows];
 			for(int i=0;i<means.Length;i++)
-				means[i] = Functions.Mean(this.data.Row(i).ToArray());
+				means[i] = Functions.Mean(Functions.RemoveMissing(this.data.Row(i).ToArray()));
 			return means;
 		}
 

@@ -268,7 +268,7 @@ namespace ZALTERO.GUI
 		public int RowLabelIndex
 		{
 			get { return rowLabelIndex; }
-			set { rowLabelIndex = value; RefreshPlot(); }
+			set { rowLabelIndex = value; if(data != null && autoGaps) SetAutoGaps(); RefreshPlot(); }
 		}
 
 		public Color SelectionColor

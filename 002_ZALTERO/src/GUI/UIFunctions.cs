@@ -60,7 +60,10 @@ namespace ZALTERO.GUI
 		/// </summary>
 		public static void SetClipboard(object data)
 		{
-			Clipboard.SetDataObject(data, true);
+			if(data is System.Drawing.Image)
+				Clipboard.SetImage((System.Drawing.Image)data);
+			else
+				Clipboard.SetDataObject(data, true);
 		}
 	}
 }

@@ -785,7 +785,7 @@ namespace LorriLio.GUI
                     content = file.Content();
                 }
                 // The catch block below shows this message and keeps the wizard on step 1.
-                if (content == "") throw new Exception("No text is available to import.");
+                if (string.IsNullOrEmpty(content)) throw new Exception("No text is available to import.");
 
                 // import the file into table
                 Table tab = new Table(Functions.Split(content, "\n"), delim);

@@ -134,9 +134,10 @@ namespace PowerMarker.Tests.Gui
 		{
 			TableData genes;
 			Project project = GeneProject(out genes);
-			BinaryMatrix matrix = new BinaryMatrix(4, 2);
-			matrix[0, 0] = matrix[1, 1] = matrix[3, 0] = matrix[3, 1] = true;
-			BinaryMatrixData bmd = new BinaryMatrixData(matrix, genes, new TableData(new[] { "up", "down" }));
+			BinaryMatrix matrix = new BinaryMatrix(4, 4);
+			matrix[0, 0] = matrix[1, 1] = matrix[3, 0] = matrix[3, 1] = matrix[2, 2] = true;
+			TableData arrays = new TableData(new ITDColumn[] { new TDStringColumn("Group", new[] { "a", "a", "b", "b" }), new TDStringColumn("Batch", new[] { "x", "y", "x", "y" }) }, new[] { "c1", "c2", "c3", "c4" });
+			BinaryMatrixData bmd = new BinaryMatrixData(matrix, genes, arrays);
 			BinaryMatrixViewer viewer = new BinaryMatrixViewer();
 			using (Host(viewer))
 			{
@@ -148,6 +149,12 @@ namespace PowerMarker.Tests.Gui
 				viewer.Controls.Find("TB_Search", true)[0].Text = "qrs";
 				Assert.Equal(new[] { 2 }, plotter.GetSelectedRows());
 				Assert.True(plotter.IsCellSelected(2, 1));
+
+				// Grouped by Group and Batch, the Summary counts the rows of each pair of levels.
+				((ComboBox)viewer.Controls.Find("CB_GroupA", true)[0]).SelectedIndex = 1;
+				((ComboBox)viewer.Controls.Find("CB_GroupB", true)[0]).SelectedIndex = 2;
+				BlockData counts = (BlockData)Field(viewer.Controls.Find("numericPlotter", true)[0], "data");
+				Assert.Equal(new object[] { 2.0, 2.0, 1.0, 0.0 }, new[] { counts.GetValue(0, 0), counts.GetValue(0, 1), counts.GetValue(1, 0), counts.GetValue(1, 1) });
 
 				// The list "Picked" keeps g4 and g2 in the plot, in its order.
 				((ComboBox)viewer.Controls.Find("CB_List", true)[0]).SelectedIndex = 2;
@@ -252,6 +259,14 @@ namespace PowerMarker.Tests.Gui
 					Assert.Equal(u[i] / Math.Sqrt(10), sign1 * scores[i].X, 6);
 					Assert.Equal(w[i] / Math.Sqrt(10), sign2 * scores[i].Y, 6);
 				}
+
+				// Grouped by Group, a point is a variable's means over the arrays of x and of y; a missing value is left out.
+				dm[0, 0] = double.NaN;
+				object xy = Field(Field(viewer, "arrayVariableControl"), "xyPlotControl");
+				((ComboBox)Field(xy, "CB_Grouping")).SelectedIndex = 1;
+				global::ZALTERO.GUI.Chart.XYChartSerie means = ((global::ZALTERO.GUI.Chart.XYChart)((global::ZALTERO.GUI.Chart.ScChartControl)Field(xy, "chartControl")).Chart)[0];
+				Assert.Equal(new[] { 4.0, 4.5 }, new[] { means[0].X, means[0].Y });
+				dm[0, 0] = u[0] + 5;
 			}
 
 			using (global::ZALTERO.GUI.ArrayViewerHelper.ArrayVariableSearchNeighborDialog dialog = new global::ZALTERO.GUI.ArrayViewerHelper.ArrayVariableSearchNeighborDialog())

@@ -428,7 +428,7 @@ namespace LorriLio.GUI.TwoD
 		public void	OpenInEditor()
 		{
 			// A fixed name, so each call overwrites the previous export.
-			string temp = FilePath.TempPathName + "\\2DViewer.bmp";
+			string temp = FilePath.TempPathName + Constants.FileSep + "2DViewer.bmp";
 			SaveAsBmp(temp);
 			Functions.Open(temp);
 		}
