@@ -415,7 +415,7 @@ namespace ZALTERO.Collections
 
 		public TextData(string str)
 		{
-            string[] lines = str.Split(new char[] {'\n', '\r'});
+            string[] lines = str.Replace("\r\n", "\n").Split(new char[] {'\n', '\r'});
 			this.data = new StringList(lines);
 		}
 
