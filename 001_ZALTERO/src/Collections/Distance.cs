@@ -127,7 +127,7 @@ namespace ZALTERO.Collections
 		{
 			// The new row must hold distances to every current point, so its length should equal
 			// Size before the append.
-			if (newArray.Length != Size) new Exception("Invalid array - size does not match!");
+			if (newArray.Length != Size) throw new Exception("Invalid array - size does not match!");
 			double[][] dd = new double[Size+1][];
 			Array.Copy(data, 0, dd, 0, data.Length);
 			dd[data.Length] = newArray;
