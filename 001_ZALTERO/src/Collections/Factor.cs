@@ -687,7 +687,7 @@ namespace ZALTERO.Collections
 			{
 				ret[i-offset] = new VectorData(m2.Col(i)) ;
 				// With full unset, n = 6 gives the names .L, .Q, .C, ^4, ^5.
-				switch(i-offset){
+				switch(i-1){
 					case 0:
 						ret[i-offset].Name = name + ".L" ;
 						break ;
@@ -847,7 +847,7 @@ namespace ZALTERO.Collections
 			{
 				factors[i] = this[subsets[i]] ;
 				// Each outer group contributes one column per inner level after its first.
-				n += factors[i].LevelNo - 1 ;
+				if(factors[i].LevelNo > 0) n += factors[i].LevelNo - 1 ;
 			}
 			VectorData[] ret = new VectorData[n] ;
 			int index = 0;
