@@ -329,6 +329,7 @@ namespace ZALTERO.Collections
 		{
 			isContinous = false;
 			indices = Functions.Unique( this );
+			length = indices.Length;
 		}
 
 		public Subset ToUnique()
@@ -355,8 +356,8 @@ namespace ZALTERO.Collections
 		{
 			if( indices == null )
 			{
-				stepSize = -stepSize;
 				start = Last;
+				stepSize = -stepSize;
 			}
 			else
 				indices = Functions.Reverse( indices );
