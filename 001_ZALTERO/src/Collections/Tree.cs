@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Text;
+using System.Globalization;
 
 namespace ZALTERO.Collections {
 	[Serializable]
@@ -187,7 +188,7 @@ namespace ZALTERO.Collections {
 			string internalNodeName = "unknown";
 			if (posBranch >= 0 && posPar < posBranch) {
 				if (isBranchLength)
-					branch = double.Parse(str2.Substring(posBranch + 1));
+					branch = double.Parse(str2.Substring(posBranch + 1), CultureInfo.InvariantCulture);
 				else
 					internalNodeName = str2.Substring(posBranch + 1);
 				str2 = str2.Substring(0, posBranch);
