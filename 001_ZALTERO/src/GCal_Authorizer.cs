@@ -33,16 +33,17 @@ namespace ZALTERO
         private string user_code = "";
         private bool acesstokenNotExist = true;
         private HttpResponseMessage httpResponse;
+        private volatile bool codeRequestFailed = false;
 
         public string[] GetAuthCode()
         {
             Logger2Pipe.GetInstance().Write_TRACE("GetAuthCode()", this);
             string[] result = new string[2];
+            codeRequestFailed = false;
             getCodeAsync();
-            // Blocks the calling thread until the background chain has filled both fields. There
-            // is no timeout, so if the device-code request fails or returns neither field, this
-            // loop never ends.
-            while (string.IsNullOrEmpty(verification_url) || string.IsNullOrEmpty(user_code))
+            // Blocks the calling thread until the background chain has filled both fields, or
+            // until it reports that the device-code request failed or returned neither field.
+            while ((string.IsNullOrEmpty(verification_url) || string.IsNullOrEmpty(user_code)) && !codeRequestFailed)
             {
                 Thread.Sleep(1000);
             }
@@ -54,21 +55,30 @@ namespace ZALTERO
 
         /// <summary>
         /// Async void, so callers cannot await it or see its exceptions. GetAuthCode only learns of
-        /// progress by watching the fields.
+        /// progress by watching the fields and codeRequestFailed.
         /// </summary>
         private async void getCodeAsync()
         {
             Logger2Pipe.GetInstance().Write_TRACE("getCodeAsync()", this);
 
-            using (HttpClient httpClient = new HttpClient())
+            try
             {
-                using (var request = new HttpRequestMessage(new HttpMethod("POST"), "https://accounts.google.com/o/oauth2/device/code"))
+                using (HttpClient httpClient = new HttpClient())
                 {
-                    // Scopes are joined with a space, as the device-code endpoint expects for a
-                    // scope list.
-                    request.Content = new StringContent("client_id=" + clientSecrets.ClientId + "&scope=" + string.Join(" ", scopes), Encoding.UTF8, "application/x-www-form-urlencoded");
-                    this.httpResponse = await httpClient.SendAsync(request);
+                    using (var request = new HttpRequestMessage(new HttpMethod("POST"), "https://accounts.google.com/o/oauth2/device/code"))
+                    {
+                        // Scopes are joined with a space, as the device-code endpoint expects for a
+                        // scope list.
+                        request.Content = new StringContent("client_id=" + clientSecrets.ClientId + "&scope=" + string.Join(" ", scopes), Encoding.UTF8, "application/x-www-form-urlencoded");
+                        this.httpResponse = await httpClient.SendAsync(request);
+                    }
                 }
+            }
+            catch (Exception ex)
+            {
+                Logger2Pipe.GetInstance().Write_ERROR("Device code request failed: " + ex.Message, this);
+                codeRequestFailed = true;
+                return;
             }
             // Runs only after the response is stored in httpResponse, which the next step reads.
             handleServerResponseAsync();
@@ -78,71 +88,90 @@ namespace ZALTERO
         {
             Logger2Pipe.GetInstance().Write_TRACE("handleServerResponseAsync()", this);
 
-            var content = this.httpResponse.Content;
-            string data = "";
-            using (var stream = await content.ReadAsStreamAsync())
-            using (var reader = new StreamReader(stream))
-                data = await reader.ReadToEndAsync();
+            try
+            {
+                var content = this.httpResponse.Content;
+                string data = "";
+                using (var stream = await content.ReadAsStreamAsync())
+                using (var reader = new StreamReader(stream))
+                    data = await reader.ReadToEndAsync();
 
-            dynamic json = JObject.Parse(data);
-            verification_url = json.verification_url;
-            user_code = json.user_code;
-            string device_code = json.device_code;
-            // The server's interval is in seconds. With interval 5 the polling loop sleeps 5000 ms
-            // between token requests.
-            int interval = json.interval;
-            inquireAuthServerAsync(device_code, interval);
+                dynamic json = JObject.Parse(data);
+                verification_url = json.verification_url;
+                user_code = json.user_code;
+                string device_code = json.device_code;
+                // The server's interval is in seconds. With interval 5 the polling loop sleeps 5000 ms
+                // between token requests.
+                int interval = json.interval;
+                if (string.IsNullOrEmpty(verification_url) || string.IsNullOrEmpty(user_code))
+                {
+                    codeRequestFailed = true;
+                }
+                inquireAuthServerAsync(device_code, interval);
+            }
+            catch (Exception ex)
+            {
+                Logger2Pipe.GetInstance().Write_ERROR("Device code response could not be read: " + ex.Message, this);
+                codeRequestFailed = true;
+            }
         }
 
         private async void inquireAuthServerAsync(string device_code, int intervalInSec)
         {
             Logger2Pipe.GetInstance().Write_TRACE("inquireAuthServerAsync()", this);
-            // Converted to milliseconds for Thread.Sleep, so 5 becomes 5000.
-            intervalInSec = intervalInSec * 1000;
-
-            string saveData = "";
-            // Reset here so a poll started after an earlier StopInquiringAuthServer call runs
-            // again.
-            acesstokenNotExist = true;
-            // Ends once both tokens arrive, or once StopInquiringAuthServer clears the flag from
-            // another thread.
-            while (acesstokenNotExist)
+            try
             {
-                HttpResponseMessage response;
-                using (HttpClient httpClient = new HttpClient())
+                // Converted to milliseconds for Thread.Sleep, so 5 becomes 5000.
+                intervalInSec = intervalInSec * 1000;
+
+                string saveData = "";
+                // Reset here so a poll started after an earlier StopInquiringAuthServer call runs
+                // again.
+                acesstokenNotExist = true;
+                // Ends once both tokens arrive, or once StopInquiringAuthServer clears the flag from
+                // another thread.
+                while (acesstokenNotExist)
                 {
-                    using (var request = new HttpRequestMessage(new HttpMethod("POST"), "https://oauth2.googleapis.com/token"))
+                    HttpResponseMessage response;
+                    using (HttpClient httpClient = new HttpClient())
                     {
-                        request.Content = new StringContent("client_id=" + clientSecrets.ClientId + "&client_secret=" + clientSecrets.ClientSecret + "&code=" + device_code + "&grant_type=http://oauth.net/grant_type/device/1.0", Encoding.UTF8, "application/x-www-form-urlencoded");
-                        response = await httpClient.SendAsync(request);
+                        using (var request = new HttpRequestMessage(new HttpMethod("POST"), "https://oauth2.googleapis.com/token"))
+                        {
+                            request.Content = new StringContent("client_id=" + clientSecrets.ClientId + "&client_secret=" + clientSecrets.ClientSecret + "&code=" + device_code + "&grant_type=http://oauth.net/grant_type/device/1.0", Encoding.UTF8, "application/x-www-form-urlencoded");
+                            response = await httpClient.SendAsync(request);
+                        }
                     }
+
+                    var stream = await response.Content.ReadAsStreamAsync();
+                    using (var reader = new StreamReader(stream))
+                    {
+                        // Kept outside the loop so the last body read is what gets written to the
+                        // token file. After a stop request that body may hold no tokens.
+                        saveData = await reader.ReadToEndAsync();
+
+                        dynamic json = JObject.Parse(saveData);
+                        string accessToken = json.access_token;
+                        string refreshToken = json.refresh_token;
+
+                        // Pending responses carry neither token, so both are required before the loop
+                        // ends.
+                        if (!string.IsNullOrEmpty(accessToken) && !string.IsNullOrEmpty(refreshToken))
+                        {
+                            acesstokenNotExist = false;
+                        }
+                    }
+                    // Also sleeps one interval after success, before the token file is written.
+                    Thread.Sleep(intervalInSec);
                 }
 
-                var stream = await response.Content.ReadAsStreamAsync();
-                using (var reader = new StreamReader(stream))
-                {
-                    // Kept outside the loop so the last body read is what gets written to the
-                    // token file. After a stop request that body may hold no tokens.
-                    saveData = await reader.ReadToEndAsync();
-
-                    dynamic json = JObject.Parse(saveData);
-                    string accessToken = json.access_token;
-                    string refreshToken = json.refresh_token;
-
-                    // Pending responses carry neither token, so both are required before the loop
-                    // ends.
-                    if (!string.IsNullOrEmpty(accessToken) && !string.IsNullOrEmpty(refreshToken))
-                    {
-                        acesstokenNotExist = false;
-                    }
-                }
-                // Also sleeps one interval after success, before the token file is written.
-                Thread.Sleep(intervalInSec);
+                // Written in the JSON shape that IsLogged and getService read back through
+                // getTokenPath.
+                File.WriteAllText(getTokenPath(), saveData);
             }
-
-            // Written in the JSON shape that IsLogged and getService read back through
-            // getTokenPath.
-            File.WriteAllText(getTokenPath(), saveData);
+            catch (Exception ex)
+            {
+                Logger2Pipe.GetInstance().Write_ERROR("Token polling failed: " + ex.Message, this);
+            }
         }
 
         public void StopInquiringAuthServer()
