@@ -88,9 +88,9 @@ namespace ZALTERO
             {
                 ListRequest.TimeMin = new DateTime(year, 01, 01);
             }
-            // TimeMax is midnight at the start of 31 December, so events later on that day are not
-            // returned.
-            ListRequest.TimeMax = new DateTime(year, 12, 31);
+            // TimeMax is midnight at the start of 1 January of the next year, so all of 31 December
+            // is included.
+            ListRequest.TimeMax = new DateTime(year + 1, 01, 01);
             ListRequest.ShowDeleted = false;
             // Recurring events are expanded into single instances, which OrderBy StartTime
             // requires.
@@ -107,9 +107,11 @@ namespace ZALTERO
             }
             catch(Exception e)
             {
-                // On failure an empty JSON array "[]" is still returned and cached.
+                // On failure an empty JSON array "[]" is still returned but not cached.
                 Logger2Pipe.GetInstance().Write_WARN("GetEventsAsJson",e, this);
                 //return a empty events just in case
+                this.lastSendedEventsAsJson = default(lastSendedEvents);
+                return JsonConvert.SerializeObject(result);
             }
             if (events!=null && events.Items != null && events.Items.Count > 0)
             {
@@ -246,8 +248,8 @@ namespace ZALTERO
         private bool dateHasHours(string date)
         {
             DateTime dateTime;
-            DateTime.TryParse(date, out dateTime);
-            if (dateTime.Hour == 0 && dateTime.Minute == 0)
+            bool parsed = DateTime.TryParse(date, out dateTime);
+            if (!parsed || (dateTime.Hour == 0 && dateTime.Minute == 0 && !date.Contains(":")))
             {
                 return false;
             }
