@@ -59,7 +59,7 @@ namespace ZALTERO
         {
             // The key is built from the raw strings, so the same dates written differently are
             // cached separately.
-            string cacheKey = date1 + "|" + date2 + "|" + compareDateWithoutTime;
+            string cacheKey = date1 + "|" + date2 + "|" + compareDateWithoutTime + "|" + System.Threading.Thread.CurrentThread.CurrentCulture.Name;
 
             int cachedValue;
             if (comparedDates.TryGetValue(cacheKey, out cachedValue))
