@@ -407,7 +407,8 @@ namespace ZALTERO.IO
 							ss.Clear();
 						}
 					}
-					ss.Add(line);
+					if(startedSection)
+						ss.Add(line);
 				}
 
 				if(startedSection && ss.Count > 0)
@@ -527,7 +528,7 @@ namespace ZALTERO.IO
 
 		private void Assign()
 		{
-			id = DateTime.Now.Ticks.ToString();
+			id = Guid.NewGuid().ToString("N");
             FileStream fs = new FileStream(FilePath.TempPathName + @"\" + id + ".tmp", FileMode.Create);
 			buf = new BufferedStream(fs);
 			reader = new BinaryReader(buf);
@@ -559,13 +560,13 @@ namespace ZALTERO.IO
 			switch(indices.Length)
 			{
 				case 0:
-					buf.Seek(index * sizeOf, SeekOrigin.Begin);
+					buf.Seek((long)index * sizeOf, SeekOrigin.Begin);
 					break;
 				case 1:
-					buf.Seek((index * size2 + indices[0]) * sizeOf, SeekOrigin.Begin);
+					buf.Seek(((long)index * size2 + indices[0]) * sizeOf, SeekOrigin.Begin);
 					break;
 				case 2:
-					buf.Seek((index * size2 * size3 + indices[0] * size3 + indices[1]) * sizeOf, SeekOrigin.Begin);
+					buf.Seek(((long)index * size2 * size3 + (long)indices[0] * size3 + indices[1]) * sizeOf, SeekOrigin.Begin);
 					break;
 			}
 		}
