@@ -104,6 +104,12 @@ namespace ZALTERO
         private void MessageToJsonAndSend(MsgDTO msg)
         {
             string jsonStr = JsonConvert.SerializeObject(msg, Formatting.None) + "\0";
+            while (!IsOkBuffSize(jsonStr) && msg.message.Length > 0)
+            {
+                int excess = jsonStr.Length - (bufferMaxSize - 1);
+                msg.message = msg.message.Substring(0, Math.Max(0, msg.message.Length - excess));
+                jsonStr = JsonConvert.SerializeObject(msg, Formatting.None) + "\0";
+            }
             Write(jsonStr);
         }
 
