@@ -64,14 +64,14 @@ namespace ZALTERO
             Logger2Pipe.GetInstance().Write_DEBUG(dS, this);
             foreach (int note in pressedNotes.ToList())
             {
-                outDevice.Send(new ChannelMessage(ChannelCommand.NoteOn, 0, note, 127));
+                if (outDevice != null) outDevice.Send(new ChannelMessage(ChannelCommand.NoteOn, 0, note, 127));
             }
             pressedNotes.Clear();
 
             foreach (int note in releasedNotes.ToList())
             {
                 System.Threading.Thread.Sleep(minTimeOfPlayingNoteInMsec);
-                outDevice.Send(new ChannelMessage(ChannelCommand.NoteOff, 0, note, 00));
+                if (outDevice != null) outDevice.Send(new ChannelMessage(ChannelCommand.NoteOff, 0, note, 00));
             }
             releasedNotes.Clear();
         }
@@ -112,7 +112,7 @@ namespace ZALTERO
 
             foreach (int x in tmp)
             {
-                outDevice.Send(new ChannelMessage(ChannelCommand.NoteOn, 0, x, 127));
+                if (outDevice != null) outDevice.Send(new ChannelMessage(ChannelCommand.NoteOn, 0, x, 127));
             }
 
         }
@@ -136,12 +136,12 @@ namespace ZALTERO
             builder.Data1 = 123;
             builder.Data2 = 0;
             builder.Build();
-            outDevice.Send(builder.Result);
+            if (outDevice != null) outDevice.Send(builder.Result);
         }
 
         public void ChangeProgram(int program)
         {
-            outDevice.Send(new ChannelMessage(ChannelCommand.ProgramChange, 0, program));
+            if (outDevice != null) outDevice.Send(new ChannelMessage(ChannelCommand.ProgramChange, 0, program));
         }
 
         public void SetVolume(int volumeInPercentage)
@@ -152,7 +152,7 @@ namespace ZALTERO
             builder.Data1 = 7;
             builder.Data2 = scalePercentageTo0_127(volumeInPercentage);
             builder.Build();
-            outDevice.Send(builder.Result);
+            if (outDevice != null) outDevice.Send(builder.Result);
         }
 
         private int scalePercentageTo0_127(int percentage)
