@@ -50,7 +50,7 @@ namespace ZALTERO
         public String GetTextToPrintBufferPath()
         {
             String textToPrintBufferPath = Path.Combine(MainPath(), "textToPrint_Buffer.txt");
-            CreateDirIfNotExist(textToPrintBufferPath);
+            CreateDirIfNotExist(Path.GetDirectoryName(textToPrintBufferPath));
             return textToPrintBufferPath;
         }
 
