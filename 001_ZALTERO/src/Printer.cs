@@ -207,7 +207,7 @@ namespace ZALTERO
                 printDocument.PrinterSettings.Collate = user_Settings.collate;
                 printDocument.PrinterSettings.Copies = (short)user_Settings.countOfCopies;
                 if (user_Settings.duplex)
-                    printDocument.PrinterSettings.Duplex = Duplex.Default;
+                    printDocument.PrinterSettings.Duplex = Duplex.Vertical;
                 else
                     printDocument.PrinterSettings.Duplex = Duplex.Simplex;
                 FontToPrint = new Font(user_Settings.font, user_Settings.fontSize);
@@ -517,7 +517,11 @@ namespace ZALTERO
             foreach (PrintQueue pQueue in pServer.GetPrintQueues())
             {
                 if (pQueue.Name.Equals(PrinterName))
+                {
+                    using (PrintQueue adminQueue = new PrintQueue(pServer, pQueue.Name, PrintSystemDesiredAccess.AdministratePrinter))
+                        adminQueue.Purge();
                     pQueue.Dispose();
+                }
             }
         }
 
