@@ -102,6 +102,7 @@ namespace ZALTERO.Projects
             process = new Process();
             process.StartInfo = startInfo;
             process.Start();
+            process.BeginErrorReadLine();
 
             // Each ";"-separated part goes to the program as one input line. Closing stdin then
             // gives it end of input. With an empty string, stdin is left open.
