@@ -325,11 +325,11 @@ namespace ZALTERO.Projects
             StartJob(logger);
 
 
-            // Blocks the caller until the watcher exits, pumping Windows messages every 10 ms so
+            // Blocks the caller until the watcher and the analysis thread exit, pumping Windows messages every 10 ms so
             // the window stays responsive and the user can press stop. The watcher exits when the
             // analysis thread ends, after aborting it, or when DoJobWrapper aborts it after an
             // error.
-            while (watchThread.IsAlive)
+            while (watchThread.IsAlive || analysisThread.IsAlive)
             {
                 System.Windows.Forms.Application.DoEvents();
                 Thread.Sleep(10);
