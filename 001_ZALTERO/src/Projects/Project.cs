@@ -202,6 +202,9 @@ namespace ZALTERO.Projects
 
 			Collections.Data data=this[oldName];
 
+			if(data==null)
+				return false;
+
 			data.Name=newName;
 
 			data.SaveObject(fileName);
