@@ -202,9 +202,9 @@ public class LARFit {
     // Work on a copy so the rescaling below never alters the stored Beta path, which the other
     // accessors read directly.
     DoubleMatrix Beta = this.Beta.Clone() as DoubleMatrix;
-    // Each row j is divided by NormX[j]. The abs-sums used as positions in "Fraction" and "Norm"
-    // mode are taken on this rescaled matrix. The interpolated values themselves come from the
-    // unscaled this.Beta.
+    // ScaleRows divides, so each row j is multiplied by NormX[j]. The abs-sums used as positions in
+    // "Fraction" and "Norm" mode are taken on this rescaled matrix. The interpolated values
+    // themselves come from the unscaled this.Beta.
     NMath.ScaleRows(Beta, 1.0/NormX);
     int p = Beta.Rows;
     int k = Beta.Cols;
