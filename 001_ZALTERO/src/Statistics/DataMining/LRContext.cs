@@ -64,6 +64,7 @@ namespace ZALTERO.Statistics.DataMining
         internal void CenterY(double mu)
         {
             meanY = mu;
+            ssY = double.NaN;
             yCentered = true;
         }
         /// <summary>
@@ -169,7 +170,10 @@ namespace ZALTERO.Statistics.DataMining
         }
         internal double YSumOfSquares()
         {
-            return NMathFunctions.SumOfSquares((DoubleVector)Output);
+            DoubleVector yVec = (DoubleVector)OutputCopy;
+            if (yCentered)
+                yVec -= meanY;
+            return NMathFunctions.SumOfSquares(yVec);
         }
         /// <summary>
         /// Must run before CenterX, because Col would then return columns already shifted to a zero
@@ -200,14 +204,14 @@ namespace ZALTERO.Statistics.DataMining
 
         /// <summary>
         /// Uses RSS = y'y + b'X'Xb - 2 X'y·b, which avoids forming residuals. ssY is taken from the
-        /// raw Output and cached until Reset.
+        /// response, centered when YCentered is set, and cached until Reset.
         /// </summary>
         internal double RSS(DoubleVector b, DoubleSymmetricMatrix xtx, DoubleVector xty)
         {
             if (b.Length != Cols)
                 throw new Exception("Size does not match.");
             if (double.IsNaN(ssY))
-                ssY = NMathFunctions.SumOfSquares((DoubleVector)Output);
+                ssY = YSumOfSquares();
             double rss = ssY + NMathFunctions.Dot(MatrixFunctions.Product(b, xtx), b) - 2.0 * NMathFunctions.Dot(xty, b);
             // Cancellation can make the expanded form slightly negative, so it is clamped to
             // NStat.VirtualZero.
