@@ -189,7 +189,7 @@ namespace ZALTERO.Statistics.DataMining
 							s = s.Append((double) Math.Sign(cBar[candidate]));
 							pi.Add(candidate+1);
 							s3.Append(context.GetVariableName(candidate) + ",");
-							lastStep = k;
+							lastStep = k+1;
 
 							logger.WriteLine("LARS Step " + k + ":\t Variable " + context.GetVariableName(candidate)+"(" +(candidate+1)+")"+ "\t added");
 						}
