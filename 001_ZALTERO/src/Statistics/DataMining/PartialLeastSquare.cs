@@ -165,8 +165,8 @@ namespace ZALTERO.Statistics.DataMining {
             PLSFit pf = Fit(Logger.Empty, mc);
             CVInfo dummyInfo;
             int comp = GetBestComponentNoByCV(Logger.Empty,
-                mc, (int[])new Subset(trainingX.Cols), out dummyInfo);
-            return pf.GetLinearModel(comp, 0);
+                mc, Functions.Index(1, Math.Min(mc.Rows, mc.XCols) - 1), out dummyInfo);
+            return pf.GetLinearModel(Math.Max(comp - 1, 0), 0);
         }
 
         #endregion
