@@ -159,9 +159,13 @@ namespace ZALTERO.Statistics.DataMining {
             // the GCV score is residual norm over its square.
             DoubleVector rssptr1 = n - NMath.ColumnSums(NMath.ToMatrix(NMath.AsVector(NMath.RepeatColumn(NMath.Square(d), m)) * invsdinvml, d.Length, m));
             DoubleVector v2 = rnormtp / NMath.Square(rssptr1);
-            // Intercepts per lambda are yMean - xColMean * b; the coefficients are applied as they
-            // come out of the fit.
-            DoubleVector ic = yMean - NMath.Product(xColMean, gtm);
+            // Intercepts per lambda are yMean - xColMean * b; the fitted coefficients belong to the
+            // scaled columns, so the column means are divided by the nonzero scalings first, as
+            // RRFit.GetModel does.
+            DoubleVector scaledMeans = xColMean.Clone() as DoubleVector;
+            for (int i = 0; i < scaledMeans.Length; i++)
+                if (xScalings[i] != 0) scaledMeans[i] /= xScalings[i];
+            DoubleVector ic = yMean - NMath.Product(scaledMeans, gtm);
             mc.Reset();
             return new RRFit(mc, gtm, ic, xColMean, xScalings, yMean, lambda, v2, pdf, mdf);
         }
