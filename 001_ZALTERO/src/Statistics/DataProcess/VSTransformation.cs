@@ -27,11 +27,11 @@ namespace ZALTERO.Statistics.DataProcess {
         }
 
         /// <summary>
-        /// Applies Box-Cox with the found parameter, whatever GetFO the subclass defines.
+        /// Applies the subclass's GetFO transformation with the found parameter.
         /// </summary>
         public static MatrixData Transform(VSTransformation vs, MatrixData ad) {
             double lambda = vs.GetBestParameter();
-            return ad.Transform(new FO.BoxCox(lambda));
+            return ad.Transform(vs.GetFO(lambda));
         }
 
         private double GetMean(MatrixData md2, int rowIndex) {
