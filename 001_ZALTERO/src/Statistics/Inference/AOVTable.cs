@@ -28,15 +28,15 @@ namespace ZALTERO.Statistics.Inference
 				double mss=ss[i]/dfs[i];
 				// NaN mse or 0/0 gives NaN F and p; zero error with nonzero effect gives infinite
 				// F and p=0.
-				if(double.IsNaN(mse) || (mss==0 && mse==0))
+				if(double.IsNaN(this.mse) || (mss==0 && this.mse==0))
 					Add(new Entry(names[i],ss[i],mss,dfs[i],
 						double.NaN,double.NaN));
-				else if(mse==0)
+				else if(this.mse==0)
 					Add(new Entry(names[i],ss[i],mss,dfs[i],
 						double.PositiveInfinity,0));
 				else
 					Add(new Entry(names[i],ss[i],mss,dfs[i],
-						mss/mse,Distributions.F.PValue(mss/mse,dfs[i],rdf)));
+						mss/this.mse,Distributions.F.PValue(mss/this.mse,dfs[i],rdf)));
 			}
 		}
 		internal AOVTable()
