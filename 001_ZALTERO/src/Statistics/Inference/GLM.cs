@@ -2169,6 +2169,9 @@ namespace ZALTERO.Statistics.Inference
 				
 				SSType ssType = (SSType)de.Key;
 				ContrastEntry[] ces = (ContrastEntry[])de.Value;
+				// Types without a contrast builder store null and have no table.
+				if (ces == null)
+					continue;
 				
 				// From 1 - we don't need matrix for model.
 				for (int i = 1; i < ces.Length; i++)
