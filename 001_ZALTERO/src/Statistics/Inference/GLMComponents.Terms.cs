@@ -255,7 +255,7 @@ namespace ZALTERO.Statistics.Inference
 				// Only the rows of level i are rewritten; the other rows keep the values
 				// EncodeFull gave them.
 				DoubleVector v=(DoubleVector)cols[i][grouping[i]];
-				((DoubleVector)cols[i][grouping[i]])[Slice.All]=v*(DoubleVector)data;
+				NMath.Set((DoubleVector)cols[i],grouping[i],v*(DoubleVector)data[grouping[i]]);
 				// Column names take the form "covariate(level)", matching the term name pattern.
 				cols[i].Name=data.Name+"("+cols[i].Name+")";
 			}
