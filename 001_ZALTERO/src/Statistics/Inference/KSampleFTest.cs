@@ -10,6 +10,7 @@ namespace ZALTERO.Statistics.Inference
 	{
 		Permutation permutation;
 		Subset[] ss;
+		int[] original;
 		#region ISampleTest Members
 		public override string TestName
 		{
@@ -48,7 +49,7 @@ namespace ZALTERO.Statistics.Inference
 		protected override void Reset()
 		{
 			permutation.Reset();
-			SetGrouping(permutation.Current);
+			SetGrouping(original);
 		}
 		/// <summary>
 		/// Gets the next permutation.
@@ -66,6 +67,11 @@ namespace ZALTERO.Statistics.Inference
 			int n=0;
 			for (int i=0;i<ss.Length;i++) n+=ss[i].Length;
 			permutation=new Permutation(n);
+			original=new int[n];
+			int k=0;
+			for (int i=0;i<ss.Length;i++)
+				for (int j=0;j<ss[i].Length;j++)
+					original[k++]=ss[i][j];
 		}
 		public override void Test(Sample sample, bool computePValue, out double stat, out double pValue)
 		{
