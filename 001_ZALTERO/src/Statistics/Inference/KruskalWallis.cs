@@ -12,6 +12,7 @@ namespace ZALTERO.Statistics.Inference
 		Subset[] ss;
 		Factor factor;
 		private int n;
+		private int[] original;
 		#region ISampleTest Members
 
 		/// <summary>
@@ -58,7 +59,7 @@ namespace ZALTERO.Statistics.Inference
 		protected override void Reset()
 		{
 			permutation.Reset();
-			SetGrouping(permutation.Current);
+			SetGrouping(original);
 		}
 		/// <summary>
 		/// Gets the next permutation.
@@ -78,6 +79,11 @@ namespace ZALTERO.Statistics.Inference
 			// n counts all grouped observations; GetErrorVariance uses it as N.
 			n=0;
 			for (int i=0;i<ss.Length;i++) n+=ss[i].Length;
+			original=new int[n];
+			int k=0;
+			for (int i=0;i<ss.Length;i++)
+				for (int j=0;j<ss[i].Length;j++)
+					original[k++]=ss[i][j];
 			permutation=new Permutation(n);
 		}
 		/// <summary>
