@@ -10,6 +10,7 @@ namespace ZALTERO.Statistics.Inference
 	{
 		Permutation permutation;
 		Subset[] ss;
+		int[] original;
 		#region ISampleTest Members
 	
 		/// <summary>
@@ -66,6 +67,11 @@ namespace ZALTERO.Statistics.Inference
 			// Permutes over all observations, so a permutation can move values between groups and
 			// break pairs.
 			permutation=new Permutation(ss[0].Length+ss[1].Length);
+			original=new int[ss[0].Length+ss[1].Length];
+			int k=0;
+			for (int i=0;i<ss.Length;i++)
+				for (int j=0;j<ss[i].Length;j++)
+					original[k++]=ss[i][j];
 		}
 		/// <summary>
 		/// Gets the mutation indicator.
@@ -82,7 +88,7 @@ namespace ZALTERO.Statistics.Inference
 			int index=0;
 			for (int i=0;i<ss.Length;i++) 
 				for (int j=0;j<ss[i].Length;j++)
-					ss[i][j]=array[index++];
+					ss[i][j]=original[array[index++]];
 		}
 		/// <summary>
 		/// Resets to the original grouping.
