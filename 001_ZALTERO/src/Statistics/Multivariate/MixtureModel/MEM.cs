@@ -157,7 +157,7 @@ namespace ZALTERO.Statistics.Multivariate.MixtureModel
 
       // fit the approximited paramameter
       double theta=GetMomentEstimator(NStat.SafeDivide(sum, sumw));
-      double lo=theta-0.5, hi=theta+0.5;
+      double lo=Math.Max(theta-0.5, 0), hi=theta+0.5;
       double value;
       return new double[]{ opt.BrentSearch(lo, hi, out value) };
     }
