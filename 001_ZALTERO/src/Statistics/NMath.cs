@@ -778,9 +778,9 @@ namespace ZALTERO.Statistics
 		}
 
 		/// <summary>
-		/// For a short dv2 a linear index lookup is used. Otherwise dv1 is sorted and binary
-		/// searched, so the indices refer to positions in the sorted copy, not in dv1. A value that
-		/// is not found gives a negative BinarySearch result.
+		/// For a short dv2 a linear index lookup is used. Otherwise a sorted copy of dv1 is binary
+		/// searched and each hit is mapped back to its position in dv1. A value that is not found
+		/// gives -1.
 		/// </summary>
 		public static Subset Match(DoubleVector dv1, DoubleVector dv2)
 		{
@@ -794,9 +794,13 @@ namespace ZALTERO.Statistics
 			else
 			{
 				double[] sv1 = dv1.ToArray();
-				Array.Sort(sv1);
+				int[] order = Functions.Index(sv1.Length);
+				Array.Sort(sv1, order);
 				for(int i=0; i<indeces.Length; i++)
-					indeces[i] = Array.BinarySearch(sv1, dv2[i]);
+				{
+					int pos = Array.BinarySearch(sv1, dv2[i]);
+					indeces[i] = pos>=0 ? order[pos] : -1;
+				}
 				return new Subset(indeces);
 			}
 		}
@@ -1027,8 +1031,11 @@ namespace ZALTERO.Statistics
 
 		public static void NaNScaleColumns(DoubleMatrix dm)
 		{
-			// The numerator skips NaN entries, but the denominator uses every row, NaN or not.
-			ScaleColumns(dm, Sqrt(NaNColumnNorm2s(dm)/ (double)(dm.Rows-1)) );
+			// The numerator skips NaN entries, and the denominator counts only non-NaN rows.
+			DoubleVector counts = new DoubleVector(dm.Cols);
+			for(int i=0; i<counts.Length; i++)
+				counts[i] = NaNCount(dm.Col(i))-1.0;
+			ScaleColumns(dm, Sqrt(NaNColumnNorm2s(dm)/ counts) );
 		}
 
 		public static void ScaleColumns(DoubleMatrix dm, DoubleVector dv)
@@ -1560,9 +1567,9 @@ namespace ZALTERO.Statistics
 
 			double[] d;
 			// A block with a zero offset is shared with the matrix without copying, so writes to
-			// one are visible in the other. A non-zero offset forces a copy. The stride is not
-			// checked.
-			if( dv.DataBlock.Offset!=0 )
+			// one are visible in the other. A non-zero offset, a non-unit stride or a block of
+			// another length forces a copy.
+			if( dv.DataBlock.Offset!=0 || dv.Stride!=1 || dv.DataBlock.Data.Length!=rows*cols )
 			{
 				d = new double[rows*cols];
 				NMath.Copy(dv, d, d.Length);
