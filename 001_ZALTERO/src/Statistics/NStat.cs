@@ -186,7 +186,8 @@ namespace ZALTERO.Statistics
         // partial (or regularized) incomplete gamma function
         private static double GammaSeries(double a, double x)
         {
-            if ((a <= 0.0) || (x <= 0.0)) return Double.NaN; 
+            if ((a <= 0.0) || (x < 0.0)) return Double.NaN; 
+            if (x == 0.0) return 0.0;
             double gln = LogGamma(a);
             double ap = a;
             double sum = 1 / a;
@@ -411,14 +412,14 @@ namespace ZALTERO.Statistics
         {
             if (x1 == 0) 
             {
-                c = 1.0;
-                s = 0.0;
+                c = 0.0;
+                s = 1.0;
                 return x2;
             }
             else if(x2 == 0)
             {
-                c = 0.0;
-                s = 1.0;
+                c = 1.0;
+                s = 0.0;
                 return x1;
             }
 
@@ -812,7 +813,7 @@ namespace ZALTERO.Statistics
                     double c = 0;
                     for(int i=1; i <= length; i++) c += 1.0/i;
                        
-                    dArray5[length-1] = c*dArray5[length-1];
+                    dArray5[length-1] = Math.Min(1.0, c*dArray5[length-1]);
                     for(int i=1; i < dArray5.Length; i++)
                         dArray5[length-1-i] = Math.Min(dArray5[length-i], c*length*dArray5[length-1-i]/(length-i));
 
