@@ -164,7 +164,7 @@ namespace ZALTERO.Statistics {
 
 		/// <summary>
 		/// Takes the first component count whose cumulative proportion reaches varProp, capped at
-		/// VariableNo; cumulative {0.6, 0.9, 1.0} with 0.8 gives 2.
+		/// VariableNo and EigenNo; cumulative {0.6, 0.9, 1.0} with 0.8 gives 2.
 		/// </summary>
 		public int GetPCNo(double varProp) {
 			DoubleVector cpr = GetCumulatedVarianceProportions();
@@ -172,7 +172,7 @@ namespace ZALTERO.Statistics {
 			int i = 0;
 			while (i < cpr.Length && cpr[i] < varProp)
 				i++;
-			return Math.Min(i + 1, VariableNo);
+			return Math.Min(Math.Min(i + 1, VariableNo), cpr.Length);
 		}
 
 		/// <summary>
