@@ -64,7 +64,7 @@ namespace ZALTERO
                                 var cutted = f.Name.Substring(prefix.Length);
                                 if (!String.IsNullOrWhiteSpace(cutted))
                                 {
-                                    cutted = cutted.Substring(0, cutted.Length - ".xxx".Length);
+                                    cutted = cutted.Substring(0, cutted.Length - f.Extension.Length);
                                 }
                                 Logger2Pipe.GetInstance().Write_DEBUG("file : " + cutted, this);
                                 var line = cutted + "|" + f.Name + "|" + f.FullName;
