@@ -126,6 +126,7 @@ namespace ZALTERO
             Logger2Pipe.GetInstance().Write_TRACE("Connect(" + wifi_name + ",...)", this);
 
             bool connectResult = false;
+            bool profileWritten = false;
 
             IEnumerable<AccessPoint> availableWiFi;
             // Code 1 means the list could not be read. Codes 4 and 5 mean an empty list or no
@@ -134,7 +135,7 @@ namespace ZALTERO
                 return 1;
             
             // Name and password are XML-escaped before lookup and connect. An SSID containing &,
-            // <, >, ' or " is compared in escaped form against the access point names.
+            // <, >, ' or " is compared in escaped form against the escaped access point names.
             wifi_name = ReplaceForXML(wifi_name);
             password = ReplaceForXML(password);
 
@@ -183,6 +184,7 @@ namespace ZALTERO
                     {
                         // A false result is not treated as failure by itself. The outcome is
                         // decided by re-reading the access point list below.
+                        profileWritten = overwrite;
                         connectResult = accessPoint.Connect(authRequest, overwrite);
                     }
                     catch (System.Exception e)
@@ -213,12 +215,14 @@ namespace ZALTERO
                 AccessPoint apAfterConnect = GetAccessPoint(availableWiFi, wifi_name);
                 if (apAfterConnect != null)
                 {
-                    // A network found but not connected returns 8 at once, so the
-                    // forget-and-return-9 branch below is only reached when connected.
+                    // A network found but not connected removes a profile written by this call and
+                    // returns 8, so the forget-and-return-9 branch below is only reached when connected.
                     if (apAfterConnect.IsConnected)
                         we_are_connected = true;
                     else
                     {
+                        if (profileWritten)
+                            ForgetProfile(apAfterConnect.Name);
                         return 8;
                     }
 
@@ -250,7 +254,7 @@ namespace ZALTERO
         {
             foreach (var ap in availableWiFi)
             {
-                if (ap.Name.ToLower().Equals(wifi_name.ToLower()))
+                if (ReplaceForXML(ap.Name).ToLower().Equals(wifi_name.ToLower()))
                 {
                     return ap;
                 }
@@ -699,9 +703,8 @@ namespace ZALTERO
             sb.AppendLine("<name>" + ProfileName + "</name>");
             sb.AppendLine("<SSIDConfig>");
             sb.AppendLine("<SSID>");
-            // The hex form is taken from the already-escaped name in the system default code page.
-            // For example, an escaped name such as a&#38;b yields the hex of those escaped
-            // characters.
+            // The hex form is taken from the unescaped name encoded as UTF-8. For example, an
+            // escaped name such as a&#38;b yields the hex of the original characters a&b.
             sb.AppendLine("<hex>" + GetProfileNameAsHEX() + "</hex>");
             sb.AppendLine("<name>" + ProfileName + "</name>"); // из-за этого тэга приходится в параметрах выбора профиля делать вторую замену " на &#34;
             sb.AppendLine("</SSID>");
@@ -731,7 +734,7 @@ namespace ZALTERO
 
         private string GetProfileNameAsHEX()
         {
-            return System.BitConverter.ToString(System.Text.Encoding.Default.GetBytes(ProfileName)).Replace("-", "");
+            return System.BitConverter.ToString(System.Text.Encoding.UTF8.GetBytes(System.Net.WebUtility.HtmlDecode(ProfileName))).Replace("-", "");
         }
 
         private string GetValueOfAuthentication(AuthenticationType authenticationType)
