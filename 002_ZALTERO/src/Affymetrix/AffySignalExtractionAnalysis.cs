@@ -211,9 +211,9 @@ namespace ZALTERO.Affymetrix {
 						for(int j=0; j<pcalls.Length; j++)
 							if(pcalls[j][i2]==PresenceCallType.Present)
 								cnt++;
-						// A probe set is kept only when it is called Present on more chips than
-						// the cutoff. With the default of 2, at least 3 chips must be Present.
-						if(cnt>presenceCutoff)
+						// A probe set is kept only when it is called Present on at least as many
+						// chips as the cutoff. With the default of 2, at least 2 chips must be Present.
+						if(cnt>=presenceCutoff)
 							idx2.Add(i2);
 					}
 					signals = signals[SubTableType.SubRows, new Subset(idx2.ToArray())];
