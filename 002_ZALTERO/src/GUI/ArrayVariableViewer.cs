@@ -134,7 +134,7 @@ namespace ZALTERO.GUI
 		
 		/// <summary>
 		/// Shows the wait label, loads the Data tab and restores the tabs. Design and Annotation
-		/// load on first selection. Requires a project and a dataset before the settings and
+		/// load on first selection, or at once if already selected. Requires a project and a dataset before the settings and
 		/// refresh actions are used.
 		/// </summary>
 		public void SetData(Projects.Project project, MatrixData md, bool previewMode)
@@ -151,12 +151,15 @@ namespace ZALTERO.GUI
 
 			this.project = project;
 			data = md;
+			designLoaded = false;
+			annotationLoaded = false;
 
 			arrayVariableControl.SetData(project, md);
 
 			//RESTORE ALL
 			tabControl.Visible = true;
 			LL_Options.Visible = true;
+			tabControl_SelectionChanged(this, EventArgs.Empty);
 
 			// Preview mode only ever turns these off here. A later call without preview does not
 			// turn them back on.
@@ -175,8 +178,8 @@ namespace ZALTERO.GUI
 
 		#region lazy load
 		/// <summary>
-		/// Each is set on the first selection of its tab, and nothing in this class clears them. A
-		/// later SetData does not reload tabs already loaded.
+		/// Each is set on the first selection of its tab, and SetData clears them. A
+		/// later SetData reloads tabs already loaded.
 		/// </summary>
 		private bool designLoaded = false;
 		private bool annotationLoaded = false;
