@@ -144,6 +144,7 @@ namespace ZALTERO.GUI.ArrayViewerHelper
 			KB_ShowGridLine.Checked = dic.GetBoolValue("Heatmap.ShowGridLine", true);
 			// The value must lie within the track bar's 1..10 range or assignment throws.
 			brightnessTrackBar.Value = dic.GetIntValue("Heatmap.Brightness", 5);
+			brightnessTrackBar_Scroll(brightnessTrackBar, EventArgs.Empty);
 		}
 
 
