@@ -76,6 +76,7 @@ namespace ZALTERO.GUI
 		{
 			this.project = project;
 			this.data = bmd;
+			this.rowIndices = null;
 
 			PItem[] items=this.project.Items.GetByType("List");
 			string[] names=Functions.ToStringArray(items);
@@ -100,7 +101,7 @@ namespace ZALTERO.GUI
 			CB_GroupB.SelectedIndex=0;
 
 			// The handlers fired here see data already set but return early while rowIndices is
-			// still unset from the first SetData call.
+			// still unset until the List combo is selected below.
 			CB_Action.SelectedIndex=0;
 			CB_NumericSummary.SelectedIndex = 0;
 			
