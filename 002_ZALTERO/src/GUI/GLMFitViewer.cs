@@ -162,6 +162,15 @@ namespace ZALTERO.GUI
 			this.data = data;
 			this.project = project;
 
+			this.lsMeansLoaded = false;
+			this.estimatesLoaded = false;
+			this.triStateLoaded = false;
+			this.pathStateLoaded = false;
+			this.volcanoLoaded = false;
+			this.annotationLoaded = false;
+			this.reportLoaded = false;
+			this.logLoaded = false;
+
 			this.tabControl.TabPages.Clear();
 			
 			if ( data.LSMeans != null ) this.tabControl.TabPages.Add( this.TP_LSMean );
