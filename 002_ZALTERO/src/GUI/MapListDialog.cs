@@ -287,6 +287,12 @@ namespace ZALTERO.GUI
                         // row names.
                         UIFunctions.SetItems( LB_Rows, Functions.SubArray( data.GetRowNames(), new Subset( listIndices )[ new Subset(mappedIndices) ] ) );
                     }
+                    else
+                    {
+                        LB_Rows.Items.Clear();
+                        TB_Info.Text = "";
+                        mappedIndices = null;
+                    }
                     dlg.Dispose();
                 }
             }
