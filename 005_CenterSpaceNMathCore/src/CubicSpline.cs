@@ -267,16 +267,16 @@ namespace CenterSpace.NMath.Core {
 
         /// <summary>
         /// For three points, x inside the range uses the unique parabola through them; outside it
-        /// falls back to LinearInterpolation.
+        /// continues linearly from the nearest end node with that end's slope.
         /// </summary>
         protected override double ParabolicInterpolation( double x ) {
             // Use Neville's algorithm...
-            if( x <= xi_[0] || x >= xi_[2] )
+            if( x <= xi_[0] )
                 return LinearInterpolation( x );
+            else if( x >= xi_[2] )
+                return yi_[2] + rightEndSlope_ * ( x - xi_[2] );
             else {
-                // LinearInterpolation reads only the first two nodes, so for x >= xi_[2] it
-                // extends from xi_[1] with the right slope. The polynomial is rebuilt on every
-                // call.
+                // The polynomial is rebuilt on every call.
                 Polynomial polynomial = new Polynomial( xi_, yi_ );
                 return polynomial.Evaluate( x );
             }
