@@ -159,7 +159,7 @@ namespace CenterSpace.NMath.Core {
 					DoubleComplexVector temp = new DoubleComplexVector( P_.Cols );
 					// Applies the LAPACK interchanges in order, row i swapped with row ipvt_[i],
 					// so row swaps build the permutation matrix from the identity.
-					for( index i = 0; i < ipvt_.Length - 1; ++i ) {
+					for( index i = 0; i < Math.Min( LU_.Rows, LU_.Cols ); ++i ) {
 						temp[ Slice.All ] = P_.Row( i );
 						P_.Row( i )[ Slice.All ] = P_.Row( ipvt_[ i ] );
 						P_.Row( ipvt_[ i ] )[ Slice.All ] = temp;
