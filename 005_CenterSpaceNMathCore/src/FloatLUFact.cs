@@ -200,7 +200,7 @@ namespace CenterSpace.NMath.Core
                     P_.Diagonal().Set( Slice.All, 1.0f );
 
                     FloatVector tmpRow = new FloatVector(P_.Cols);
-                    for( int k=0; k < ipvt_.Length - 1; k++ )
+                    for( int k=0; k < ipvt_.Length; k++ )
                     {
                         // This is a three-step swap through tmpRow, because the row views share
                         // P_'s storage.
@@ -254,7 +254,7 @@ namespace CenterSpace.NMath.Core
             // Determinant reads only LU_.
             LU_ = (FloatMatrix) A.Clone();
 
-            int minDim = A.Rows > A.Cols ? A.Rows : A.Cols;
+            int minDim = A.Rows < A.Cols ? A.Rows : A.Cols;
             ipvt_ = new int[minDim];
 
             // The call overwrites LU_ in place with U on and above the diagonal and with the
