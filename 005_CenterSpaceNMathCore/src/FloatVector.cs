@@ -955,8 +955,8 @@ namespace CenterSpace.NMath.Core
 		#region Private stuff
 
 		/// <summary>
-		/// Tests the start against the length, but tests the last index end with &gt; rather than
-		/// &gt;=. A negative stride is not range-checked here.
+		/// Tests the start against the length, and tests the last index end with &gt;= as well.
+		/// A negative stride is not range-checked here.
 		/// </summary>
 		private void CheckSlice( int start, int len, int stride )
 		{
@@ -964,7 +964,7 @@ namespace CenterSpace.NMath.Core
 			int end = start + ( stride * ( len-1 ) );
 
 			// With len 0, end is start minus stride. Only the start test then decides the result.
-			if ( start >= numElements_ || end > numElements_ )
+			if ( start >= numElements_ || end >= numElements_ )
 			{
 				string msg = String.Format(
 					"Slice({0},{1},{2}) is out of bounds.",
@@ -1261,11 +1261,10 @@ namespace CenterSpace.NMath.Core
 			if ( u.numElements_ != v.numElements_ )
 				throw new MismatchedSizeException( "Adding a vector and a float and placing the result into a second vector",
 					u.numElements_, v.numElements_ );
-			// v is filled with s first and u is then accumulated into it. If v aliases u, u is
-			// overwritten before it is read.
-			v.Set( Range.All, s ); // eliminates another vector
-			DotNetBlas.Add( u.numElements_, u.block_, u.stride_, v.block_,
-				v.stride_ );
+			// Each element of u is read before the matching element of v is written, so v may
+			// alias u.
+			for ( int i = 0; i < u.numElements_; i++ )
+				v[i] = u[i] + s;
 		}
 
 		/// <summary>
@@ -1292,11 +1291,9 @@ namespace CenterSpace.NMath.Core
 			if ( u.numElements_ != v.numElements_ )
 				throw new MismatchedSizeException( "Adding a vector and a float and placing the result into a second vector",
 					u.numElements_, v.numElements_ );
-			// Same fill-then-accumulate order as the other scalar Add, with the same aliasing
-			// result.
-			v.Set( Range.All, s ); // eliminates another vector
-			DotNetBlas.Add( u.numElements_, u.block_, u.stride_, v.block_,
-				v.stride_ );
+			// Same element-by-element order as the other scalar Add, so v may alias u.
+			for ( int i = 0; i < u.numElements_; i++ )
+				v[i] = s + u[i];
 		}
 
 		/// <overloads>Subtracts FloatVectors.</overloads>
@@ -1374,10 +1371,9 @@ namespace CenterSpace.NMath.Core
 			if ( u.numElements_ != v.numElements_ )
 				throw new MismatchedSizeException( "Subracting a float from a vector and placing the result into a second vector",
 					u.numElements_, v.numElements_ );
-			// Subtraction is done as adding u onto a vector filled with -s.
-			v.Set( Range.All, -s ); // eliminates another vector
-			DotNetBlas.Add( u.Length, u.block_, u.stride_, v.block_,
-				v.stride_ );
+			// Same element-by-element order as the scalar Add, so v may alias u.
+			for ( int i = 0; i < u.numElements_; i++ )
+				v[i] = u[i] - s;
 		}
 
 		/// <summary>
