@@ -182,9 +182,9 @@ namespace CenterSpace.NMath.Core
 			absFunctionEstimate_ *= Math.Abs(intervalHalfLength_);
 
 			// The mean of f over the interval is resultGK21/(2h); each pair sum is compared
-			// against half that value.
+			// against twice that value.
 			double halfGK21 = .5*resultGK21/intervalHalfLength_;
-			DoubleVector t = functionValues_ - halfGK21;
+			DoubleVector t = functionValues_ - 2.0*halfGK21;
 			t.Transform(NMathFunctions.AbsFunction);
 			absScaledFunctionEstimate_ = weightsGK21_[weightsGK21_.Length-1]
 				*Math.Abs(functionValueAtCenter_-halfGK21);
