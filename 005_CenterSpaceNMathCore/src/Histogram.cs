@@ -67,6 +67,7 @@ namespace CenterSpace.NMath.Core
 
       // Add data
       AddSortedData( localData );
+      total_ += localData.Length;
     }
 
     /// <summary>
