@@ -85,10 +85,12 @@ namespace CenterSpace.NMath.Core
 
     protected override double ParabolicInterpolation( double x )
     {
-      // Outside (x0, x2) this falls back to the clamped linear form, which only uses the first two
-      // points.
-      if ( x <= xi_[0] || x >= xi_[2] )
+      // At or below x0 this falls back to the clamped linear form; at or above x2 it is held at
+      // the last ordinate.
+      if ( x <= xi_[0] )
         return LinearInterpolation( x );
+      else if ( x >= xi_[2] )
+        return yi_[2];
       else
       {
         Polynomial p = new Polynomial( xi_, yi_ );
