@@ -205,7 +205,10 @@ namespace CenterSpace.NMath.Core {
 
 		/// <summary>Provides the common
 		/// constructors for all one-variable function classes.</summary>
-		protected OneVariableFunction() { }
+		protected OneVariableFunction() {
+			integrator_ = DEFAULT_INTEGRATOR;
+			differentiator_ = DEFAULT_DIFFERENTIATOR;
+		}
 
 		/// <summary>
 		/// Instantiates a OneVariableFunction with a given
