@@ -134,7 +134,7 @@ namespace CenterSpace.NMath.Core {
                 if (order_ < 1)
                     return null;
 
-                var range = new Slice(0, order_);
+                var range = new Slice(0, order_ + 1);
                 return tableau_[range, range];
             }
         }
@@ -215,7 +215,7 @@ namespace CenterSpace.NMath.Core {
             tableau_[0, 0] = 0.5 * range * (functionValues[0] + functionValues[functionValues.Length - 1]);
 
             // Initial error estimate forces us to iterate at least once
-            errorEstimate_ = 100.0 * Math.Abs(tolerance_);
+            errorEstimate_ = Double.MaxValue;
             int i = 0; // The iteration order
             double s = tableau_[0, 0];
             int stepNum = maxPoints;
