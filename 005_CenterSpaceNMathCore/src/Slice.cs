@@ -241,7 +241,7 @@ namespace CenterSpace.NMath.Core {
                                     break;
                                 default:
                                     length = stride_ < 0 ? 
-                                        start_ / -stride_ + 1 : 1;
+                                        (len - 1 - end_) / -stride_ + 1 : 1;
                                     break;
                             }
                             break;
@@ -439,9 +439,9 @@ namespace CenterSpace.NMath.Core {
 
             switch (position) {
                 case Position.Start:
-                    // Set is virtual. On a Range this call reads end as an end index; on a plain
-                    // Slice it reads it as an element count.
-                    Set(0, end, stride);
+                    // Set is virtual. A Range reads its second argument as an end index, so only a
+                    // plain Slice needs end converted to an element count.
+                    Set(0, this is Range ? end : end / stride + 1, stride);
                     break;
 
                 // No check ties the stride's sign to the side of the midpoint that end lies on.
