@@ -40,7 +40,7 @@ namespace LorriLio
 		/// </summary>
 		public double[] GetFrequencies()
 		{
-			double[] t = new double[alleleNo];
+			double[] t = new double[counts.Length];
 			for (int i = 0; i < t.Length; i++)
 				t[i] = (double) counts[i]/effCount;
 			return t;
