@@ -169,6 +169,8 @@ namespace LorriLio.Analysis.Association
 			bool useGenotype, out double dist)
 		{
 			dist = 0.0;
+			if (degenerated)
+				return Double.NaN;
 			int[] trait2, trait3;
 			if (useGenotype)
 				PartitionByGenotype(trait, locus.Genotypes, alleleNo, out trait2, out trait3);
