@@ -194,7 +194,7 @@ namespace LorriLio.Analysis.Summary
                     return copy[0]+0.5*copy[1];
 
                 if (pA1 == 0) //examine monomorphic A2 case
-                    return copy[6] + 0.5 * copy[3];
+                    return 0;
 
                 pB1 = copy[0] + copy[3] + copy[6] + 0.5 * (copy[1] + copy[4] + copy[7]);
 
@@ -202,7 +202,7 @@ namespace LorriLio.Analysis.Summary
                     return copy[0] + 0.5 * copy[3];
 
                 if (pB1 == 0) //examine monomorphic B2 case
-                    return copy[2] + 0.5 * copy[1];
+                    return 0;
 
                 // With no double heterozygotes every haplotype is counted directly, so there is no
                 // ambiguity to resolve.
@@ -335,14 +335,14 @@ namespace LorriLio.Analysis.Summary
 				// marginal A1 and B1 counts.
 				if (!(locus1HapLocus && locus2HapLocus) && !phaseKnown)
 				{
-					counts = Count(locus1, locus2, true);
+					counts = Count(locus1, locus2, a1, b1, true);
 					p=EstimateHaplotype(counts);
 					pA=(counts[0]+0.5*counts[1])/Functions.Sum(counts);
 					pB=(counts[0]+0.5*counts[2])/Functions.Sum(counts);
 				}
 				else
 				{
-					counts=Count(locus1,locus2,true);
+					counts=Count(locus1,locus2,a1,b1,true);
 					p=counts[0]/Functions.Sum(counts);
 					pA=(counts[0]+0.5*counts[1])/Functions.Sum(counts);
 					pB=(counts[0]+0.5*counts[2])/Functions.Sum(counts);
@@ -366,7 +366,7 @@ namespace LorriLio.Analysis.Summary
 				// Without phase or HWE the nine-cell genotype table is used directly: a composite
 				// covariance scaled by per-locus variances that include a Hardy-Weinberg deviation
 				// term.
-				counts=Count(locus1,locus2,false);
+				counts=Count(locus1,locus2,a1,b1,false);
 				
 				sigma1=Functions.Sum(counts);
 				sigma2=counts[0]+counts[1]+counts[2]+0.5*counts[3]+0.5*counts[4]+0.5*counts[5];
