@@ -17,7 +17,7 @@ public partial class MultiLocusLDExactTest
 		bool isHaploytic=loci[0].IsHaplotypic;
 		int ssize=loci[0].SampleSize;
 		
-		for(int i=1; i<loci.LocusNo; i++){
+		for(int i=0; i<loci.LocusNo; i++){
 			if(isHaploytic!=loci[i].IsHaplotypic)
 				return false;
 
