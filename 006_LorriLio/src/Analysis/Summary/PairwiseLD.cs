@@ -472,7 +472,7 @@ namespace LorriLio.Analysis.Summary
 
 				d=GetD(i,j);
 				
-				return d/((1-pA[i])*(1-pB[j]));
+				return d/(pB[j]*(1-pB[j]));
 			}
 			
 		}
