@@ -663,8 +663,8 @@ namespace LorriLio.Analysis.Summary
 				throw new PGException("TrioHE", "GetEnumerator", "Call estimate at first!");
 			}
 
-			// The entry array is built once and cached; it reflects the frequencies at first
-			// enumeration.
+			// The entry array is built once per estimation and cached; it reflects the frequencies
+			// at first enumeration after that estimation.
 			if (entries == null)
 				entries = hiList.ToEntryArray();
 			return entries.GetEnumerator();
@@ -697,6 +697,7 @@ namespace LorriLio.Analysis.Summary
 			// Pools are rebuilt on each Estimate call, so repeated estimation starts fresh and may
 			// change InitMethod or EstimateParent between calls.
 			hiList = new HaplotypeInfoPool();
+			entries = null;
 			fiList = new FamilyInfoPool(hiList, listing, trioLoci.AlleleNumberList);
 			Diplotype[] children = trioLoci.GetChildDiplotypeArray();
 			if (estimateParent) 
