@@ -769,6 +769,7 @@ namespace LorriLio.Analysis.Summary
 		private void Init()
 		{
 			hiList = new HaplotypeInfoPool();
+			entries = null;
 			diList = new DiplotypeInfoPool(hiList, listing);
 			
 			//Valid Haplotype Test - globally
