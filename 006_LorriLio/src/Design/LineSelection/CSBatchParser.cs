@@ -143,7 +143,7 @@ namespace LorriLio.Design.LineSelection
 				// A statement needs a "#" keyword, a value token and at least one more character
 				// before ";".
 				string missingSemiColon = "#\\w+\\s+\\S+\\s+\\S.*?;";
-				string multipleStatement = "#\\w+\\s+\\.*?#\\w+\\s+.*?;";
+				string multipleStatement = "#\\w+\\s+.*?#[a-z]+\\s+.*?;";
 
 				// This check runs first, so a statement with no ";" is reported as invalid rather
 				// than as a missing semicolon.
@@ -1035,6 +1035,7 @@ namespace LorriLio.Design.LineSelection
 		/// <returns>An instance of IEnumerator interface.</returns>
 		public IEnumerator GetEnumerator()
 		{
+			en.Reset();
 			return en;
 		}
 
@@ -1117,7 +1118,7 @@ namespace LorriLio.Design.LineSelection
 			public bool MoveNext()
 			{
 				jobIndex++;
-				if (jobIndex == jobBlocks.Length)
+				if (jobIndex >= jobBlocks.Length)
 					return false;
 				else
 				{
