@@ -226,6 +226,10 @@ namespace LorriLio.Design.LineSelection
       for (int j=0;j<excluded.Length;j++)
         setComp.Remove(excluded[j]);
 
+      // conserved lines are added directly, so keep them out of the random draw
+      for (int j=0;j<conserved.Length;j++)
+        setComp.Remove(conserved[j]);
+
       // generate a random sample of size coresetSize outside of the conserved 
       Bootstrap boot = new Bootstrap(Functions.CopyToIntArray(setComp.Keys));
       boot.WithReplacement = false;
@@ -238,8 +242,8 @@ namespace LorriLio.Design.LineSelection
       foreach (int j in coreSet.Keys)
         setComp.Remove(j);
 
-      // initial sample with the random sample
-      double currentValue1 = major.GetValue(rest);
+      // initial sample with the conserved and the random lines
+      double currentValue1 = major.GetValue(Functions.CopyToIntArray(coreSet.Keys));
 
       // loop until convergence is not obtained after N(convergenceNumber) tries
       int convergence = 0;
@@ -255,9 +259,10 @@ namespace LorriLio.Design.LineSelection
         double best1 = Double.NegativeInfinity;
         int removed = -1;
         // The line whose removal keeps the criterion highest is taken out. Conserved lines are
-        // candidates here too.
+        // never candidates.
         foreach (int j in coreSet.Keys)
         {
+          if (Array.IndexOf(conserved, j) >= 0) continue;
           Set local = coreSet.Clone() as Set;
           local.Remove(j);
           double val1 = major.GetValue(Functions.CopyToIntArray(local.Keys));
@@ -265,6 +270,7 @@ namespace LorriLio.Design.LineSelection
           evNo++;
           if (val1 > best1) { best1 = val1; removed=j; }
         }
+        if (removed < 0) break;
         coreSet.Remove(removed);
         setComp.Add(removed);          
 
