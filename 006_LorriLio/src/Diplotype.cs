@@ -157,7 +157,7 @@ namespace LorriLio
 			// Loci are compared in order. Equal diplotypes must also hash alike, which GetHashCode
 			// ensures by sorting alleles.
 			Diplotype diplotype = obj as Diplotype;
-			if (LocusNo != diplotype.LocusNo)
+			if (diplotype == null || LocusNo != diplotype.LocusNo)
 				return false;
 			for(int i = 0; i < genotypes.Length; i++)
 				if (!diplotype.genotypes[i].Equals(genotypes[i]))
