@@ -536,8 +536,8 @@ namespace LorriLio.GUI {
 
 		/// <summary>
 		/// T0 depends on the criterion: index 0 (allele number) gets 1.0 and the others 0.01. It is
-		/// rewritten on every Options click and Generate, so a value the user types for T0 is
-		/// overwritten before use.
+		/// rewritten on every Options click, and on Generate only while the Options dialog has
+		/// never been opened.
 		/// </summary>
 		private void SetInitialTemp() {
 			int index = this.CB_Task.SelectedIndex;
@@ -602,7 +602,7 @@ namespace LorriLio.GUI {
 		/// gets a distinct name such as job1 or job2 within this control's lifetime.
 		/// </summary>
 		private void GenerateScript() {
-			SetInitialTemp();
+			if (cod == null) SetInitialTemp();
 			// Incremented before use, so the first job is named job1.
 			this.jobIndex++;
 			StringBuilder sb = new StringBuilder();
@@ -662,6 +662,8 @@ namespace LorriLio.GUI {
 			// as in "Proj.Data". A name that starts with a dot, or has no dot, leaves the link
 			// disabled.
 			this.LL_BuildConstraints.Enabled = (this.TB_DatasetName.Text.Trim().IndexOf(".") > 0);
+			this.constraints = new string[0];
+			this.L_Constraints.Text = "0 constraints";
 		}
 	}
 }
