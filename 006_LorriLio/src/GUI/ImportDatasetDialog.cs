@@ -248,8 +248,8 @@ namespace LorriLio.GUI
             // string.
             string delim = TB_AlleleDelim.Text.Trim();
             try {
-                // On a failed load, data, the preview and the OK state keep whatever the previous
-                // successful load left.
+                // On a failed load, data and the preview keep what the previous successful load
+                // left, and OK stays as it was (disabled since a new file was picked).
                 this.data = PGData.Load(file, hap, try2, genID, colon, gametic, delim);
                 // The population flag also decides whether the preview shows the first column as
                 // the level-2 column.
@@ -269,6 +269,7 @@ namespace LorriLio.GUI
             if (od.ShowDialog() == DialogResult.OK) {
                 this.TB_TextFile.Text = od.FileName;
                 this.LL_Reload.Enabled = true;
+                this.B_OK.Enabled = false;
             }
             od.Dispose();
         }
