@@ -548,13 +548,13 @@ namespace LorriLio.GUI
 		}
 
 		/// <summary>
-		/// The seed box stays enabled while either bootstrap or method index 2 is in use. Turning
+		/// The seed box stays enabled while either bootstrap or method index 3 is in use. Turning
 		/// one off must not disable it while the other still needs it.
 		/// </summary>
 		private void KB_Bootstrap_CheckedChanged(object sender, EventArgs e)
 		{
 			NB_BootstrapNo.Enabled = KB_Bootstrap.Checked;
-			NB_RGSeed.Enabled = KB_Bootstrap.Checked || CB_InitMethod.SelectedIndex == 2;
+			NB_RGSeed.Enabled = KB_Bootstrap.Checked || CB_InitMethod.SelectedIndex == 3;
 			NB_Range.Enabled = KB_Bootstrap.Checked;
 
 			// Bootstrap runs with a single EM replicate, so the count is fixed at 1 and locked.
@@ -564,7 +564,7 @@ namespace LorriLio.GUI
 				NB_ReplicateNo.Enabled = false;
 			}
 			else
-				NB_ReplicateNo.Enabled = CB_InitMethod.SelectedIndex == 2;
+				NB_ReplicateNo.Enabled = CB_InitMethod.SelectedIndex == 3;
 		}
 
 		private void NB_ReplicateNo_ValueChanged(object sender, EventArgs e)
@@ -586,6 +586,7 @@ namespace LorriLio.GUI
 			// fields are disabled before the box itself is.
 			KB_Bootstrap.Checked = KB_Bootstrap.Checked && CB_InitMethod.SelectedIndex != 2;
 			KB_Bootstrap.Enabled = CB_InitMethod.SelectedIndex != 2;
+			NB_RGSeed.Enabled = KB_Bootstrap.Checked || CB_InitMethod.SelectedIndex == 3;
 
 			// Runs last so it overrides any replicate value left over from method 3.
 			if (CB_InitMethod.SelectedIndex != 3)
