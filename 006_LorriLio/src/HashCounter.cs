@@ -87,7 +87,7 @@ namespace LorriLio
 					totalCount += val-oldval;
 					// Count tracks only the number of distinct keys with a nonzero value, so it
 					// changes only when a slot goes between zero and nonzero.
-					if (val > 0 && oldval > 0)
+					if ((val > 0) == (oldval > 0))
 						return;
 					if (val > 0 && oldval == 0)
 						count++;
@@ -274,7 +274,7 @@ namespace LorriLio
 			int i2 = totalBits;
 			for(int i = 0; i < bits.Length; i++)
 			{
-				int i1 = bits[bits.Length - i - 1];
+				int i1 = bits[i];
 				int[] temp = Functions.SubArray(binList, new Subset(i2 - i1, i1));
 				iArray[i] = ToInt32(temp);
 				i2 -= i1;
