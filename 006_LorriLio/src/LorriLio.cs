@@ -171,8 +171,8 @@ namespace LorriLio
 		}
 
 		/// <summary>
-		/// This puts every assay in its own level-2 group and every group under "default", so
-		/// level-1 labels serve as level-2 labels as well.
+		/// This puts every assay in the one level-2 group "default" under level-3 "default", as a
+		/// dataset loaded without a level-2 column has it.
 		/// </summary>
 		public Grouping(string[] level1) : this(Functions.New(level1.Length,"default"), level1) {}
 
@@ -310,9 +310,9 @@ namespace LorriLio
 		{
 			switch(oType)
 			{
-				// The key here is lowercase "total", while Assign stores "Total". The string
+				// The key here is "Total", as Assign stores it. The string
 				// overloads elsewhere in the class use "Total".
-				case OtuLevelType.Level4: return level4Map["total"];
+				case OtuLevelType.Level4: return level4Map["Total"];
 				case OtuLevelType.Level3: return level3Map[otuName];
 				case OtuLevelType.Level2: return level2Map[otuName];
 				case OtuLevelType.Level1: return level1Map[otuName];
