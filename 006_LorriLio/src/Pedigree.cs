@@ -40,7 +40,11 @@ namespace LorriLio
             }
         }
 
-		public Pedigree(PedigreeNode[] nodes)
+		public Pedigree(PedigreeNode[] nodes) : this(nodes, true)
+		{
+		}
+
+		private Pedigree(PedigreeNode[] nodes, bool link)
 		{
 			this.nodes = nodes;
 
@@ -67,8 +71,9 @@ namespace LorriLio
 
 			// Linking starts only after every id is in the table, so a parent listed after its
 			// child is still found.
-			for (j = 0; j < nodes.Length; j++)
-				SetRelation(nodes[j]);
+			if (link)
+				for (j = 0; j < nodes.Length; j++)
+					SetRelation(nodes[j]);
 		}
 
         public void SetTypeStringList(string[] typeStringList)
@@ -143,7 +148,7 @@ namespace LorriLio
                 for (int i = 0; i < indices.Length; i++)
                     sibs[i + 2] = nodes[indices[i]];
 
-                peds[pedCnt++] = new Pedigree(sibs);
+                peds[pedCnt++] = new Pedigree(sibs, false);
             }
 
             return peds;
