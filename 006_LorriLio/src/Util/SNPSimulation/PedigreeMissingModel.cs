@@ -64,9 +64,8 @@ namespace LorriLio.Util.SNPSimulation
             double[] missingList = new double[convertor.TypeNo];
             double[] missingListG = new double[convertor.TypeNo];
 
-            // The loop runs over TypeNo, not table rows, so the table needs at least TypeNo rows;
-            // extra rows are ignored and types not listed keep 0.
-            for (int i = 0; i < missingList.Length; i++)
+            // The loop runs over the table rows; types not listed keep 0.
+            for (int i = 0; i < listTypes.Length; i++)
             {
                 string t = listTypes[i];
                 int ti = convertor.GetType(t);
