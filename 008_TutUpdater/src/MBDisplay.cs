@@ -138,15 +138,19 @@ namespace Tut_Updater
             if ((this.serialPort != null) && this.serialPort.IsOpen)
             {
                 string s = this.buildView(line1, line2, line3, line4);
-                byte[] bytes = new byte[0];
+                byte[] payload;
                 if (TTS.GetInstance().GetCultureInfo().Name.ToLower() == "pl-PL".ToLower())
                 {
-                    bytes = Encoding.GetEncoding(0x4e2).GetBytes(this.buildFrameAsCharArray(s));
+                    payload = Encoding.GetEncoding(0x4e2).GetBytes(s);
                 }
                 else
                 {
-                    bytes = Encoding.UTF8.GetBytes(this.buildFrameAsCharArray(s));
+                    payload = Encoding.UTF8.GetBytes(s);
                 }
+                List<byte> frame = new List<byte> { 0x7b, 0x20, 0, (byte)(payload.Length + 3) };
+                frame.AddRange(payload);
+                frame.Add(0x7d);
+                byte[] bytes = frame.ToArray();
                 this.serialPort.Write(bytes, 0, bytes.Length);
                 Log.GetInstance().Write2Log("Write some to serialport.");
             }
