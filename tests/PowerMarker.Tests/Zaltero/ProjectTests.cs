@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using ZALTERO;
 using ZALTERO.Collections;
 using ZALTERO.Projects;
@@ -51,6 +53,42 @@ namespace PowerMarker.Tests.Zaltero
 
 			td.Save(Logger.Empty, Path.Combine(dir, "out.txt"));
 			Assert.Equal(lines, File.ReadAllLines(Path.Combine(dir, "out.txt")));
+		}
+
+		[Fact]
+		public void StartReturnsAfterTheFinishedHandlersOfAFailedJob()
+		{
+			bool finished = false;
+			Job job = Job.New(delegate { throw new Exception("bad input"); });
+			job.Finished += delegate { Thread.Sleep(500); finished = true; };
+			job.Start(new TextLogger());
+			Assert.True(finished);
+		}
+
+		[Fact]
+		public void TreeLengthsWithADecimalPointParseInACommaCulture()
+		{
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				Tree tree = Tree.Parse("(a:0.5,b:1.25);", true);
+				Assert.Equal(new[] { 0.5, 1.25 }, new[] { tree.Nodes[0].BranchLength, tree.Nodes[1].BranchLength });
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = culture;
+			}
+		}
+
+		[Fact]
+		public void ConsoleJobEndsWhenTheProgramWritesMuchToItsErrorStream()
+		{
+			ConsoleJob job = new ConsoleJob("/bin/sh", "", "-c \"head -c 200000 /dev/zero >&2; echo done\"");
+			Thread thread = new Thread(() => job.Start(new TextLogger())) { IsBackground = true };
+			thread.Start();
+			Assert.True(thread.Join(20000));
+			Assert.Equal(0, job.ExitCode);
 		}
 	}
 }
