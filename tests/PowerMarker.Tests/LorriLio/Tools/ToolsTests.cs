@@ -188,6 +188,31 @@ namespace PowerMarker.Tests.LorriLio.Tools
 		}
 
 		[Fact]
+		public void BatchScript_AStatementWithoutItsSemicolonIsReported()
+		{
+			// Without the ";" after "false", the next statement would be read as part of its value.
+			string script = "#beginjob j\n#define Data p.d;\n#define Task #1;\n#define Method #1;\n#define SampleSize 2;\n" +
+				"#define Criterion #1;\n#define Report #1;\n#option Verbose false\n#option N 20;\n#endjob\n";
+			CSBatchParseException ex = Assert.Throws<CSBatchParseException>(() => CSBatchParser.FromString(script));
+			Assert.Equal(new[] { 8 }, ex.ErrorLines);
+		}
+
+		class SumCriterion : CSCriterion
+		{
+			public override string Name { get { return "Sum"; } }
+			public override double GetValue(int[] selected) { return selected.Sum(); }
+		}
+
+		[Fact]
+		public void IterativeSearch_KeepsTheConservedLinesAndTheAskedSize()
+		{
+			// Line 0 is worth least but conserved; the best other line of 5 is 4.
+			int[] set = CSSearch.IterativeSearch(Logger.Empty, 5, 2, new[] { 0 }, new int[0], new SumCriterion(), 2, out double value, out int evNo);
+			Assert.Equal(new[] { 0, 4 }, set);
+			Assert.Equal(4.0, value);
+		}
+
+		[Fact]
 		public void CoreSetCache_KeepsTheBestDistinctSets()
 		{
 			CSCache cache = new CSCache(2, 2);
