@@ -179,8 +179,8 @@ namespace CenterSpace.NMath.Core
           P_.Diagonal().Set(Slice.All, 1.0);
           DoubleVector tmp = new DoubleVector(P_.Cols);
           // Each pivot entry records a row swap applied in order, so the swaps are replayed in
-          // sequence on an identity matrix. The last entry is not replayed.
-          for ( int i = 0; i < ipvt_.Length-1; i++ ) {
+          // sequence on an identity matrix. Only the first min(Rows, Cols) entries are set.
+          for ( int i = 0; i < Math.Min(LU_.Rows, LU_.Cols); i++ ) {
             tmp[Slice.All] = P_.Row(i);
             // Swapping whole rows through tmp keeps P a permutation matrix after every step. A
             // pivot equal to i leaves the row in place.
