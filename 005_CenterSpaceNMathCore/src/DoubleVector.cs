@@ -1044,11 +1044,10 @@ namespace CenterSpace.NMath.Core
                     MismatchedSizeException("Adding a vector and a float and placing the result into a second vector",
                     u.numElements_, v.numElements_);
 
-            // v is filled with s first and u is then accumulated into it, so this order is
-            // required. The result lands only in v.
-            v.Set(Range.All, s);
-            DotNetBlas.Add(u.Length, u.block_, u.stride_,
-                v.block_, v.stride_);
+            // Each element of u is read before the matching element of v is written, so v may
+            // alias u.
+            for (int i = 0; i < u.numElements_; i++)
+                v[i] = u[i] + s;
         }
 
         ///<summary>
@@ -1062,9 +1061,8 @@ namespace CenterSpace.NMath.Core
                     MismatchedSizeException("Adding a vector and a float and placing the result into a second vector",
                     u.numElements_, v.numElements_);
 
-            v.Set(Range.All, s);
-            DotNetBlas.Add(u.Length, u.block_, u.stride_,
-                v.block_, v.stride_);
+            for (int i = 0; i < u.numElements_; i++)
+                v[i] = s + u[i];
         }
 
         // v-w
@@ -1128,10 +1126,8 @@ namespace CenterSpace.NMath.Core
                     MismatchedSizeException("Subracting a float from a vector and placing the result into a second vector",
                     u.numElements_, v.numElements_);
 
-            // Subtraction is done by filling v with -s and accumulating u into it.
-            v.Set(Range.All, -s);
-            DotNetBlas.Add(u.Length, u.block_, u.stride_,
-                v.block_, v.stride_);
+            for (int i = 0; i < u.numElements_; i++)
+                v[i] = u[i] - s;
         }
 
         ///<summary>
