@@ -161,6 +161,10 @@ namespace PowerMarker.Tests.Gui
 				Assert.Equal(2, plotter.Rows);
 				viewer.Controls.Find("TB_Search", true)[0].Text = "xyz";
 				Assert.Equal(new[] { 0, 1 }, plotter.GetSelectedRows());
+
+				// Data set again, with fewer rows, are shown whole, not through the old list's rows.
+				viewer.SetData(project, bmd[SubTableType.SubRows, new Subset(new[] { 0, 1 })]);
+				Assert.Equal(2, plotter.Rows);
 			}
 		}
 
@@ -227,6 +231,11 @@ namespace PowerMarker.Tests.Gui
 				Assert.Equal(new object[] { "Estimate", "PValue", "Pathway" }, new object[] { detail.GetColumnName(0), detail.GetColumnName(1), detail.GetColumnName(2) });
 				Assert.Equal(new object[] { -1.5, 0.8 }, new object[] { detail[0, 0], detail[1, 1] });
 				Assert.Equal(new[] { "g2", "g3" }, (string[])DataClipboard.GetListData());
+
+				// Another fit set into the viewer is shown when its tab is chosen.
+				viewer.SetData(project, new GLMFitData(null, new TableData(new[] { "d1", "d2" }), annotation, null, estimates, pValues, tri, null, new TextData(new[] { "fit" })));
+				((VELMERIX.Controls.TabControl)Field(viewer, "tabControl")).SelectedTab = (VELMERIX.Controls.TabPage)Field(viewer, "TP_TriState");
+				Assert.Equal("d1", ((MatrixPlotter)Field(Field(viewer, "triStateViewer"), "listTablePlotter")).GetRowLabel(0));
 			}
 		}
 
@@ -267,6 +276,11 @@ namespace PowerMarker.Tests.Gui
 				global::ZALTERO.GUI.Chart.XYChartSerie means = ((global::ZALTERO.GUI.Chart.XYChart)((global::ZALTERO.GUI.Chart.ScChartControl)Field(xy, "chartControl")).Chart)[0];
 				Assert.Equal(new[] { 4.0, 4.5 }, new[] { means[0].X, means[0].Y });
 				dm[0, 0] = u[0] + 5;
+
+				// Data set again while the Annotation tab is shown are shown there at once.
+				((VELMERIX.Controls.TabControl)Field(viewer, "tabControl")).SelectedTab = (VELMERIX.Controls.TabPage)Field(viewer, "TP_Annotation");
+				viewer.SetData(new Project(Path.Combine(dir, "P.prj")), new MatrixData(dm, new[] { "w1", "w2", "w3", "w4", "w5" }, new[] { "a1", "a2", "a3", "a4" }));
+				Assert.Equal("w1", ((TableData)Field(Field(viewer, "annotationViewer"), "data")).GetRowNames()[0]);
 			}
 
 			using (global::ZALTERO.GUI.ArrayViewerHelper.ArrayVariableSearchNeighborDialog dialog = new global::ZALTERO.GUI.ArrayViewerHelper.ArrayVariableSearchNeighborDialog())

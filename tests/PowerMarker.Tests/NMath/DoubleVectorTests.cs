@@ -55,6 +55,25 @@ namespace PowerMarker.Tests.NMath
 		}
 
 		[Fact]
+		public void SliceSetFromAPositionRunsToItsEndIndex()
+		{
+			DoubleVector v = new DoubleVector(1.0, 2, 3, 4, 5, 6);
+			Slice s = new Slice(0, 1);
+			s.Set(Position.End, 3, -1);
+			Same(new[] { 6.0, 5, 4 }, v[s]);
+			s.Set(Position.Start, 2, 1);
+			Same(new[] { 1.0, 2, 3 }, v[s]);
+		}
+
+		[Fact]
+		public void ScalarAddMayWriteIntoItsOperand()
+		{
+			DoubleVector v = new DoubleVector(1.0, 2, 4);
+			DoubleVector.Add(v, 1.0, v);
+			Same(new[] { 2.0, 3, 5 }, v);
+		}
+
+		[Fact]
 		public void ReverseIsANegativeStrideView()
 		{
 			DoubleVector v = new DoubleVector(1.0, 2, 3, 4, 5, 6);
