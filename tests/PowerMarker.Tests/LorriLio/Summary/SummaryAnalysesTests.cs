@@ -107,6 +107,10 @@ namespace PowerMarker.Tests.LorriLio.Summary
 			Assert.Equal(0.14 * 0.14 / 0.0576, td.GetDoubleArray("Multi-Allelic RSquare")[0], 4);
 			// genotype table [[2,1,0],[0,1,1]]: the tables as likely or less have P 0.2, 0.1, 0.2, 0.1
 			Assert.Equal(0.6, td.GetDoubleArray("Exact p-value")[0], 4);
+			// d = D / (pB (1 - pB))
+			td = Run(new PairwiseLDAnalysis(), PairwiseLDAnalysis.GetOptionList(), Load(text, false), ".Subassays.AllelePairStats",
+				"AllelePairStatistic", true, "PD", true);
+			Assert.Equal(0.14 / 0.24, td.GetDoubleArray("Proportional difference")[0], 4);
 		}
 
 		[Fact]
@@ -146,6 +150,20 @@ namespace PowerMarker.Tests.LorriLio.Summary
 		}
 
 		[Fact]
+		public void UnrelatedHEEstimatedAgainListsTheNewFrequencies()
+		{
+			// Stopped after one round, 1-1 keeps its start at linkage equilibrium, 25/64; run on, 5/8.
+			UnrelatedHE he = new UnrelatedHE(Load("Pop ID M1 M2\nA i1 1/1 1/1\nA i2 1/1 1/1\nA i3 2/2 2/2\nA i4 1/2 1/2\n", false).Loci);
+			he.MaxIterationNo = 0;
+			he.Estimate(Logger.Empty);
+			Assert.Equal(25.0 / 64, he.GetFrequencyTable().GetDoubleArray("Frequency")[0], 3);
+			he.MaxIterationNo = 200;
+			he.ConvergenceBound = 1e-9;
+			he.Estimate(Logger.Empty);
+			Assert.Equal(0.625, he.GetFrequencyTable().GetDoubleArray("Frequency")[0], 3);
+		}
+
+		[Fact]
 		public void TrioHEFindsParentHaplotypeFrequency()
 		{
 			// Father, mother, child. The second father's phase (AB/ab) follows from his AB/AB child.
@@ -153,6 +171,13 @@ namespace PowerMarker.Tests.LorriLio.Summary
 			TableData td = Run(new TrioHEAnalysis(), TrioHEAnalysis.GetOptionList(), Load(text, false), ".HaplotypeFrequency");
 			Assert.Equal("1-1", td.GetRowName(0));
 			Assert.Equal(0.625, td.GetDoubleArray("Frequency")[0], 3);
+			// Estimated again, now from the children alone (1-1 three times in four).
+			TrioHE he = TrioHE.GetInstance(Load(text, false), true, false, 2, null, null, null, null);
+			he.Estimate(Logger.Empty);
+			Assert.Equal(0.625, he.GetFrequencyTable().GetDoubleArray("Frequency")[0], 3);
+			he.EstimateParent = false;
+			he.Estimate(Logger.Empty);
+			Assert.Equal(0.75, he.GetFrequencyTable().GetDoubleArray("Frequency")[0], 3);
 		}
 
 		[Fact]
