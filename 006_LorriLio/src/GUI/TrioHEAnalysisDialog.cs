@@ -653,6 +653,7 @@ namespace LorriLio.GUI
 			// stay on with method index 2.
 			KB_Bootstrap.Checked = KB_Bootstrap.Checked && (CB_InitMethod.SelectedIndex != 2);
 			KB_Bootstrap.Enabled = CB_InitMethod.SelectedIndex != 2;
+			NB_RGSeed.Enabled = KB_Bootstrap.Checked || CB_InitMethod.SelectedIndex == 2;
 			// Only init method index 2 allows more than one replicate. Any other method resets the
 			// count to 1.
 			if (CB_InitMethod.SelectedIndex != 2)
