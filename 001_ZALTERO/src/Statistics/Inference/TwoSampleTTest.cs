@@ -11,6 +11,7 @@ namespace ZALTERO.Statistics.Inference
 		Permutation permutation;
 		Subset[] ss;
 		private int n;
+		private int[] original;
 
 		#region sample size calculation
 		/// <summary>
@@ -172,6 +173,11 @@ namespace ZALTERO.Statistics.Inference
 			// The permutation covers all n positions; SetGrouping writes them back into ss in
 			// group order, so ss sizes must sum to n.
 			permutation=new Permutation(n);
+			original=new int[n];
+			int k=0;
+			for (int i=0;i<ss.Length;i++)
+				for (int j=0;j<ss[i].Length;j++)
+					original[k++]=ss[i][j];
 		}
 		/// <summary>
 		/// Gets the mutation indicator.
@@ -200,7 +206,7 @@ namespace ZALTERO.Statistics.Inference
 		protected override void Reset()
 		{
 			permutation.Reset();
-			SetGrouping(permutation.Current);
+			SetGrouping(original);
 		}
 		/// <summary>
 		/// Gets the next permutation.
