@@ -19,6 +19,7 @@ namespace ZALTERO.Statistics.Inference
 
 		Subset[] ss;
 		private int n;
+		private int[] original;
 		Permutation permutation;
 		#region ISampleTest Members
 		/// <summary>
@@ -97,6 +98,11 @@ namespace ZALTERO.Statistics.Inference
 			ss=factor.GetGrouping();
 			n=factor.Length;
 			permutation=new Permutation(n);
+			original=new int[n];
+			int k=0;
+			for (int i=0;i<ss.Length;i++)
+				for (int j=0;j<ss[i].Length;j++)
+					original[k++]=ss[i][j];
 		}
 		/// <summary>
 		/// Gets the mutation indicator.
@@ -121,7 +127,7 @@ namespace ZALTERO.Statistics.Inference
 		protected override void Reset()
 		{
 			permutation.Reset();
-			SetGrouping(permutation.Current);
+			SetGrouping(original);
 		}
 		/// <summary>
 		/// Gets the next permutation.
