@@ -32,6 +32,8 @@ namespace PowerMarker.Tests.Statistics
 			ChiSquare c = new ChiSquare(2);
 			Assert.Equal(1 - Math.Exp(-1), c.CDF(2), Tol);
 			Assert.Equal(Math.Exp(-3), Distributions.ChiSquare.PValue(6, 2), Tol);
+			// A statistic of 0 leaves the whole upper tail.
+			Assert.Equal(1, Distributions.ChiSquare.PValue(0, 2));
 			Assert.Equal(2 * Math.Log(2), c.Quantile(0.5), 1e-5);
 			Assert.Equal(-2 * Math.Log(0.05), c.Quantile(0.95), 1e-5);
 		}

@@ -64,6 +64,32 @@ namespace PowerMarker.Tests.Statistics
 		}
 
 		[Fact]
+		public void PermutationPValueKeepsTheGivenGrouping()
+		{
+			// Groups a,b,a,b,...: the permutations must end on this grouping, not on the blocks
+			// a,a,...,b,b,..., so the statistic is the same before and after.
+			NStat.Init(7);
+			string[] g = {"a", "b", "a", "b", "a", "b", "a", "b", "a", "b"};
+			Sample s = new Sample(new double[] {1, 6, 2, 8, 3, 7, 4, 10, 5, 9});
+			foreach (SampleTest test in new SampleTest[] {new TwoSampleTTest(new Factor(g)), new PairedTTest(new Factor(g)),
+				new TwoSampleKSTest(new Factor(g)), new KSampleFTest(new Factor(g)), new KruskalWallis(new Factor(g))})
+			{
+				double before = test.GetStatistic(s);
+				test.GetPValueByPermutation(Logger.Empty, s, 20, 1);
+				Assert.Equal(before, test.GetStatistic(s));
+			}
+		}
+
+		[Fact]
+		public void ByAdjustedPValuesStayAtMostOne()
+		{
+			// Two tests, c = 1 + 1/2: the larger p 0.8 becomes min(1, 1.2), the smaller 2c 0.01.
+			double[] adj = NStat.AdjustPValue(new double[] {0.8, 0.01}, MultiTestAdjustmentType.BY);
+			Assert.Equal(1, adj[0], 1e-12);
+			Assert.Equal(0.03, adj[1], 1e-12);
+		}
+
+		[Fact]
 		public void ShapiroWilk()
 		{
 			// n = 3 is exact: W = 4.5 / (42/9) = 27/28 for {1,2,4}, p = 6/pi (asin(sqrt W) - pi/3).
