@@ -29,14 +29,14 @@ namespace Tut_Updater
         private bool backup_appdata()
         {
             string appdataCalvaniaDicPath = PathManager.GetAppdataCalvaniaDicPath();
-            string str2 = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(appdataCalvaniaDicPath), System.IO.Path.GetFileName(appdataCalvaniaDicPath) + "_old");
-            Log.GetInstance().Write2Log("Deleting " + str2);
-            bool flag = FileOperation.DeleteDirectory(str2);
+            string calvaniaBackupDicPath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(appdataCalvaniaDicPath), System.IO.Path.GetFileName(appdataCalvaniaDicPath) + "_old");
+            Log.GetInstance().Write2Log("Deleting " + calvaniaBackupDicPath);
+            bool deleted = FileOperation.DeleteDirectory(calvaniaBackupDicPath);
             changeProgress(0x4b);
-            Log.GetInstance().Write2Log("Copying: " + appdataCalvaniaDicPath + " to: " + str2);
-            bool flag2 = FileOperation.CopyDirectoryWithContents(appdataCalvaniaDicPath, str2);
+            Log.GetInstance().Write2Log("Copying: " + appdataCalvaniaDicPath + " to: " + calvaniaBackupDicPath);
+            bool copied = FileOperation.CopyDirectoryWithContents(appdataCalvaniaDicPath, calvaniaBackupDicPath);
             changeProgress(100);
-            return (flag && flag2);
+            return (deleted && copied);
         }
 
         private bool backup_main()
@@ -44,12 +44,12 @@ namespace Tut_Updater
             string mainAppDicPath = PathManager.GetMainAppDicPath();
             this.backupDirPath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(mainAppDicPath), System.IO.Path.GetFileName(mainAppDicPath) + "_old");
             Log.GetInstance().Write2Log("Deleting: " + this.backupDirPath);
-            bool flag = FileOperation.DeleteDirectory(this.backupDirPath);
+            bool deleted = FileOperation.DeleteDirectory(this.backupDirPath);
             changeProgress(0x19);
             Log.GetInstance().Write2Log("Copying: " + mainAppDicPath + " to: " + this.backupDirPath);
-            bool flag2 = FileOperation.CopyDirectoryWithContents(mainAppDicPath, this.backupDirPath);
+            bool copied = FileOperation.CopyDirectoryWithContents(mainAppDicPath, this.backupDirPath);
             changeProgress(50);
-            return (flag && flag2);
+            return (deleted && copied);
         }
 
         public bool RestoreConfigDirectory()

@@ -20,22 +20,22 @@ namespace Tut_Updater
                 try
                 {
                     Directory.CreateDirectory(to);
-                    foreach (string str in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
+                    foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
                     {
-                        string path = str.Replace(from, to);
+                        string path = dir.Replace(from, to);
                         if (!Directory.Exists(path))
                         {
                             Directory.CreateDirectory(path);
                         }
                     }
-                    foreach (string str3 in Directory.GetFiles(from, "*.*", SearchOption.AllDirectories))
+                    foreach (string file in Directory.GetFiles(from, "*.*", SearchOption.AllDirectories))
                     {
-                        if (!Directory.Exists(System.IO.Path.GetDirectoryName(str3.Replace(from, to))))
+                        if (!Directory.Exists(System.IO.Path.GetDirectoryName(file.Replace(from, to))))
                         {
-                            Log.GetInstance().Write2Log("Directory: " + System.IO.Path.GetDirectoryName(str3.Replace(from, to)) + " not exist! creating... ");
-                            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(str3.Replace(from, to)));
+                            Log.GetInstance().Write2Log("Directory: " + System.IO.Path.GetDirectoryName(file.Replace(from, to)) + " not exist! creating... ");
+                            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file.Replace(from, to)));
                         }
-                        File.Copy(str3, str3.Replace(from, to), true);
+                        File.Copy(file, file.Replace(from, to), true);
                     }
                     flag = true;
                 }

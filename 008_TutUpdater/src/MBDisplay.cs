@@ -22,15 +22,15 @@ namespace Tut_Updater
             this.prompt_updating = prompt_updating;
             this.prompt_pleasewait = prompt_pleasewait;
             this.prompt_restoring = prompt_restoringPrevVer;
-            serialconfig sconfig;
+            SerialConfig sconfig;
             try
             {
-                sconfig = JsonConvert.DeserializeObject<serialconfig>(JObject.Parse(File.ReadAllText(System.IO.Path.Combine(PathManager.GetMainAppDicPath(), "configs", "uart_config.json"))).SelectToken("UART").ToString());
+                sconfig = JsonConvert.DeserializeObject<SerialConfig>(JObject.Parse(File.ReadAllText(System.IO.Path.Combine(PathManager.GetMainAppDicPath(), "configs", "uart_config.json"))).SelectToken("UART").ToString());
             }
             catch (Exception exception)
             {
                 exception.WriteDetails2Log();
-                sconfig = new serialconfig();
+                sconfig = new SerialConfig();
             }
             for (int num = 0; num <= 3; num++)
             {
@@ -38,8 +38,7 @@ namespace Tut_Updater
                 {
                     break;
                 }
-                int num2 = num * 500;
-                Thread.Sleep(0x5dc + num2);
+                Thread.Sleep(0x5dc + num * 500);
             }
         }
 
@@ -107,7 +106,7 @@ namespace Tut_Updater
             return builder.ToString();
         }
 
-        private bool prepareSerialPort(serialconfig sconfig)
+        private bool prepareSerialPort(SerialConfig sconfig)
         {
             Log.GetInstance().Write2Log("Preparing serialport...");
             try
@@ -180,7 +179,7 @@ namespace Tut_Updater
             }
         }
 
-        private class serialconfig
+        private class SerialConfig
         {
             public int boud_rate { get; set; } = 0x1c200;
 

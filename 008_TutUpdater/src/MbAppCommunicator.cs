@@ -125,10 +125,10 @@ namespace Tut_Updater
                         {
                             if ((str == DataFormats.StringFormat) || (str == DataFormats.Text))
                             {
-                                object obj2 = dataObject.GetData(str);
-                                if (obj2 != null)
+                                object data = dataObject.GetData(str);
+                                if (data != null)
                                 {
-                                    result = obj2.ToString();
+                                    result = data.ToString();
                                     return true;
                                 }
                             }

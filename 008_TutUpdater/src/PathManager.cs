@@ -32,18 +32,17 @@ namespace Tut_Updater
                 FileOperation.CreateDirectoryIfNotExist(path);
                 string str = DateTime.Now.ToShortDateString() + "_" + DateTime.Now.ToLongTimeString() + ".log";
                 char[] invalidFileNameChars = System.IO.Path.GetInvalidFileNameChars();
-                string str3 = str;
-                string str4 = str;
-                for (int i = 0; i < str4.Length; i++)
+                string fileName = str;
+                for (int i = 0; i < str.Length; i++)
                 {
-                    char ch = str4[i];
+                    char ch = str[i];
                     if (invalidFileNameChars.Contains(ch))
                     {
-                        str3 = str3.Replace(ch, '.');
+                        fileName = fileName.Replace(ch, '.');
                     }
                 }
-                str3 = str3.Replace(':', '-');
-                logPath = System.IO.Path.Combine(path, str3);
+                fileName = fileName.Replace(':', '-');
+                logPath = System.IO.Path.Combine(path, fileName);
             }
             return logPath;
         }

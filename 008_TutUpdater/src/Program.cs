@@ -133,17 +133,17 @@ namespace Tut_Updater
                 }
             }
             Thread.Sleep(0x3e8);
-            foreach (Process process2 in Process.GetProcessesByName(procName))
+            foreach (Process process in Process.GetProcessesByName(procName))
             {
-                if (!process2.HasExited)
+                if (!process.HasExited)
                 {
                     try
                     {
-                        process2.Kill();
+                        process.Kill();
                     }
-                    catch (Exception exception2)
+                    catch (Exception exception)
                     {
-                        exception2.WriteDetails2Log();
+                        exception.WriteDetails2Log();
                     }
                 }
             }
@@ -173,11 +173,11 @@ namespace Tut_Updater
                 Log.GetInstance().Write2Log("Copying old to MBTutor... " + path + " to " + mainAppDicPath);
                 FileOperation.CopyDirectoryWithContents(path, mainAppDicPath);
                 string appdataCalvaniaDicPath = PathManager.GetAppdataCalvaniaDicPath();
-                string str6 = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(appdataCalvaniaDicPath), System.IO.Path.GetFileName(appdataCalvaniaDicPath) + "_old");
+                string calvaniaBackupDicPath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(appdataCalvaniaDicPath), System.IO.Path.GetFileName(appdataCalvaniaDicPath) + "_old");
                 Log.GetInstance().Write2Log("Deleting current ad...: " + appdataCalvaniaDicPath);
                 FileOperation.DeleteDirectory(appdataCalvaniaDicPath);
-                Log.GetInstance().Write2Log("Copying old to ad... " + str6 + " to " + appdataCalvaniaDicPath);
-                FileOperation.CopyDirectoryWithContents(str6, appdataCalvaniaDicPath);
+                Log.GetInstance().Write2Log("Copying old to ad... " + calvaniaBackupDicPath + " to " + appdataCalvaniaDicPath);
+                FileOperation.CopyDirectoryWithContents(calvaniaBackupDicPath, appdataCalvaniaDicPath);
             }
             regasm.Register(dllFilePath);
             display.SendMenuCancelled();

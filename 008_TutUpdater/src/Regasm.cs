@@ -31,9 +31,9 @@ namespace Tut_Updater
                 assembly = Assembly.Load(File.ReadAllBytes(fullPath));
                 Log.GetInstance().Write2Log("Assembly loaded. ");
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
-                Log.GetInstance().Write2Log("Error during Assembly.LoadFile(" + fullPath + "), ex= " + exception2.Message);
+                Log.GetInstance().Write2Log("Error during Assembly.LoadFile(" + fullPath + "), ex= " + exception.Message);
                 return false;
             }
             return true;
