@@ -123,7 +123,7 @@ namespace ZALTERO
 		/// </summary>
 		public static double[] FromTo(double a, double b, double by)
 		{
-			return Index(a, (int)Math.Floor((b - a) / by + 1e-10) + 1, by);
+			return Index(a, (int)Math.Floor((b - a) / by + EPS) + 1, by);
 		}
 
 		#endregion

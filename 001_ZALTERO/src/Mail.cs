@@ -15,7 +15,7 @@ namespace ZALTERO
 		{
 			StringBuilder sb = new StringBuilder("mailto:");
 			sb.Append(Escape(string.IsNullOrEmpty(name) ? to : name + " <" + to + ">"));
-			string cc = string.IsNullOrEmpty(cc1) ? cc2 : string.IsNullOrEmpty(cc2) ? cc1 : cc1 + "," + cc2;
+			string cc = string.IsNullOrEmpty(cc1) ? cc2 : string.IsNullOrEmpty(cc2) ? cc1 : cc1 + Constants.Comma + cc2;
 			char sep = '?';
 			foreach (string[] field in new string[][] { new string[] { "cc", cc }, new string[] { "bcc", bcc }, new string[] { "subject", subject }, new string[] { "body", body } })
 				if (!string.IsNullOrEmpty(field[1]))

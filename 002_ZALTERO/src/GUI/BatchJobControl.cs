@@ -179,7 +179,7 @@ namespace ZALTERO.GUI
 		/// </summary>
 		protected virtual string GetFilter()
 		{
-			return "Text files(*.txt)|*.txt|All files(*.*)|*.*";
+			return Constants.TextFilter;
 		}
 		#endregion
 

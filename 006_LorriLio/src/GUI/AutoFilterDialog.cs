@@ -164,7 +164,7 @@ namespace LorriLio.GUI
 			this.CB_Column.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.CB_Column.Location = new System.Drawing.Point(80, 8);
 			this.CB_Column.Name = "CB_Column";
-			this.CB_Column.SelectedString = ((string)(null));
+			this.CB_Column.SelectedString = null;
 			this.CB_Column.Size = new System.Drawing.Size(184, 21);
 			this.CB_Column.TabIndex = 1;
 			this.CB_Column.SelectedIndexChanged += new System.EventHandler(this.CB_Column_SelectedIndexChanged);
@@ -182,7 +182,7 @@ namespace LorriLio.GUI
 			this.CB_Operator.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.CB_Operator.Location = new System.Drawing.Point(80, 40);
 			this.CB_Operator.Name = "CB_Operator";
-			this.CB_Operator.SelectedString = ((string)(null));
+			this.CB_Operator.SelectedString = null;
 			this.CB_Operator.Size = new System.Drawing.Size(184, 21);
 			this.CB_Operator.TabIndex = 3;
 			this.CB_Operator.SelectedIndexChanged += new System.EventHandler(this.Input_Changed);

@@ -106,7 +106,7 @@ namespace LorriLio.GUI.TwoD {
 															 ">"});
 			this.CB_Operator.Location = new System.Drawing.Point(88, 8);
 			this.CB_Operator.Name = "CB_Operator";
-			this.CB_Operator.SelectedString = ((string)(null));
+			this.CB_Operator.SelectedString = null;
 			this.CB_Operator.Size = new System.Drawing.Size(64, 21);
 			this.CB_Operator.TabIndex = 1;
 			// 

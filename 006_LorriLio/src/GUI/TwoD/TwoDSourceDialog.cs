@@ -67,7 +67,7 @@ namespace LorriLio.GUI.TwoD {
 			this.CB_Source.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.CB_Source.Location = new System.Drawing.Point(8, 32);
 			this.CB_Source.Name = "CB_Source";
-			this.CB_Source.SelectedString = ((string)(null));
+			this.CB_Source.SelectedString = null;
 			this.CB_Source.Size = new System.Drawing.Size(256, 21);
 			this.CB_Source.TabIndex = 1;
 			this.CB_Source.SelectedIndexChanged += new System.EventHandler(this.CB_Source_SelectedIndexChanged);

@@ -81,7 +81,7 @@ namespace PowerMarker.Tests.LorriLio.Analyses
 			Job job = Job.New(analysis);
 			job.Finished += delegate (object sender, JobFinishedEventArgs e)
 			{
-				if (!e.ErrorOccured) e.Result[0] = project.Items.Add((Data)(TableData)e.Result[0]);
+				if (!e.ErrorOccured) e.Result[0] = project.Items.Add((TableData)e.Result[0]);
 			};
 			job.Start(new TextLogger());
 			return (TableData)project[prefix];

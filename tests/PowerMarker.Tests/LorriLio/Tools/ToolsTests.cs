@@ -158,7 +158,7 @@ namespace PowerMarker.Tests.LorriLio.Tools
 			class IndexCriterion : CSCriterion
 			{
 				public override string Name { get { return "Index"; } }
-				public override double GetValue(int[] selected) { return selected.Sum(i => (double)(i * 7919 % 13)); }
+				public override double GetValue(int[] selected) { return selected.Sum(i => i * 7919 % 13); }
 			}
 			readonly Dictionary parameters = new Dictionary();
 			protected override Dictionary Parameters { get { return parameters; } }
