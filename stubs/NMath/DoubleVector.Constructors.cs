@@ -1,5 +1,5 @@
 // Stand-in for the missing half of the numeric library's DoubleVector (no registry serves the
-// library): the constructors and the string parser that 005's DoubleVector.cs calls.
+// library): the constructors and the string parser that CenterSpace.NMath.Core/src/DoubleVector.cs calls.
 using System;
 using System.Globalization;
 using System.Runtime.Serialization;

@@ -1,5 +1,5 @@
 // Stand-in for the menu control of the third-party tab/wizard/menu control library (VELMERIX.Menus.MenuControl),
-// which no registry serves. Only 003's MenuControlDesigner uses it: the control keeps its menu commands in a
+// which no registry serves. Only VELMERIX/src/MenuControlDesigner.cs uses it: the control keeps its menu commands in a
 // collection that the designer reports as associated components.
 using System.Collections;
 using System.Windows.Forms;
