@@ -102,7 +102,7 @@ namespace LorriLio.Analysis.Phylogeny{
 				// pool, processed and distance the same length.
 				processed.Add(false);
 			
-				// Covers processed nodes too, since Distance.Add presumably needs a full row;
+				// Covers processed nodes too, since Distance.Add needs a full row;
 				// those entries are never read again.
 				double[] neo=new double[distance.Size];
 				for(int j=0;j<neo.Length;j++){
