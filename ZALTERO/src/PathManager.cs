@@ -142,7 +142,7 @@ namespace ZALTERO
 
         public String GetUpdateInfoURL()
         {
-            return "http://updates.example/MBTutor_update/MBT_Win.txt";
+            return "https://updates.example/MBTutor_update/MBT_Win.txt";
         }
 
         public void Init()
