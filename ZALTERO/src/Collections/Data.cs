@@ -123,7 +123,7 @@ namespace ZALTERO.Collections
 			Stream strm = null;
 			try
 			{
-				BinaryFormatter bf = new BinaryFormatter();
+				BinaryFormatter bf = new BinaryFormatter { Binder = new ZALTERO.IO.KnownTypesBinder() };
 				strm = new BufferedStream(new FileStream(objectFileName,FileMode.Open,FileAccess.Read));
 				Data aSys = bf.Deserialize(strm) as Data;
 				return aSys;

@@ -20,7 +20,7 @@ namespace ZALTERO.Collections
 			System.IO.Stream sr=null;
 			try
 			{
-				System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf=new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+				System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf=new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { Binder=new ZALTERO.IO.KnownTypesBinder() };
 				sr=new System.IO.BufferedStream(new System.IO.FileStream(objectFileName,System.IO.FileMode.Open,System.IO.FileAccess.Read));
 				Dictionary ds = bf.Deserialize(sr) as Dictionary;
 				return ds;

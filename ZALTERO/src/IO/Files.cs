@@ -787,7 +787,7 @@ namespace ZALTERO.IO
 			byte[] bs = LoadObjectBytes(objIndex);
 
 			MemoryStream memStream = new MemoryStream(bs);
-			System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+			System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { Binder = new KnownTypesBinder() };
 
 			object obj = bf.Deserialize(memStream);
 

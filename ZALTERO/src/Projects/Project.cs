@@ -245,10 +245,10 @@ namespace ZALTERO.Projects
 		
 			try
 			{
-				System.Runtime.Serialization.Formatters.Binary.BinaryFormatter btFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+				System.Runtime.Serialization.Formatters.Binary.BinaryFormatter btFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { Binder = new ZALTERO.IO.KnownTypesBinder() };
 				fStream = new System.IO.FileStream(fileName,System.IO.FileMode.Open,System.IO.FileAccess.Read);
 				
-				Project project=btFormatter.Deserialize(fStream) as Project;
+				Project project=(Project)btFormatter.Deserialize(fStream);
 
 				project.path=new FilePath(fileName);
 				project.items.SetDirectory(project.path);

@@ -1,6 +1,9 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Text;
 using System.Threading;
 using ZALTERO;
 using ZALTERO.Collections;
@@ -36,6 +39,20 @@ namespace PowerMarker.Tests.Zaltero
 			Assert.Equal(2.0, t[1, 0]);
 			Assert.Equal("b", t.GetRowName(1));
 			Assert.Equal(new[] { "one", "two" }, (string[])(TextData)loaded["Text"]);
+		}
+
+		[Fact]
+		public void LoadRefusesAFileThatHoldsNoProjectOrATypeTheProgramDoesNotRead()
+		{
+			string dir = TempDir();
+			string text = Path.Combine(dir, "Text.prj"), builder = Path.Combine(dir, "Builder.prj");
+			using (Stream stream = File.Create(text))
+				new BinaryFormatter().Serialize(stream, "not a project");
+			using (Stream stream = File.Create(builder))
+				new BinaryFormatter().Serialize(stream, new StringBuilder("not a project"));
+
+			Assert.Throws<InvalidCastException>(() => Project.Load(text));
+			Assert.Throws<SerializationException>(() => Project.Load(builder));
 		}
 
 		[Fact]

@@ -1010,7 +1010,7 @@ namespace LorriLio.GUI.TwoD {
 			OpenFileDialog file = new OpenFileDialog ();
 			file.Filter = "2D series(.2ds)|*.2ds";
 			if ( file.ShowDialog () == DialogResult.OK ) {
-				System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter ();
+				System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { Binder = new ZALTERO.IO.KnownTypesBinder () };
 				System.IO.Stream stream = System.IO.File.Open (file.FileName, System.IO.FileMode.Open);
 				arr = bf.Deserialize (stream) as object[];
 				stream.Close ();
