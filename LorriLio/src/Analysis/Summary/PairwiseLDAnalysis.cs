@@ -205,9 +205,8 @@ public static readonly string[] DiagonalStatistic=new string[]{
 			                      "Dataset required for multi-locus LD analysis");
 
 		this.pgd=(PGData)input;
-		// Incomplete observations are dropped once here, so every pairwise statistic, test, matrix
-		// cell and plot point below works on the same reduced dataset rather than each pair
-		// filtering on its own.
+		// Only individuals missing every marker are dropped here, so CheckAllMissing below passes;
+		// each pair in PairwiseLD then drops the individuals missing either of its two markers.
 		this.pgd=this.pgd.RemoveMissing();
 		
 		this.parameters=parameters;
