@@ -67,6 +67,8 @@ namespace ZALTERO.Collections {
             TableData newTD = new TableData();
             if (tds.Length > 0)
                 newTD.AddEmptyColumns(tds[0]);
+            if (sortColumns)
+                newTD.SortColumns(SortingType.Ascending);
 
             for (int t = 0; t < tds.Length; t++) {
                 TableData td = tds[t];

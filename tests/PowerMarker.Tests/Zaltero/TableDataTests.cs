@@ -1,0 +1,29 @@
+using ZALTERO.Collections;
+using Xunit;
+
+namespace PowerMarker.Tests.Zaltero
+{
+	public class TableDataTests
+	{
+		static TableData Table(string[] names, params object[][] rows)
+		{
+			TableData td = new TableData();
+			foreach (string name in names)
+				td.AddColumn(new TDStringColumn(name));
+			foreach (object[] row in rows)
+				td.AddRow((System.Collections.ICollection)row);
+			return td;
+		}
+
+		[Fact]
+		public void StackRowsWithSortedColumnsKeepsEachValueUnderItsColumn()
+		{
+			TableData ba = Table(new[] { "b", "a" }, new object[] { "b1", "a1" });
+			TableData ab = Table(new[] { "a", "b" }, new object[] { "a2", "b2" });
+			TableData td = TableData.StackRows(new[] { ba, ab }, true, false);
+			Assert.Equal(new[] { "a", "b" }, (string[])td.GetColumnNames());
+			Assert.Equal(new object[] { "a1", "b1" }, td.Row(0));
+			Assert.Equal(new object[] { "a2", "b2" }, td.Row(1));
+		}
+	}
+}
