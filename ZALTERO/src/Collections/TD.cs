@@ -111,7 +111,7 @@ namespace ZALTERO.Collections
 		}
 
 		public TDNumericColumn(string name, float[] fArray)
-			: this(name, 0)
+			: this(name)
 		{
 			list.AddRange(Functions.ConvertToDoubleArray(fArray));
 		}

@@ -25,5 +25,13 @@ namespace PowerMarker.Tests.Zaltero
 			Assert.Equal(new object[] { "a1", "b1" }, td.Row(0));
 			Assert.Equal(new object[] { "a2", "b2" }, td.Row(1));
 		}
+
+		[Fact]
+		public void NumericColumnFromFloatsKeepsTheFractions()
+		{
+			string[] fromDoubles = new TDNumericColumn("x", new double[] { 1.25, 2.5 }).ToStringArray();
+			Assert.Equal(fromDoubles, new TDNumericColumn("x", new float[] { 1.25f, 2.5f }).ToStringArray());
+			Assert.NotEqual("1", fromDoubles[0]);
+		}
 	}
 }
