@@ -56,7 +56,7 @@ namespace ZALTERO.Collections {
         /// <summary>
         /// Appends the rows of every table under the columns of the first table. The copied columns
         /// start empty, so rows come only from the loop below. With removeDuplicates, a row is
-        /// dropped if a row with the same name has already been added.
+        /// dropped if a row with the same key has already been added.
         /// </summary>
         public static TableData StackRows(TableData[] tds, bool sortColumns, bool removeDuplicates) {
             // all tds must have the same number of columns
@@ -93,7 +93,7 @@ namespace ZALTERO.Collections {
                 }
 
                 for (int r = 0; r < td.Rows; r++) {
-                    if (!removeDuplicates || newTD.IndexOfRow(td.GetRowName(r)) < 0)
+                    if (!removeDuplicates || newTD.IndexOfRow(td.GetRowKey(r)) < 0)
                         newTD.AddRow(td.GetRowKey(r), td.Row(r));
                 }
             }

@@ -27,6 +27,17 @@ namespace PowerMarker.Tests.Zaltero
 		}
 
 		[Fact]
+		public void StackRowsDropsRowsWhoseIntegerKeyIsAlreadyThere()
+		{
+			// Rows added without a key get the integer keys 1, 2, ...
+			TableData first = Table(new[] { "a" }, new object[] { "x" }, new object[] { "y" });
+			TableData second = Table(new[] { "a" }, new object[] { "z" });
+			TableData td = TableData.StackRows(new[] { first, second }, false, true);
+			Assert.Equal(new object[] { 1, 2 }, td.GetRowKeys());
+			Assert.Equal(new object[] { "x" }, td.Row(0));
+		}
+
+		[Fact]
 		public void NumericColumnFromFloatsKeepsTheFractions()
 		{
 			string[] fromDoubles = new TDNumericColumn("x", new double[] { 1.25, 2.5 }).ToStringArray();
