@@ -70,7 +70,7 @@ namespace ZALTERO
             }
 
             DateTime dt1, dt2;
-            // Parsing uses the current thread culture, which ConvertDateToString can change.
+            // Parsing uses the current thread culture.
             if (DateTime.TryParse(date1, out dt1) && DateTime.TryParse(date2, out dt2))
             {
                 if (compareDateWithoutTime)
@@ -124,18 +124,12 @@ namespace ZALTERO
                 Logger2Pipe.GetInstance().Write_WARN("Fail create culture info with this lang code ("+langCode+")",e,this);
                 return date;
             }
-            if (System.Threading.Thread.CurrentThread.CurrentCulture.Name != culture.Name)
-            {
-                // This changes the culture of the calling thread for every later parse and format
-                // on it, including CompareDate and parsing in the event managers.
-                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
-            }
             DateTime dateTime;
-            // The date is parsed with the new culture, so a day-first input such as "03/04/2024"
-            // is read according to that culture.
-            if (DateTime.TryParse(date, out dateTime))
+            // The date is parsed and written with that culture, so a day-first input such as
+            // "03/04/2024" is read according to it; the calling thread keeps its own culture.
+            if (DateTime.TryParse(date, culture, System.Globalization.DateTimeStyles.None, out dateTime))
             {
-                return dateTime.ToString(displayedFormat);
+                return dateTime.ToString(displayedFormat, culture);
             }
             // Input that cannot be parsed is returned unchanged.
             return date;
