@@ -297,5 +297,26 @@ namespace PowerMarker.Tests.Gui
 				Assert.Equal("v1.N3", dialog.ListName);
 			}
 		}
+
+		[Fact]
+		public void ArrayVariableProfileHighlightsTheHighlightedVariableWithMarkersShown()
+		{
+			DoubleMatrix dm = new DoubleMatrix(3, 2);
+			for (int i = 0; i < 3; i++)
+				dm[i, 0] = dm[i, 1] = i;
+			ArrayVariableViewer viewer = new ArrayVariableViewer();
+			using (Host(viewer))
+			{
+				viewer.SetData(new Project(Path.Combine(dir, "P.prj")), new MatrixData(dm, new[] { "v1", "v2", "v3" }, new[] { "a1", "a2" }));
+				ArrayVariableControl variables = (ArrayVariableControl)Field(viewer, "arrayVariableControl");
+				object profile = Field(variables, "profileControl");
+				((CheckBox)Field(profile, "KB_ShowMarkers")).Checked = true;
+				// v1 and v3 are selected and v3, the second series, is highlighted.
+				variables.SelectMultiple(false, new[] { 0, 2 });
+				global::ZALTERO.GUI.Chart.XYChart chart = (global::ZALTERO.GUI.Chart.XYChart)((global::ZALTERO.GUI.Chart.ScChartControl)Field(profile, "profileChartControl")).Chart;
+				Assert.False((bool)Field(chart[0], "selected"));
+				Assert.True((bool)Field(chart[1], "selected"));
+			}
+		}
 	}
 }

@@ -193,13 +193,13 @@ namespace ZALTERO.GUI.ArrayViewerHelper
 
             // Series are indexed by row number, so series i must belong to row i, the same
             // numbering hiIndex uses.
-            if (!KB_ShowMarkers.Checked)
-                for (int i = 0; i < matrixData.Rows; i++)
-                {
+            for (int i = 0; i < matrixData.Rows; i++)
+            {
+                if (!KB_ShowMarkers.Checked)
                     ((XYChartSerie) chart[i]).Shape = MarkerShape.None;
-                    if (KB_HighlightSelection.Checked && i == hiIndex)
-                        chart[i].SetSelected(true);
-                }
+                if (KB_HighlightSelection.Checked && i == hiIndex)
+                    chart[i].SetSelected(true);
+            }
 
             chart.AutoBottomGap = true;
             chart.AutoSeries = true;
