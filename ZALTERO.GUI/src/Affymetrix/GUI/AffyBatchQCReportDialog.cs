@@ -55,6 +55,10 @@ namespace ZALTERO.Affymetrix.GUI
 			string[] fileList = fileListControl.FileList;
 
             dict.Add("DataName", TB_DataName.Text.Trim());
+            dict.Add("MAS5TargetIntensity", NB_MAS5TargetIntensity.Value);
+            dict.Add("PresentPercentage", KB_PresentPercentage.Checked);
+            dict.Add("Background", KB_Background.Checked);
+            dict.Add("ScalingFactor", KB_ScalingFactor.Checked);
 
 			IAnalysis affyBatchNormalBC = new AffyBatchQCReportAnalysis();
             // Only checked genes are sent; with none checked the array is empty.
