@@ -54,6 +54,9 @@ namespace ZALTERO.Affymetrix.GUI
 			ZALTERO.Collections.Dictionary dic = this.options.GetDictionary("AffyIDClassification");
 			dic.Add("ClassifyList", this.RB_ClassifyList.Checked);
 			dic.Add("ByGO", this.RB_ByGO.Checked);
+			dic.Add("Process", this.KB_Process.Checked);
+			dic.Add("Function", this.KB_Function.Checked);
+			dic.Add("Component", this.KB_Component.Checked);
 			if (this.RB_Level1.Checked)
 				dic.Add("Level", 1);
 			else if (this.RB_Level2.Checked)
