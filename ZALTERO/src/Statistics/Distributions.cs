@@ -125,12 +125,11 @@ namespace ZALTERO.Statistics
 
             public override double CDF(int x)
             {
-                // Step function: p here is the value of LogPDF's mass at 0 (log_1_p), so CDF below
-                // 1 returns p itself.
+                // Step function: below 1 the CDF is LogPDF's mass at 0 (log_1_p), that is 1-p.
                 if (x < 0)
                     return 0;
                 else if (x < 1)
-                    return p;
+                    return 1 - p;
                 else
                     return 1;
             }

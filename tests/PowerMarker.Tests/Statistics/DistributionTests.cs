@@ -39,6 +39,14 @@ namespace PowerMarker.Tests.Statistics
 		}
 
 		[Fact]
+		public void BernoulliHasMassOneMinusPAtZero()
+		{
+			Bernoulli b = new Bernoulli(0.3);
+			Assert.Equal(0.7, b.CDF(0), Tol);
+			Assert.Equal(b.PDF(0), b.CDF(0), Tol);
+		}
+
+		[Fact]
 		public void T()
 		{
 			Assert.Equal(0.75, new T(1).CDF(1), Tol);
