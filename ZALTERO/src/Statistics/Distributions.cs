@@ -1539,8 +1539,8 @@ namespace ZALTERO.Statistics
                 //boundaries
                 if (d <= 0)
                     return MinValue;
-                else if (d == 1)
-                    return MaxValue;
+                else if (d >= MaxValue)
+                    return 1;
                 else
                 {
                     double lambda = nc / 2.0;

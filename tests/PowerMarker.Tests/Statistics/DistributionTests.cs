@@ -47,6 +47,14 @@ namespace PowerMarker.Tests.Statistics
 		}
 
 		[Fact]
+		public void NoncentralChiSquareAtOne()
+		{
+			// With 1 df the CDF is Phi(sqrt x - sqrt nc) - Phi(-sqrt x - sqrt nc): Phi(0) - Phi(-2) at x = nc = 1.
+			Assert.Equal(0.5 - new Normal().CDF(-2), new NoncentralChiSquare(1, 1).CDF(1), Tol);
+			Assert.Equal(new Normal().CDF(1) - new Normal().CDF(-3), new NoncentralChiSquare(1, 1).CDF(4), Tol);
+		}
+
+		[Fact]
 		public void T()
 		{
 			Assert.Equal(0.75, new T(1).CDF(1), Tol);
