@@ -114,6 +114,13 @@ namespace PowerMarker.Tests.Statistics
 				AlternativeType.TwoSided, out stat);
 			Assert.Equal(0.8, stat, 1e-9);
 			Assert.Equal(20.0 / 252, p, 1e-6);
+			// Ties are read at the end of each run: after 1,2,2,2(y),3,4 the x share leads by 4/5.
+			SampleTest.KSTest(new Sample(new double[] {1, 2, 2, 3, 4}), new Sample(new double[] {2, 5, 6, 7, 8}),
+				AlternativeType.TwoSided, out stat);
+			Assert.Equal(0.8, stat, 1e-9);
+			SampleTest.KSTest(new Sample(new double[] {1, 2, 3, 4, 5}), new Sample(new double[] {1, 2, 3, 4, 5}),
+				AlternativeType.TwoSided, out stat);
+			Assert.Equal(0, stat, 1e-9);
 		}
 	}
 }

@@ -962,7 +962,7 @@ namespace ZALTERO.Statistics.Inference {
 				Functions.Sort(xy);
 				xy = Functions.Difference(xy);
 				Logical isZero = Functions.If(xy, new If.Eq(0));
-				Subset ss = new Subset(isZero) + new Subset(new int[] {n + m - 1});
+				Subset ss = new Subset(!isZero) + new Subset(new int[] {n + m - 1});
 				w = Functions.SubArray(w, ss);
 			}
 			switch (alternative) {
