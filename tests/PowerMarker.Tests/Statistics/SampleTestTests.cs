@@ -118,9 +118,11 @@ namespace PowerMarker.Tests.Statistics
 			SampleTest.KSTest(new Sample(new double[] {1, 2, 2, 3, 4}), new Sample(new double[] {2, 5, 6, 7, 8}),
 				AlternativeType.TwoSided, out stat);
 			Assert.Equal(0.8, stat, 1e-9);
-			SampleTest.KSTest(new Sample(new double[] {1, 2, 3, 4, 5}), new Sample(new double[] {1, 2, 3, 4, 5}),
+			// Equal samples: no distance, and nothing beyond it.
+			p = SampleTest.KSTest(new Sample(new double[] {1, 2, 3, 4, 5}), new Sample(new double[] {1, 2, 3, 4, 5}),
 				AlternativeType.TwoSided, out stat);
 			Assert.Equal(0, stat, 1e-9);
+			Assert.Equal(1, p);
 		}
 	}
 }

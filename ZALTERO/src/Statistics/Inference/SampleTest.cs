@@ -818,6 +818,8 @@ namespace ZALTERO.Statistics.Inference {
 		/// exp(-2k^2x^2) is used. The loop stops when one term changes the sum by no more than tol.
 		/// </summary>
 		private static double PKSTwo(double x, double tol) {
+			if (x <= 0)
+				return 0;
 			if (x < 1) {
 				double j2 = -(M_PI_2 * M_PI_4) / (x * x);
 				double w = Math.Log(x);
