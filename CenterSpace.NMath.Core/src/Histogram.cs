@@ -27,8 +27,8 @@ namespace CenterSpace.NMath.Core
       if ( maxValue == minValue )
         throw new InvalidBinBdryException( "Maximum and minimum values are equal" );
 
-      // numBins must be at least 2: with 1 the last-bin assignment in CalcBinBoundaries indexes
-      // bins_[-1] and throws.
+      // numBins must be at least 1: with 0 the first-bin assignment in CalcBinBoundaries indexes
+      // bins_[0] and throws.
       counts_ = new int[numBins];
       bins_ = new Interval[numBins];
 
@@ -61,7 +61,7 @@ namespace CenterSpace.NMath.Core
 
       // After sorting, the first and last elements are the data minimum and maximum, so every
       // value falls in a bin. Empty data throws here, and all-equal data makes bins with equal
-      // endpoints, which CheckBinBoundaries rejects.
+      // endpoints, which CheckBinBoundaries rejects unless there is a single bin.
       CalcBinBoundaries( numBins, localData[0], localData[data.Length - 1] );
       CheckBinBoundaries( bins_ );
 
@@ -292,8 +292,8 @@ namespace CenterSpace.NMath.Core
           Interval.Type.ClosedOpen );
       }
       // The last bin ends exactly at maxValue and is closed, so the maximum value is counted
-      // instead of falling outside. After the loop, i equals numBins-1.
-      bins_[i] = new Interval( bins_[i - 1].Max, maxValue,
+      // instead of falling outside. A single bin is that last bin, from minValue.
+      bins_[numBins - 1] = new Interval( numBins > 1 ? bins_[numBins - 2].Max : minValue, maxValue,
         Interval.Type.Closed );
     }
 
