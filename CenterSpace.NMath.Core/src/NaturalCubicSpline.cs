@@ -70,27 +70,20 @@ namespace CenterSpace.NMath.Core
 
     protected override double LinearInterpolation( double x )
     {
-      // Values outside [x0, x1] are held at the end values, not extended along the line.
-      if ( x <= xi_[0] )
-        return yi_[0];
-      else if ( x >= xi_[1] )
-        return yi_[1];
-      else
-      {
-        double b1 = ( xi_[1] - x ) / ( xi_[1] - xi_[0] );
-        double b2 = ( x - xi_[0] ) / ( xi_[1] - xi_[0] );
-        return ( b1 * yi_[0] + b2 * yi_[1] );
-      }
+      // The weights are not clamped, so values outside [x0, x1] are extended along the line.
+      double b1 = ( xi_[1] - x ) / ( xi_[1] - xi_[0] );
+      double b2 = ( x - xi_[0] ) / ( xi_[1] - xi_[0] );
+      return ( b1 * yi_[0] + b2 * yi_[1] );
     }
 
     protected override double ParabolicInterpolation( double x )
     {
-      // At or below x0 this falls back to the clamped linear form; at or above x2 it is held at
-      // the last ordinate.
+      // At or below x0 this falls back to the line through the first two points; at or above x2
+      // it follows the line through the last two.
       if ( x <= xi_[0] )
         return LinearInterpolation( x );
       else if ( x >= xi_[2] )
-        return yi_[2];
+        return yi_[2] + ( x - xi_[2] ) * ( yi_[2] - yi_[1] ) / ( xi_[2] - xi_[1] );
       else
       {
         Polynomial p = new Polynomial( xi_, yi_ );

@@ -33,7 +33,7 @@ namespace ZALTERO.Collections {
         /// <summary>
         /// Two tables match when their shapes agree and every cell matches. Cells that are both
         /// doubles may differ by up to delta, so with delta 0.001, 1.0004 and 1.0 count as equal.
-        /// All other cells must match through Equals.
+        /// All other cells must match through object.Equals, so two empty (null) cells match.
         /// </summary>
         public static bool Equals(TableData td1, TableData td2, double delta) {
             if (td1.Rows != td2.Rows || td1.Cols != td2.Cols)
@@ -46,7 +46,7 @@ namespace ZALTERO.Collections {
                     if (o1 is double && o2 is double) {
                         if (Math.Abs((double)o1 - (double)o2) > delta)
                             return false;
-                    } else if (!o1.Equals(o2))
+                    } else if (!object.Equals(o1, o2))
                         return false;
                 }
             }
@@ -132,7 +132,7 @@ namespace ZALTERO.Collections {
 
                 for (int c = 0; c < td.Cols; c++)
                     if (!removeDuplicates || newTD.IndexOfColumn(td[c].Name) < 0)
-                        newTD.AddColumn(td[c]);
+                        newTD.AddColumn((ITDColumn)td[c].Clone());
                   
                 // Row keys are set once, from the first table. Later tables only add columns, and
                 // each must match the row count that is already fixed.
@@ -1329,7 +1329,7 @@ namespace ZALTERO.Collections {
 
         /// <summary>
         /// Produces one table per factor level, named Name + "." + level. Each row goes to the
-        /// table given by its factor code.
+        /// table given by its factor code; a row whose factor value is missing goes to none.
         /// </summary>
         public TableData[] Split(Factor factor) {
             if (factor.Length != Rows)
@@ -1343,7 +1343,8 @@ namespace ZALTERO.Collections {
             }
 
             for (int r = 0; r < factor.Length; r++)
-                ret[factor.GetCode(r)].AddRow(rowKeys[r], Row(r));
+                if (factor.GetCode(r) >= 0)
+                    ret[factor.GetCode(r)].AddRow(rowKeys[r], Row(r));
 
             return ret;
         }

@@ -2131,11 +2131,15 @@ namespace ZALTERO.Statistics
                     log_c -= NStat.LogGamma(rs[i]);
             }
 
+            /// <summary>
+            /// The density is taken at the proportions of the counts.
+            /// </summary>
             public double LogPDF(int[] counts)
             {
                 double sum = 0;
+                double total = Functions.Sum(counts);
                 for (int i = 0; i < rs.Length; i++)
-                    sum += (rs[i] - 1) * Math.Log((double)counts[i]);
+                    sum += (rs[i] - 1) * Math.Log(counts[i] / total);
                 return sum + log_c;
             }
 

@@ -55,6 +55,13 @@ namespace PowerMarker.Tests.Statistics
 		}
 
 		[Fact]
+		public void DirichletDensityOfCountsIsTakenAtTheirProportions()
+		{
+			// Dirichlet(2,3) at (1/2, 1/2): Gamma(5) / (Gamma(2) Gamma(3)) (1/2)^1 (1/2)^2 = 12/8.
+			Assert.Equal(Math.Log(1.5), new Distributions.Dirichlet(new double[] { 2, 3 }).LogPDF(new[] { 1, 1 }), Tol);
+		}
+
+		[Fact]
 		public void T()
 		{
 			Assert.Equal(0.75, new T(1).CDF(1), Tol);

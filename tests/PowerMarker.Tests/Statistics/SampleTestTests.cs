@@ -48,6 +48,10 @@ namespace PowerMarker.Tests.Statistics
 			new PairedTTest(Groups(3, 3)).Test(new Sample(new double[] {1, 2, 4, 2, 4, 7}), out stat, out p);
 			Assert.Equal(-2 * Math.Sqrt(3), stat, 1e-9);
 			Assert.Equal(1 - 2 * Math.Sqrt(3) / Math.Sqrt(14), p, 1e-6);
+			// Pairs (10,1), (2,1), (3,2): differences 9, 1, 1 are all positive, so no swap within a
+			// pair gives a larger t.
+			NStat.Init(7);
+			Assert.Equal(0, new PairedTTest(Groups(3, 3)).GetPValueByPermutation(Logger.Empty, new Sample(new double[] {10, 2, 3, 1, 1, 2}), 200, 1));
 		}
 
 		[Fact]
@@ -123,6 +127,12 @@ namespace PowerMarker.Tests.Statistics
 				AlternativeType.TwoSided, out stat);
 			Assert.Equal(0, stat, 1e-9);
 			Assert.Equal(1, p);
+			// 5 against 6: the y share leads by 1/2 after 1,2,3 and the x share after 8, D = 1/2;
+			// 165 of the 462 splits reach it (exact, worked out over the lattice in integers).
+			p = SampleTest.KSTest(new Sample(new double[] {4, 5, 6, 7, 8}), new Sample(new double[] {1, 2, 3, 9, 10, 11}),
+				AlternativeType.TwoSided, out stat);
+			Assert.Equal(0.5, stat, 1e-9);
+			Assert.Equal(165.0 / 462, p, 1e-6);
 		}
 	}
 }

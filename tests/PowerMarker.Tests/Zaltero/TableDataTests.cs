@@ -44,5 +44,35 @@ namespace PowerMarker.Tests.Zaltero
 			Assert.Equal(fromDoubles, new TDNumericColumn("x", new float[] { 1.25f, 2.5f }).ToStringArray());
 			Assert.NotEqual("1", fromDoubles[0]);
 		}
+
+		[Fact]
+		public void StackColumnsLeavesTheInputTablesAsTheyWere()
+		{
+			TableData left = Table(new[] { "a" }, new object[] { "x" });
+			TableData right = Table(new[] { "b" }, new object[] { "y" });
+			TableData td = TableData.StackColumns(new[] { left, right }, false, false);
+			td.AddRow((System.Collections.ICollection)new object[] { "x2", "y2" });
+			Assert.Equal(2, td.Rows);
+			Assert.Equal(1, left[0].Count);
+			Assert.Equal(1, right[0].Count);
+		}
+
+		[Fact]
+		public void SplitLeavesRowsWithAMissingLevelOut()
+		{
+			TableData td = Table(new[] { "a" }, new object[] { "x" }, new object[] { "y" }, new object[] { "z" });
+			TableData[] parts = td.Split(new Factor(new object[] { "p", "q" }, new[] { 0, -1, 1 }));
+			Assert.Equal(new object[] { 1 }, parts[0].GetRowKeys());
+			Assert.Equal(new object[] { 3 }, parts[1].GetRowKeys());
+		}
+
+		[Fact]
+		public void EqualsComparesEmptyCells()
+		{
+			// A column built from an array keeps a null as it is.
+			TableData empty = new TableData(new ITDColumn[] { new TDStringColumn("a", new string[] { null }) }, new[] { "r" });
+			Assert.False(TableData.Equals(empty, Table(new[] { "a" }, new object[] { "x" }), 0));
+			Assert.True(TableData.Equals(empty, new TableData(new ITDColumn[] { new TDStringColumn("a", new string[] { null }) }, new[] { "r" }), 0));
+		}
 	}
 }

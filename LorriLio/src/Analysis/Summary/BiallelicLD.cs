@@ -330,22 +330,22 @@ namespace LorriLio.Analysis.Summary
 				double[]
 					counts;
 
-				// Unknown phase under HWE goes through the haplotype estimate. In both branches
-				// Count is called with phaseKnown = true, so cells 1 and 2 are read as the
-				// marginal A1 and B1 counts.
+				// Unknown phase under HWE goes through the haplotype estimate on the nine genotype
+				// counts; otherwise the four haplotype counts (A1B1, A1B2, A2B1, A2B2) are read
+				// directly.
 				if (!(locus1HapLocus && locus2HapLocus) && !phaseKnown)
 				{
-					counts = Count(locus1, locus2, a1, b1, true);
+					counts = Count(locus1, locus2, a1, b1, false);
 					p=EstimateHaplotype(counts);
-					pA=(counts[0]+0.5*counts[1])/Functions.Sum(counts);
-					pB=(counts[0]+0.5*counts[2])/Functions.Sum(counts);
+					pA=(counts[0]+counts[1]+counts[2]+0.5*(counts[3]+counts[4]+counts[5]))/Functions.Sum(counts);
+					pB=(counts[0]+counts[3]+counts[6]+0.5*(counts[1]+counts[4]+counts[7]))/Functions.Sum(counts);
 				}
 				else
 				{
 					counts=Count(locus1,locus2,a1,b1,true);
 					p=counts[0]/Functions.Sum(counts);
-					pA=(counts[0]+0.5*counts[1])/Functions.Sum(counts);
-					pB=(counts[0]+0.5*counts[2])/Functions.Sum(counts);
+					pA=(counts[0]+counts[1])/Functions.Sum(counts);
+					pB=(counts[0]+counts[2])/Functions.Sum(counts);
 				}
 
 				// The correlation is NaN or infinite when either locus is monomorphic, because the

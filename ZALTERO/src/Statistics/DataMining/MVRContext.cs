@@ -77,7 +77,7 @@ namespace ZALTERO.Statistics.DataMining {
         internal DoubleVector XColumnMeans(ILogger logger) {
             double[] ret = new double[XCols];
             for (int i = 0; i < ret.Length; i++) {
-                ret[i] = NMathFunctions.Mean(XCol(i));
+                ret[i] = NMathFunctions.Mean((DoubleVector)x.Col(i));
                 logger.SetProgress((i + 1) * 100 / ret.Length);
             }
             return new DoubleVector(ret);
@@ -86,7 +86,7 @@ namespace ZALTERO.Statistics.DataMining {
         internal DoubleVector YColumnMeans(ILogger logger) {
             double[] ret = new double[YCols];
             for (int i = 0; i < ret.Length; i++) {
-                ret[i] = NMathFunctions.Mean(YCol(i));
+                ret[i] = NMathFunctions.Mean((DoubleVector)y.Col(i));
                 logger.SetProgress((i + 1) * 100 / ret.Length);
             }
             return new DoubleVector(ret);

@@ -64,8 +64,8 @@ namespace ZALTERO.Statistics.Inference
 			// both groups need equal length.
 			if(ss[0].Length!=ss[1].Length)
 				throw new Exception("Invalid factor: not paired.");
-			// Permutes over all observations, so a permutation can move values between groups and
-			// break pairs.
+			// The permutation only marks the grouping as permuted and resets it; Permute swaps the
+			// two values within each pair.
 			permutation=new Permutation(ss[0].Length+ss[1].Length);
 			original=new int[ss[0].Length+ss[1].Length];
 			int k=0;
@@ -103,8 +103,15 @@ namespace ZALTERO.Statistics.Inference
 		/// </summary>
 		protected override void Permute()
 		{
-			int[] array=permutation.Next();
-			SetGrouping(array);
+			// Each pair's two values change places with probability 1/2, so the pairs stay whole.
+			for (int j=0;j<ss[0].Length;j++)
+				if (NStat.Next(2)==1)
+				{
+					int t=ss[0][j];
+					ss[0][j]=ss[1][j];
+					ss[1][j]=t;
+				}
+			permutation.Permuted=true;
 		}
 		/// <summary>
 		/// Computes statistic.

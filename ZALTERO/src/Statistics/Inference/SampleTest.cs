@@ -840,16 +840,17 @@ namespace ZALTERO.Statistics.Inference {
 		}
 
 		/// <summary>
-		/// Exact P(D &lt;= x) for the two-sample statistic, by dynamic programming over lattice
+		/// Exact P(D &lt; x) for the two-sample statistic, by dynamic programming over lattice
 		/// paths. Swapping so that m &lt;= n keeps the row array at n+1 entries.
 		/// </summary>
 		private static double PSmirnov2x(double x, int m, int n, double tol) {
 			if (m > n) Functions.Swap(ref m, ref n);
 			double md = (double)m;
 			double nd = (double)n;
-			// q is snapped down to a multiple of 1/(mn), the grid on which D takes its values; the
-			// 1e-7 makes an observed value exactly on the grid count as reached, not as exceeded.
-			double q = Math.Floor(x * md * nd - 1e-7) / (md * nd);
+			// D takes its values on multiples of 1/(mn). q lies half a step above the grid point
+			// just below x (the 1e-7 keeps x itself out when it is on the grid), so paths that
+			// reach x are dropped and rounding in |i/m - j/n| drops none below it.
+			double q = (0.5 + Math.Floor(x * md * nd - 1e-7)) / (md * nd);
 			double[] u = new Double[n + 1];
 			for (int j = 0; j <= n; j++)
 				u[j] = j / nd > q ? 0 : 1;

@@ -114,6 +114,19 @@ namespace PowerMarker.Tests.LorriLio.Summary
 		}
 
 		[Fact]
+		public void BiallelicCorrelationEstimatesThePhaseUnlessItIsKnown()
+		{
+			// Genotypes AB/AB, AB/Ab, aB/ab, ab/ab and one double heterozygote: pA = pB = 1/2.
+			string text = "Pop ID M1 M2\nA i1 1/1 1/1\nA i2 1/1 1/2\nA i3 2/2 1/2\nA i4 2/2 2/2\nA i5 1/2 1/2\n";
+			// Phase unknown under HWE: the likelihood of the genotypes is highest at pAB = 0.393117.
+			Loci loci = Load(text, false).Loci;
+			Assert.Equal((0.393117 - 0.25) / 0.25, BiallelicLD.GetCorrelation(loci[0], loci[1], false, true), 4);
+			// Phase known: the haplotypes as stored, AB x4, Ab, aB, ab x4, give pAB = 0.4.
+			loci = Load(text, true).Loci;
+			Assert.Equal((0.4 - 0.25) / 0.25, BiallelicLD.GetCorrelation(loci[0], loci[1], true, true), 4);
+		}
+
+		[Fact]
 		public void MultiLocusLDPermutesAlleles()
 		{
 			// 1/1 1/1 and 2/2 2/2: a random pairing of each locus's alleles keeps both loci
