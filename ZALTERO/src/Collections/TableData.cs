@@ -115,8 +115,9 @@ namespace ZALTERO.Collections {
 
             for (int t = 0; t < tds.Length; t++) {
                 TableData td = tds[t];
-                // Sorting by key works on a clone. After that, every later table must list the
-                // same row names in the same order as the first.
+                // Sorting by key works on a clone, whose columns are then taken as they are; without
+                // sorting each column is cloned, so the input tables are left alone. After sorting,
+                // every later table must list the same row names in the same order as the first.
                 if (sortByKey) {
                     // got to sort the row keys first
                     td = tds[t].Clone() as TableData;
@@ -132,7 +133,7 @@ namespace ZALTERO.Collections {
 
                 for (int c = 0; c < td.Cols; c++)
                     if (!removeDuplicates || newTD.IndexOfColumn(td[c].Name) < 0)
-                        newTD.AddColumn((ITDColumn)td[c].Clone());
+                        newTD.AddColumn(sortByKey ? td[c] : (ITDColumn)td[c].Clone());
                   
                 // Row keys are set once, from the first table. Later tables only add columns, and
                 // each must match the row count that is already fixed.
